@@ -1,0 +1,11 @@
+namespace GalraNo.UserManagement.Domain.Shared.Enums
+{
+    /// <summary>
+    /// Implicit values: ExternalProvider is 0 and the default.
+    /// </summary>
+    public enum AuthCodeType
+    {
+        ExternalProvider,
+        Next
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using GalraNo.Common.Models;
+
+namespace GalraNo.UserManagement.Models.Clients
+{
+    /// <summary>
+    /// Workspaces and user groups visible to the caller.
+    /// </summary>
+    public interface IUserGroupClient
+    {
+        /// <summary>
+        /// Takes no company id, so the workspaces are not filtered by a caller-given company.
+        /// </summary>
+        Task<List<UserGroupWorkspaceModel>> GetWorkspacesAsync(CancellationToken cancellationToken = default);
+        /// <summary>
+        /// Get user groups for company with filter
+        /// </summary>
+        Task<QueryList<UserGroupInListModel>> GetUserGroupsAsync(Guid? companyId, string filter, CancellationToken cancellationToken = default);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace GalraNo.UserManagement.Models;
+
+/// <summary>
+/// Names the consent file that is being signed.
+/// </summary>
+public class ConsentSignDto
+{
+    public Guid ConsentFileId { get; set; }
+}

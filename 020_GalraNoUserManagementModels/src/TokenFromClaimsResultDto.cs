@@ -1,0 +1,6 @@
+namespace GalraNo.UserManagement.Models;
+
+public class TokenFromClaimsResultDto
+{
+    public string Token { get; set; }
+}

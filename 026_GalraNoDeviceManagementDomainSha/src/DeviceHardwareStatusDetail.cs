@@ -1,0 +1,34 @@
+namespace GalraNo.DeviceManagement.Domain.Shared.Enums
+{
+    /// <summary>
+    /// Codes are grouped in ranges by hardware kind (0s general, 50s cleaning, 100s printer, 200s
+    /// card dispenser), so new codes belong in their group's range.
+    /// </summary>
+    public enum DeviceHardwareStatusDetail
+    {
+        // General 
+        DeviceInitializationError = 1,
+        CheckDeviceError = 2,
+
+        // Cleaning
+        WarningCleaningRequired = 50,
+        /// <summary>
+        /// The cleaning warning and error are separate codes so one piece of hardware can move from
+        /// warning to error.
+        /// </summary>
+        ErrorCleaningRequired = 51,
+
+        // Printer
+        PrinterPaperNearEnd = 100,
+        PrinterPaperEnd = 101,
+        PrinterPaperJam = 102,
+
+        // Card Dispenser
+        CardDispenserFail = 200,
+        CardDispenserJammed=201,
+        CardDispenserRecycleBinFull = 202,
+        CardDispenserHopperEmpty = 203,
+        CardDispenserHopperAlmostEmpty = 204,
+
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using GalraNo.Common.Models.Interfaces;
+
+namespace GalraNo.EventsManagement.Abstractions.Models;
+
+public class ReceptionDto : ReceptionPropertiesDto
+{
+    public Guid Id { get; set; }
+}

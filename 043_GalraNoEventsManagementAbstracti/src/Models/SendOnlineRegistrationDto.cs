@@ -1,0 +1,10 @@
+using System;
+
+namespace GalraNo.EventsManagement.Abstractions.Models;
+
+public class SendOnlineRegistrationDto
+{
+    public Guid EventId { get; set; }
+
+    public Guid VisitorId { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace GalraNo.EventsManagement.Abstractions.Models;
+
+public class UpdateVisitorDto : VisitorPropertiesDto
+{
+}

@@ -1,0 +1,8 @@
+namespace GalraNo.EventsManagement.Abstractions.Models;
+
+public class VisitorBadgeDto
+{
+    public string ErrorMessage { get; set; }
+
+    public string BadgeText { get; set; }
+}

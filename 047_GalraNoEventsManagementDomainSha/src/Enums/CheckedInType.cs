@@ -1,0 +1,13 @@
+namespace GalraNo.EventsManagement.Domain.Shared.Enums
+{
+    /// <summary>
+    /// Zero means not checked in. Every other value names how the check-in happened.
+    /// </summary>
+    public enum CheckedInType
+    {
+        NotCheckedIn = 0,
+        Manual = 1,
+        Kiosk = 2,
+        Auto = 3
+    }
+}

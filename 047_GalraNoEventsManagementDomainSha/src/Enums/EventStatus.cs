@@ -1,0 +1,10 @@
+namespace GalraNo.EventsManagement.Domain.Shared.Enums
+{
+    /// <summary>
+    /// Starts at 1, so default(EventStatus) is not a named status.
+    /// </summary>
+    public enum EventStatus
+    {
+        Upcoming = 1, Running = 2, Finished = 3
+    }
+}

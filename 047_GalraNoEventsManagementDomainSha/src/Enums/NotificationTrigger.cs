@@ -1,0 +1,11 @@
+namespace GalraNo.EventsManagement.Domain.Shared.Enums
+{
+    /// <summary>
+    /// None, being 0, is the default value.
+    /// </summary>
+    public enum NotificationTrigger
+    {
+        None,
+        ManualCheckIn,
+    }
+}

@@ -1,0 +1,8 @@
+namespace RALDATIA.Messages;
+
+/// <summary>
+/// Carries no data; announces that device variables have changed.
+/// </summary>
+public class DeviceVariablesChangedMessage
+{
+}

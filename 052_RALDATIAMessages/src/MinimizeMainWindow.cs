@@ -1,0 +1,11 @@
+namespace RALDATIA.Messages;
+
+/// <summary>
+/// Request to minimise the main window; it carries no data.
+/// </summary>
+public class MinimizeMainWindow
+{
+    public MinimizeMainWindow()
+    {
+    }
+}

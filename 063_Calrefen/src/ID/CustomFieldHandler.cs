@@ -1,0 +1,7 @@
+namespace Calrefen.ID
+{
+    /// <summary>
+    /// Callback that receives one read or error field.
+    /// </summary>
+    public delegate void CustomFieldHandler(Field datainfo);
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace GalraNo.ProjectManagement.Abstractions.Models
+{
+    public class CopyPlaylistDto
+    {
+        /// <summary>
+        /// Null when no destination company is given.
+        /// </summary>
+        public Guid? DestinationCompanyId { get; set; }
+    }
+}

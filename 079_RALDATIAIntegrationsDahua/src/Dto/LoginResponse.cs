@@ -1,0 +1,7 @@
+namespace RALDATIA.Integrations.Dahua.Dto
+{
+    public class LoginResponse
+    {
+        public int KeepAliveInterval { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RALDATIA.Agent.Shared.Enums;
+
+public enum AccessProvider
+{
+    /// <summary>
+    /// Lists the supported access control providers.
+    /// </summary>
+    Dahua
+}

@@ -1,0 +1,11 @@
+namespace RALDATIA.Agent.Shared.Enums;
+
+public enum VoucherProvider
+{
+    /// <summary>
+    /// Lists the supported voucher providers.
+    /// </summary>
+    Cisco,
+    ExtremeCloudIq,
+    Lancom
+}

@@ -1,0 +1,39 @@
+using RALDATIA.Common;
+
+namespace RALDATIA.Devices.Shared;
+
+/// <summary>
+/// Dispenser health; Ok is 1 and zero means unknown.
+/// </summary>
+public enum CardDispenserStatus
+{
+	[EnumDescription("Unknown")]
+	Unknown = 0,
+
+	[EnumDescription("OK")]
+	Ok = 1,
+
+	[EnumDescription("Fail")]
+	Fail = 2,
+
+	[EnumDescription("Jammed")]
+	Jammed = 3,
+
+	[EnumDescription("Recycle bin is full")]
+	RecycleBinFull = 4,
+
+	[EnumDescription("Hopper is empty")]
+	HopperEmpty = 5,
+
+	[EnumDescription("Hopper is almost empty")]
+	HopperAlmostEmpty = 6,
+
+	[EnumDescription("Warning: cleaning is recommended")]
+	WarningCleaningRequired = 7,
+
+	[EnumDescription("Error: cleaning is required")]
+	ErrorCleaningRequired = 8,
+
+	[EnumDescription("Not connected")]
+	NotConnected = 9
+}

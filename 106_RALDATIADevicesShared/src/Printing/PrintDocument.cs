@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace RALDATIA.Devices.Shared.Printing;
+
+/// <summary>
+/// A receipt page as a list of lines; PrintLines builds a new array on each read.
+/// </summary>
+public class PrintDocument : List<PrintLine>
+{
+	public PrintLine[] PrintLines => ToArray();
+	
+	public PrintDocument(PrintLine[] lines)
+	{
+		AddRange(lines);
+	}
+}
