@@ -546,7 +546,7 @@ namespace DemoCybeNix
             // The casts from SelectedItem run on the UI thread before the worker starts, so an
             // empty combo throws here rather than inside the try block.
             settings.SearchArea = (CybeNix.SearchArea)comboBoxSearchROIroinum.SelectedItem;
-            settings.nCis = (CybeNix.CISReader)comboBoxSearchROIncis.SelectedItem;
+            settings.CisReader = (CybeNix.CISReader)comboBoxSearchROIncis.SelectedItem;
             settings.BarcodeToSearch = (CybeNix.NumberOfBarcodesToSearch)comboBoxSearchROInbarcode.SelectedItem;
             // The casts to UInt16 wrap instead of clamping. A typed 70000 becomes 4464 and -1
             // becomes 65535. Text that does not parse has already become 0.

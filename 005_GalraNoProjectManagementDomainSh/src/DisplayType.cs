@@ -9,6 +9,10 @@ namespace GalraNo.ProjectManagement.Domain.Shared
 
         Center,
 
-        Adjust
+        Adjust,
+
+        // Names the player uses: Preserve keeps the content's own size, Ratio fits it by aspect.
+        Preserve = Center,
+        Ratio = Adjust
     }
 }

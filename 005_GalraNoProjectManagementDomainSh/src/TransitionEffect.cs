@@ -15,6 +15,13 @@ namespace GalraNo.ProjectManagement.Domain.Shared
 
         SlideDown,
 
-        None
+        None,
+
+        // Names the player uses for the same effects.
+        Up = SlideUp,
+        Down = SlideDown,
+        Left = SlideLeft,
+        Right = SlideRight,
+        ImmediateSwitch = None
     }
 }

@@ -6,6 +6,13 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
     /// </summary>
     public enum  DeviceHardwareStatus
     {
-        NotConnected=0, Ok=1, OkWithWarnings=2, Error=3
+        NotConnected=0, Ok=1, OkWithWarnings=2, Error=3,
+
+        /// <summary>
+        /// The hardware state cannot be told (e.g. card collector full).
+        /// </summary>
+        Unknown = 4,
+        // Name the agent uses for the same status.
+        Warning = OkWithWarnings
     }
 }

@@ -30,5 +30,25 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
         CardDispenserHopperEmpty = 203,
         CardDispenserHopperAlmostEmpty = 204,
 
+        CardDispenserBrokenCard = 205,
+        CardDispenserCardInPresenter = 206,
+        CardDispenserCardInEscrow = 207,
+        // General: no detail known
+        Unknown = 0,
+
+        // Names the agent uses for the same details.
+        UnknownError = CheckDeviceError,
+        InitializationFailure = DeviceInitializationError,
+        PaperLow = PrinterPaperNearEnd,
+        PaperEmpty = PrinterPaperEnd,
+        PaperJam = PrinterPaperJam,
+        CardDispencerHardwareError = CardDispenserFail,
+        CardDispencerJammed = CardDispenserJammed,
+        CardDispencerEmpty = CardDispenserHopperEmpty,
+        CardDispencerEmptyLow = CardDispenserHopperAlmostEmpty,
+        CardDispencerBrokenCard = CardDispenserBrokenCard,
+        CardDispencerCardInPresenter = CardDispenserCardInPresenter,
+        CardDispencerCardInEscrow = CardDispenserCardInEscrow,
+
     }
 }

@@ -44,7 +44,13 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
         PlayWindowStillLostFocus = 2005,
         
         
-        PlayWindowResetLostFocus = 2006
+        PlayWindowResetLostFocus = 2006,
+
+        // Names the agent and the player use for the same events.
+        ApplicationStarted = PlayerStarted,
+        PlayerForeignWindowInForeground = PlayWindowLostFocus,
+        PlayerRepeatedForeignWindows = PlayWindowStillLostFocus,
+        PlayerForgroundWindowRestored = PlayWindowResetLostFocus
         
 
     }

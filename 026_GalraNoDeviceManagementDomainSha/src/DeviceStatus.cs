@@ -25,6 +25,9 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
         /// <summary>
         /// Carries no Display attribute, so it has no localized name.
         /// </summary>
-        Expired = 7
+        Expired = 7,
+
+        // Name the agent uses for the same status.
+        Sleeping = SleepMode
     }
 }

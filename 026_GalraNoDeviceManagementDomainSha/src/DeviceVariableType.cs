@@ -13,6 +13,11 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
         WayFinding=6,
         Application=7,
         DataSource = 8,
-        ScreenFlow = 9
+        ScreenFlow = 9,
+
+        // Names the agent uses for the same kinds.
+        String = Text,
+        Wayfinding = WayFinding,
+        ExternalApplication = Application
     }
 }

@@ -10,6 +10,14 @@ namespace GalraNo.DeviceManagement.Domain.Shared.Enums
         Warning = 3,
         Info = 4,
         Debug = 5,
-        Trace = 6
+        Trace = 6,
+
+        // Names the agent's NLog target uses for the same types.
+        FATAL_ERROR = Errors,
+        ERROR = Errors,
+        INFO = Info,
+        DEBUG = Debug,
+        TRACE = Trace,
+        DEVICE_LOG_EVENT = Events
     }
 }

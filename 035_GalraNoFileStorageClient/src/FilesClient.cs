@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using GalraNo.Common.Client.Extensions;
 using GalraNo.Common.Extensions;
+using GalraNo.Common.Domain.Enums;
 using GalraNo.Common.Models.Helpers;
 using GalraNo.Common.Models.Interfaces;
 using GalraNo.FileStorage.Abstractions;
@@ -46,7 +47,7 @@ namespace GalraNo.FileStorage.Client
         public async Task LoadContentModelsTitles(IContentModel[] contentModels, CancellationToken cancellationToken)
         {
             // Only documents get titles; other content models are left untouched.
-            IContentModel[] fileContentModels = contentModels.Where(x => x.Type == ContentType.Document).ToArray();
+            IContentModel[] fileContentModels = contentModels.Where(x => x.ContentType == ContentType.Document).ToArray();
             // Duplicate ids are removed before the names are requested, and every model with that
             // id gets the same name.
             Guid[] fileIds = fileContentModels.Select(x => x.ContentId).Distinct().ToArray();

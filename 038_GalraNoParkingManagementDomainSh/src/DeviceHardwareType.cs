@@ -10,6 +10,10 @@ namespace GalraNo.ParkingManagement.Domain.Shared.Enums
 
         QrScanner = 1,
 
-        Barrier = 2
+        Barrier = 2,
+
+        // Names the parking plug-in uses for the same kinds.
+        Im = LicensePlateRecognition,
+        Scanner = QrScanner
     }
 }

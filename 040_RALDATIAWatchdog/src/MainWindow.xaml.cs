@@ -16,6 +16,9 @@ public partial class MainWindow
     public MainWindow()
     {
         InitializeComponent();
+        // The window is only ever hidden, so the tray icon (H.NotifyIcon creates it on Loaded) is
+        // created here.
+        MyNotifyIcon.ForceCreate(false);
         Loaded += OnWindowLoaded;
     }
 

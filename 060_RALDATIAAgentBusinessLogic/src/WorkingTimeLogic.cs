@@ -1,6 +1,7 @@
 using System;
 using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Common.Extensions;
+using GalraNo.Common.Extensions;
 using GalraNo.DeviceManagement.Domain.Shared.Enums;
 
 namespace RALDATIA.Agent.BusinessLogic

@@ -26,5 +26,7 @@ namespace Calrefen
         /// DataObject is a standard value
         /// </summary>
         Value = 3,
+
+        Null = Unknown,
     }
 }

@@ -183,7 +183,7 @@ namespace RALDATIA.Autorun
                 var updatedTask = TaskService.Instance.RootFolder.RegisterTaskDefinition(
                     taskName,
                     task.Definition,
-                    TaskCreation.UpdateOrCreate,
+                    TaskCreation.CreateOrUpdate,
                     @"S-1-5-32-545",  // SID of Builtin/User
                     null,
                     TaskLogonType.Group,

@@ -50,7 +50,7 @@ public class PageScan : DocumentScanner<Options>
             global::Calrefen.ID.Api.Initialize();
             if (!infoPrinted)
             {
-                _logger.Trace($"Use IDCollect dll version: {global::Calrefen.ID.Api.DllVersion}");
+                _logger.Trace($"Use IDCollect dll version: {(global::Calrefen.ID.Api.DllVersion)}");
                 _infoPrinted = true;
             }
         }

@@ -27,10 +27,10 @@ namespace RALDATIA.Printers.PP54
         /// device that the file is stored in.
         /// </summary>
         [XmlElement("TicketLogo")]
-        public List<FileObject> TicketLogos { get; set; }
+        public List<FileObject> TicketLogos { get; set; } = new List<FileObject>();
 
         [XmlElement("Font")]
-        public List<FileObject> Fonts { get; set; }
+        public List<FileObject> Fonts { get; set; } = new List<FileObject>();
 
         [XmlAttribute]
         public string LayoutFilePath { get; set; }

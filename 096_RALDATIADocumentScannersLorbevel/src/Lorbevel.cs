@@ -4,6 +4,7 @@ using System.Xml;
 using RALDATIA.Common;
 using RALDATIA.Devices.Common.Devices;
 using RALDATIA.Devices.Shared;
+using RALDATIA.Devices.Shared.Enums;
 using RALDATIA.Devices.Shared.Exceptions;
 using RALDATIA.Devices.Shared.Models;
 using NLog;
@@ -38,6 +39,30 @@ public class Lorbevel : DocumentScanner<Options>
     
     protected override async Task<DeviceOperationResult> InitializeImplementation()
     {
+        if (TryCreateLorbevelReader())
+        {
+            if (!_infoPrinted)
+            {
+                _logger.Trace($"Use Lorbevel SDK version: {_lorbevelReader.Version}");
+                _infoPrinted = true;
+            }
+
+            SetScanSettings();
+
+            if (!_eventsSubscribed)
+            {
+                _lorbevelReader.OnNotificationOptical += OnNotificationOptical;
+                _lorbevelReader.OnNotificationRFID += OnNotificationRfid;
+                _lorbevelReader.OnRFIDRequest += OnRfidRequest;
+                _lorbevelReader.OnResultReady += OnResultReady;
+                _lorbevelReader.OnResultReadyXML += OnResultReadyXml;
+                _lorbevelReader.OnProcessingFinished += OnProcessingFinished;
+                _eventsSubscribed = true;
+            }
+        }
+
+        _initDateTime = DateTime.UtcNow;
+
         var result = await base.InitializeImplementation();
         return result;
     }

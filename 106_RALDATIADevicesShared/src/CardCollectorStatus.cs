@@ -17,5 +17,17 @@ public enum CardCollectorStatus
     Fail = 2,
 
 	[EnumDescription("Not connected")]
-    NotConnected = 3
+    NotConnected = 3,
+
+	[EnumDescription("Near full")]
+	NearFull = 4,
+
+	[EnumDescription("Full")]
+	Full = 5,
+
+	// Names the drivers and callers use for the same statuses.
+	OK = Ok,
+	Ready = Ok,
+	Error = Fail,
+	DeviceAbsent = NotConnected
 }

@@ -20,5 +20,18 @@ public enum CardDispenserCardStatus
 	TakeOutPosition = 3,
 
 	[EnumDescription("Dispensing")]
-	Dispensing = 4
+	Dispensing = 4,
+
+	// Names the drivers and callers use for the same positions.
+	Unknown = NotReady,
+	NoCard = Ready,
+	NoneInDevice = Ready,
+	InMechanism = ReadingPosition,
+	AtInsertPosition = ReadingPosition,
+	OnRollerA = ReadingPosition,
+	OnRollerB = ReadingPosition,
+	OnRollerC = ReadingPosition,
+	ReadyToTakeOut = TakeOutPosition,
+	WaitingForToRemove = TakeOutPosition,
+	Ejected = TakeOutPosition
 }

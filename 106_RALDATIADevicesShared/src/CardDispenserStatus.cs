@@ -35,5 +35,39 @@ public enum CardDispenserStatus
 	ErrorCleaningRequired = 8,
 
 	[EnumDescription("Not connected")]
-	NotConnected = 9
+	NotConnected = 9,
+
+	[EnumDescription("Busy")]
+	Busy = 10,
+
+	[EnumDescription("Broken card")]
+	BrokenCard = 11,
+
+	[EnumDescription("Card in presenter")]
+	CardTakenPresenter = 12,
+
+	[EnumDescription("Card in escrow")]
+	CardTakenEscrow = 13,
+
+	[EnumDescription("Card in guaranty position")]
+	CardInGuaranty = 14,
+
+	// Names the drivers and callers use for the same statuses.
+	OK = Ok,
+	IdleSoftCheck = Ok,
+	HardwareError = Fail,
+	DispenserError = Fail,
+	CardPositionError = Fail,
+	CardDispenserJamIn = Jammed,
+	CardDispenserJamOut = Jammed,
+	RejectBinFull = RecycleBinFull,
+	Empty = HopperEmpty,
+	CassetteIsEmpty = HopperEmpty,
+	EmptyContainer1 = HopperEmpty,
+	EmptyContainer2 = HopperEmpty,
+	NearEnd = HopperAlmostEmpty,
+	CassetteLimitedSupply = HopperAlmostEmpty,
+	OK_CleaningNeeded = WarningCleaningRequired,
+	OK_CleaningError = ErrorCleaningRequired,
+	Offline = NotConnected
 }

@@ -60,5 +60,21 @@ public enum DeviceFunctionalClass
 	PageScanner,
 
 	[EnumDescription("Error device")]
-	ErrorDevice
+	ErrorDevice,
+
+	[EnumDescription("POS")]
+	Pos32,
+
+	[EnumDescription("Device connection")]
+	DeviceConnection,
+
+	// Names the drivers and callers use for the same classes.
+	Barcode = BarcodeScanner,
+	CodeScanner = BarcodeScanner,
+	MonitorWatchdog = Monitor,
+	Dispenser = CardDispenser,
+	CardReader = CardCollector,
+	Display = LedDisplay,
+	WeightMeasuringDevice = WeighingTerminal,
+	Unknown = ErrorDevice
 }

@@ -23,6 +23,20 @@ public class DeviceOperationResult
         FailReason = failReason;
     }
     
+    /// <summary>
+    /// The same result for callers that name the flag "success"; a positional bool picks the
+    /// constructor above.
+    /// </summary>
+    public DeviceOperationResult(bool? success, string? message = null, string? code = null, DeviceOperationFailReason failReason = DeviceOperationFailReason.HardwareFail)
+        : this(success ?? true, message, code, failReason)
+    {
+    }
+
+    public DeviceOperationResult(bool isSuccessful, string? message, DeviceOperationFailReason failReason)
+        : this(isSuccessful, message, null, failReason)
+    {
+    }
+
     public DeviceOperationResult(Enum code) : this(code, null)
     {
         

@@ -73,61 +73,65 @@ public class DeviceFactory : IDeviceFactory, IDisposable
     public async Task<IDevice?> CreateDevice(DeviceConfiguration deviceElement)
     {
         // Returns null instead of throwing for an unknown name, so a missing type becomes an error
-        // device and the build goes on.
-        var deviceType = Type.GetType(deviceElement.TypeName, false);
+        // device and the build goes on. A driver that the runtime does not resolve by name is
+        // looked up among the MEF-discovered device types.
+        var deviceType = Type.GetType(deviceElement.Type, false) ?? FindDeviceType(deviceElement.Type);
 
         if (deviceType is null)
         {
-            var errorMessage = $"Unable to create instance of {deviceElement.TypeName}: TYPE NOT FOUND";
+            var errorMessage = $"Unable to create instance of {deviceElement.Type}: TYPE NOT FOUND";
             _logger.Error(errorMessage);
-            return CreateErrorDevice(deviceElement.ModelName, deviceElement.ManufacturerName, deviceElement.InstanceName, errorMessage);
-        }
-
-        // Create instance of IHost<T>
-        var hostType = typeof(IHost<>);
-
-        // Closes IHost<> over the configured type; a generic argument that breaks the interface's
-        // constraints makes MakeGenericType throw, which this method lets escape.
-        var constructed = hostType.MakeGenericType(deviceType);
-        var instance = Activator.CreateInstance(constructed, null);
-
-        switch (instance)
-        {
-            case null:
-                _logger.Error($"Unable to create instance for {deviceElement.TypeName}: CHANNEL NOT FOUND OR FAILED TO CREATE");
-                return null;
-            // An IHost instance supplies the type to build in place of the configured one; any
-            // other non-null instance keeps the configured type.
-            case IHost host:
-                deviceType = host.GetDeviceType();
-                break;
+            return CreateErrorDevice(deviceElement.Type, string.Empty, deviceElement.InstanceName, errorMessage);
         }
 
         object? deviceObject;
         try
         {
-            deviceObject = _classFactory.CreateInstance(deviceType);
+            deviceObject = _classFactory.Create(deviceType);
         }
         catch (Exception e)
         {
-            _logger.Error($"Unable to create instance of {deviceElement.TypeName}: TYPE NOT FOUND - {e.Message}");
+            _logger.Error($"Unable to create instance of {deviceElement.Type}: TYPE NOT FOUND - {e.Message}");
             return null;
         }
 
-        // An object that is not an IDevice yields a failure result, whose Module is presumably
-        // unset, so such an entry is left out rather than thrown.
-        var generalResult = deviceObject switch
+        // An object that is not an IDevice is left out rather than thrown.
+        if (deviceObject is not IDevice device)
         {
-            IDevice d => await d.ApplyConfigurationAsync(deviceElement),
-            _ => new DeviceOperationResult
-            {
-                Success = false,
-                ErrorMessage = "Invalid device type - IDevice interface required",
-                ErrorCode = DeviceErrorCodes.InvalidDeviceType
-            }
-        };
+            _logger.Error($"Unable to create instance of {deviceElement.Type}: Invalid device type - IDevice interface required");
+            return null;
+        }
 
-        return generalResult.Module;
+        device.Id = deviceElement.Id;
+        device.InstanceName = deviceElement.InstanceName;
+        if (!device.SetConfig(deviceElement.Options))
+        {
+            return CreateErrorDevice(device.ModelName, device.ManufacturerName, deviceElement.InstanceName,
+                $"Unable to configure {deviceElement.InstanceName} ({deviceElement.Type}): invalid options");
+        }
+
+        try
+        {
+            // A failed initialization leaves the device in its failed state; the reset loop retries it.
+            await device.Initialize();
+        }
+        catch (Exception e)
+        {
+            return CreateErrorDevice(device.ModelName, device.ManufacturerName, deviceElement.InstanceName,
+                $"Unable to initialize {deviceElement.InstanceName} ({deviceElement.Type}): {e.Message}");
+        }
+
+        return device;
+    }
+
+    /// <summary>
+    /// Matches "Namespace.Class[, Assembly]" against the discovered device types.
+    /// </summary>
+    private Type? FindDeviceType(string typeName)
+    {
+        if (DevicesTypes == null) Compose();
+        var fullName = typeName.Split(',')[0].Trim();
+        return DevicesTypes?.Select(d => d.Type).FirstOrDefault(t => t.FullName == fullName);
     }
 
     private IDevice? CreateErrorDevice(string modelName, string manufacturerName, string instanceName, string message)

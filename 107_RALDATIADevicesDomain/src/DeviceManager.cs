@@ -137,14 +137,17 @@ namespace RALDATIA.Devices.Domain
 		public async Task<IDevice> AddDevice(DeviceConfiguration deviceConfiguration)
 		{
 			var device = await _deviceFactory.CreateDevice(deviceConfiguration);
-			AddDevice(device);
+			// The factory gives null for an entry it leaves out; such a device is not added.
+			if (device != null)
+				AddDevice(device);
 			return device;
 		}
 
 		public async Task<IDevice> AddAutodetectedDevice(DeviceConfiguration deviceConfiguration)
 		{
 			var device = await _deviceFactory.CreateDevice(deviceConfiguration);
-			AddAutodetectedDevice(device);
+			if (device != null)
+				AddAutodetectedDevice(device);
 			return device;
 		}
 
@@ -478,10 +481,10 @@ namespace RALDATIA.Devices.Domain
 				finally
 				{
 					// The delay runs after every pass, including one that threw, so an error
-					// cannot make the loop spin. A cancelled delay throws out of the finally block
-					// and ends the method.
+					// cannot make the loop spin. A cancelled delay returns early and the check
+					// below ends the loop (a throw here would escape this async void method).
 					if (!cancellationToken.IsCancellationRequested)
-						await Task.Delay(_resetFailedDevicesInterval, cancellationToken);
+						await _resetFailedDevicesInterval.DelayWithTry(cancellationToken);
 				}
 
 				if (cancellationToken.IsCancellationRequested)

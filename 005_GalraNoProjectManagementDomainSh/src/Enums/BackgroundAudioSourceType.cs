@@ -6,6 +6,12 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Enums
     public enum BackgroundAudioSourceType
     {
         File = 1,
-        Stream = 2
+        Stream = 2,
+
+        // Names other callers use for the same sources.
+        Files = File,
+        AudioFiles = File,
+        Media = File,
+        Url = Stream
     }
 }

@@ -6,6 +6,11 @@ namespace GalraNo.UserManagement.Domain.Shared.Enums
     public enum AuthCodeType
     {
         ExternalProvider,
-        Next
+        Next,
+
+        /// <summary>
+        /// Code that carries user name, location, role and feature.
+        /// </summary>
+        UserNameLocationRoleFeature
     }
 }

@@ -32,7 +32,10 @@ namespace GalraNo.UserManagement.Domain.Shared.Enums
         Cancelled = 6,
         Declined = 7,
         Busy = 8,
-        Failed = 9
+        Failed = 9,
+
+        // Name the agent uses for the same status.
+        Connected = Active
     }
 
     /// <summary>

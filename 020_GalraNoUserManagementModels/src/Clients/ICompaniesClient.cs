@@ -58,4 +58,11 @@ namespace GalraNo.UserManagement.Models.Clients
         /// </summary>
         Task<Guid[]> GetChildCompanyIds(Guid parentId, CancellationToken cancellationToken);
     }
+
+    /// <summary>
+    /// Company calls made with an API key. Same calls as <see cref="ICompaniesClient"/>.
+    /// </summary>
+    public interface ICompaniesApiKeyClient : ICompaniesClient
+    {
+    }
 }

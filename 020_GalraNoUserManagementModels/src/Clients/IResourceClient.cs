@@ -22,4 +22,11 @@ namespace GalraNo.UserManagement.Models.Clients
         /// </summary>
         Task UpdateResourceRelationsUsersAndRoles(Guid resourceId, ResourceType resourceType, ResourceRelationType resourceRelationType, Guid[] users, Guid[] roles, CancellationToken cancellationToken);
     }
+
+    /// <summary>
+    /// Resource calls made as the agent. Same calls as <see cref="IResourceClient"/>.
+    /// </summary>
+    public interface IResourceClientAgent : IResourceClient
+    {
+    }
 }

@@ -20,4 +20,18 @@ namespace GalraNo.UserManagement.Models.Clients
         /// </summary>
         Task<QueryList<UserGroupInListModel>> GetUserGroupsAsync(Guid? companyId, string filter, CancellationToken cancellationToken = default);
     }
+
+    /// <summary>
+    /// User group calls made as the agent. Same calls as <see cref="IUserGroupClient"/>.
+    /// </summary>
+    public interface IUserGroupClientAgent : IUserGroupClient
+    {
+    }
+
+    /// <summary>
+    /// User group calls made with an API key. Same calls as <see cref="IUserGroupClient"/>.
+    /// </summary>
+    public interface IUserGroupApiKeyClient : IUserGroupClient
+    {
+    }
 }

@@ -111,4 +111,11 @@ namespace GalraNo.UserManagement.Models.Clients
         /// </summary>
         Task<string> GetToken(ClaimData[] claims, CancellationToken cancellationToken);
     }
+
+    /// <summary>
+    /// User calls made with an API key. Same calls as <see cref="IUserManagementClient"/>.
+    /// </summary>
+    public interface IUsersApiKeyClient : IUserManagementClient
+    {
+    }
 }

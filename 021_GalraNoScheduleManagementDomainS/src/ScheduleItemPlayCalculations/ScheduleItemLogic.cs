@@ -25,7 +25,7 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
             var searchDays = 2;
             for (var i = 1; i < 8; i++)
             {
-                var occurrences = calendar.GetOccurrences(now, now.AddDays(searchDays));
+                var occurrences = calendar.GetOccurrences(new CalDateTime(now)).TakeWhileBefore(new CalDateTime(now.AddDays(searchDays)));
                 var occurrencesArray = occurrences.OrderBy(x => x.Period.StartTime).ToArray();
                 if (occurrencesArray.Any())
                 {
@@ -56,7 +56,7 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
         public static bool ShouldPlay(this IScheduleItem item, DateTime now)
         {
             var calendar = item.MapItem();
-            var occurrences = calendar.GetOccurrences(now, now);
+            var occurrences = calendar.GetOccurrences(new CalDateTime(now)).TakeWhileBefore(new CalDateTime(now));
             return occurrences.Any(x => x.Period.Contains(new CalDateTime(now)));
         }
 
@@ -79,7 +79,7 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
                 ev.End = new CalDateTime(item.StartDateTime.ChangeTime(item.EndDateTime.TimeOfDay));
                 var recurrencyPattern = new RecurrencePattern(MapRecurrence(item.RecurrenceType), item.Interval)
                 {
-                    Until = item.EndDateTime
+                    Until = new CalDateTime(item.EndDateTime)
                 };
                 if (item.RecurrenceType == RecurrenceType.Weekly)
                 {
@@ -94,12 +94,10 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
 
             if (item.DeletedOccurrences != null && item.DeletedOccurrences.Any())
             {
-                var periodList = new PeriodList();
                 foreach (DateTime deletedOccurrence in item.DeletedOccurrences)
                 {
-                    periodList.Add(new Period(new CalDateTime(deletedOccurrence)));
+                    ev.ExceptionDates.Add(new CalDateTime(deletedOccurrence));
                 }
-                ev.ExceptionDates.Add(periodList);
             }
 
             var calendar = new Calendar();
@@ -148,7 +146,7 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
             int searchDays = 2;
             for (var i = 1; i < 8; i++)
             {
-                var occurrences = calendar.GetOccurrences(now, now.AddDays(searchDays));
+                var occurrences = calendar.GetOccurrences(new CalDateTime(now)).TakeWhileBefore(new CalDateTime(now.AddDays(searchDays)));
                 var occurrence = occurrences
                     .FirstOrDefault();
                 if (occurrence != null)
@@ -168,12 +166,12 @@ namespace GalraNo.ScheduleManagement.Domain.Shared.ScheduleItemPlayCalculations
             int searchDays = 2;
             for (var i = 1; i < 8; i++)
             {
-                var occurrences = calendar.GetOccurrences(now, now.AddDays(searchDays));
+                var occurrences = calendar.GetOccurrences(new CalDateTime(now)).TakeWhileBefore(new CalDateTime(now.AddDays(searchDays)));
                 var occurrence = occurrences
                     .FirstOrDefault();
                 if (occurrence != null)
                 {
-                    return occurrence.Period.EndTime.Value;
+                    return occurrence.Period.EffectiveEndTime.Value;
                 }
 
                 searchDays *= 2;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Caching.Memory;
@@ -41,6 +42,61 @@ public class CompanySettingsClientAgent : ICompanySettingsClientAgent
                         .AddParameterIfDefined("settingsKeys", settingsKeys),
                     cancellationToken),
                 new MemoryCacheEntryOptions().SetSlidingExpiration(TimeSpan.FromMinutes(120)));
+    }
+
+    public async Task<T> GetCompanySetting<T>(Guid companyId, string moduleKey, string settingKey, T defaultValue,
+        CancellationToken cancellationToken)
+    {
+        // Single-key request, so it shares the cache entry that the JSON readers and the reset use.
+        var model = await GetCompanyModules(companyId, moduleKey, new[] { settingKey }, cancellationToken);
+        var setting = CompanyModuleSettingsClientAgent.GetSetting(model, moduleKey, settingKey, companyId);
+        return CompanyModuleSettingsClientAgent.ExtractSettingValue(setting, defaultValue);
+    }
+
+    public async Task<T> GetCompanyDeserializedSetting<T>(Guid companyId, string moduleKey, string settingKey,
+        CancellationToken cancellationToken) where T : class
+    {
+        try
+        {
+            return await GetCompanyDeserializedSettingInternal<T>(companyId, moduleKey, settingKey, cancellationToken);
+        }
+        catch (Exception e)
+        {
+            throw new InvalidOperationException($"Can't deserialize settings for company {companyId}. Message: {e.Message}", e);
+        }
+    }
+
+    public async Task<T> TryGetCompanyDeserializedSetting<T>(Guid companyId, string moduleKey, string settingKey, T defaultValue,
+        CancellationToken cancellationToken) where T : class
+    {
+        try
+        {
+            return await GetCompanyDeserializedSettingInternal<T>(companyId, moduleKey, settingKey, cancellationToken);
+        }
+        catch
+        {
+            return defaultValue;
+        }
+    }
+
+    public void ResetCompanySettingsCache(Guid companyId, string moduleKey, string settingKey)
+    {
+        _memoryCache.Reset(GetKey(companyId, moduleKey, new[] { settingKey }));
+    }
+
+    private async Task<T> GetCompanyDeserializedSettingInternal<T>(Guid companyId, string moduleKey, string settingKey,
+        CancellationToken cancellationToken) where T : class
+    {
+        var model = await GetCompanyModules(companyId, moduleKey, new[] { settingKey }, cancellationToken);
+        var jsonString = CompanyModuleSettingsClientAgent.GetSetting(model, moduleKey, settingKey, companyId)?.Value;
+
+        // An absent or empty value returns null instead of throwing.
+        if (string.IsNullOrEmpty(jsonString))
+        {
+            return null;
+        }
+
+        return JsonSerializer.Deserialize<T>(jsonString, JsonSerializerOptions.Web);
     }
 
     private static string GetKey(Guid? companyId, string moduleKey, string[] settingsKeys)

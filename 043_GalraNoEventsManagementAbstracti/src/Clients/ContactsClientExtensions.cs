@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using GalraNo.Common.Models;
 using GalraNo.Common.Models.Dto;
-using GalraNo.Common.Models.Extensions;
 using GalraNo.Common.Models.Helpers;
 using GalraNo.Common.Models.Interfaces;
 using GalraNo.EventsManagement.Abstractions.Models;

@@ -37,4 +37,18 @@ namespace GalraNo.EventsManagement.Abstractions.Clients
         /// </summary>
         Task<ContactNameDto[]> GetNames(Guid[] ids, CancellationToken cancellationToken);
     }
+
+    /// <summary>
+    /// Contact calls made as the agent. Same calls as <see cref="IContactsClient"/>.
+    /// </summary>
+    public interface IContactsClientAgent : IContactsClient
+    {
+    }
+
+    /// <summary>
+    /// Contact calls made with an API key. Same calls as <see cref="IContactsClient"/>.
+    /// </summary>
+    public interface IContactsApiKeyClient : IContactsClient
+    {
+    }
 }

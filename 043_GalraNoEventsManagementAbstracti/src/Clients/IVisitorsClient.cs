@@ -54,4 +54,18 @@ namespace GalraNo.EventsManagement.Abstractions.Clients
         /// </summary>
         Task<VisitorNameDto[]> GetNames(Guid[] ids, bool includeDeleted = false, CancellationToken cancellationToken = default);
     }
+
+    /// <summary>
+    /// Visitor calls made as the agent. Same calls as <see cref="IVisitorsClient"/>.
+    /// </summary>
+    public interface IVisitorsClientAgent : IVisitorsClient
+    {
+    }
+
+    /// <summary>
+    /// Visitor calls made with an API key. Same calls as <see cref="IVisitorsClient"/>.
+    /// </summary>
+    public interface IVisitorsApiKeyClient : IVisitorsClient
+    {
+    }
 }

@@ -17,4 +17,11 @@ namespace GalraNo.EventsManagement.Abstractions.Clients
 
         Task DeleteItems(Guid[] itemsIds, CancellationToken cancellationToken);
     }
+
+    /// <summary>
+    /// Visitors queue calls made with an API key. Same calls as <see cref="IVisitorsQueuesClient"/>.
+    /// </summary>
+    public interface IVisitorsQueuesApiKeyClient : IVisitorsQueuesClient
+    {
+    }
 }

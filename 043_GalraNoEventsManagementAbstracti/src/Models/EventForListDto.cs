@@ -77,6 +77,12 @@ public class EventForListDto : IModelWithId
 
     public Guid[] BookingsIds { get; set; }
 
+    /// <summary>
+    /// The booking ids joined into one string, so a "like" text filter can search them
+    /// (EventsClientExtensions.GetEventForBooking).
+    /// </summary>
+    public string BookingsIdsString { get; set; }
+
     public ContactForEventListDto DeputyOrganizer { get; set; }
 
     public ApprovalStatus ApprovalStatus { get; set; }

@@ -8,6 +8,9 @@ namespace GalraNo.EventsManagement.Domain.Shared.Enums
         NotCheckedIn = 0,
         Manual = 1,
         Kiosk = 2,
-        Auto = 3
+        Auto = 3,
+
+        // Name other callers use for the same type.
+        Manually = Manual
     }
 }

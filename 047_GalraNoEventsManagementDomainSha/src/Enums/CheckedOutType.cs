@@ -8,6 +8,10 @@ namespace GalraNo.EventsManagement.Domain.Shared.Enums
         NotCheckedOut = 0,
         Manual = 1,
         Kiosk = 2,
-        Auto = 3
+        Auto = 3,
+
+        // Names other callers use for the same types.
+        Manually = Manual,
+        System = Auto
     }
 }

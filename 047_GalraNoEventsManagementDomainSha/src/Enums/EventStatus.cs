@@ -5,6 +5,9 @@ namespace GalraNo.EventsManagement.Domain.Shared.Enums
     /// </summary>
     public enum EventStatus
     {
-        Upcoming = 1, Running = 2, Finished = 3
+        Upcoming = 1, Running = 2, Finished = 3,
+
+        // Names other callers use for the same statuses.
+        New = Upcoming, Live = Running
     }
 }

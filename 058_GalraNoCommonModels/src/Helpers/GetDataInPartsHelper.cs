@@ -13,7 +13,7 @@ namespace GalraNo.Common.Models.Helpers
     public static class GetDataInPartsHelper
     {
         public static async Task<T[]> GetDataInParts<T>(
-            Guid[] ids,
+            this Guid[] ids,
             Func<Guid[], Task<T[]>> actionPart)
         {
             if (!ids.Any())

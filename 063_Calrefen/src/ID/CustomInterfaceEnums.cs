@@ -51,5 +51,7 @@ namespace Calrefen.ID
         /// Multi sided document where both sides has been read.
         /// </summary>
         DoubleSided = 4,
+        NOT_VALID = Failed,
+        COMPLETE = DoubleSided,
     }
 }

@@ -21,6 +21,7 @@ namespace Calrefen.ID
         /// <summary>
         /// Validation performed.
         /// </summary>
-        Validation = 2
+        Validation = 2,
+        NoEvent = None
     }
 }

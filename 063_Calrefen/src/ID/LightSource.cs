@@ -24,5 +24,9 @@ namespace Calrefen.ID
         /// Ultraviolet light (dark room)
         /// </summary>
         Ultraviolet = 2,
+
+        INFRARED = Infrared,
+        VISIBLE = Visible,
+        ULTRAVIOLET = Ultraviolet,
     }
 }

@@ -39,5 +39,7 @@ namespace Calrefen.ID
         /// All log messages are given to the delegate
         /// </summary>
         Trace = 5,
+
+        None = Off,
     }
 }

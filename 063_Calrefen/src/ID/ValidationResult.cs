@@ -24,5 +24,7 @@ namespace Calrefen.ID
         /// validation failed.
         /// </summary>
         Failed = 3,
+
+        NotChecked = Unknown,
     }
 }

@@ -253,7 +253,11 @@ namespace RALDATIA.Devices.Common.Devices
                 return new DeviceOperationResult(false, message);
             }
         }
-        protected abstract Task<DeviceOperationResult> CardGiveOutImplementation();
+        /// <summary>
+        /// Dispensing brings the next card to the reader; devices with their own dispense step
+        /// override this.
+        /// </summary>
+        protected virtual Task<DeviceOperationResult> CardGiveOutImplementation() => RepositionCardToReadWithDelay();
 
         protected abstract Task<DeviceOperationResult> TakeCardOutImplementation();
 

@@ -2,9 +2,7 @@ using System;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
-using RALDATIA.Devices.Common.Utility;
 using RALDATIA.Devices.Shared;
-using RALDATIA.Messages.DeviceDiagnostics;
 
 namespace RALDATIA.Devices.Common.Devices
 {

@@ -97,6 +97,34 @@ public abstract class DeviceBase<T> : ObservableObject, IDevice where T : new()
 
     protected virtual bool ConfigIsRequired => false;
 
+    /// <summary>
+    /// The operation a busy device is running; set with the three-argument SetState.
+    /// </summary>
+    public DeviceOperationState OperationState { get; private set; }
+
+    protected void SetState(DeviceState state, string message, DeviceOperationState operationState)
+    {
+        OperationState = operationState;
+        SetState(state, message);
+    }
+
+    /// <summary>
+    /// Raised when a device operation finishes, with the operation, its data and its result.
+    /// </summary>
+    public event Action<IDevice, DeviceOperationState, string, DeviceOperationResult> OperationCompleted;
+
+    protected void RaiseCompleted(DeviceOperationState operationState, string data, DeviceOperationResult result)
+    {
+        OperationCompleted?.Invoke(this, operationState, data, result);
+    }
+
+    protected virtual bool CanPrintImage() => false;
+
+    /// <summary>
+    /// Reinitialization by DeviceManager is logged at Info unless a device asks for Debug.
+    /// </summary>
+    public virtual bool LogReinitializationAsDebug => false;
+
     #endregion
 
     #region IDevice Members
@@ -195,6 +223,28 @@ public abstract class DeviceBase<T> : ObservableObject, IDevice where T : new()
         }
 
         return res;
+    }
+
+    /// <summary>
+    /// Used by DeviceManager's reset loop: a device that requires release is released first, and
+    /// exceptions come back as a failed result.
+    /// </summary>
+    public virtual async Task<DeviceOperationResult> TryInitialize()
+    {
+        try
+        {
+            if (State == DeviceState.RequireRelease)
+            {
+                await Release();
+            }
+
+            return await Initialize();
+        }
+        catch (Exception e)
+        {
+            _logger.Error(e, "Device initialization error");
+            return new DeviceOperationResult(false, e.Message);
+        }
     }
 
     protected virtual Task<DeviceOperationResult> InitializeImplementation()
@@ -306,7 +356,7 @@ public abstract class DeviceBase<T> : ObservableObject, IDevice where T : new()
             return new DeviceOperationResult(
                 false,
                 $"Device '{e.DeviceFunctionalClass}' not found.",
-                ErrorConstants.Common.Exception.GetCode());
+                ErrorConstants.Common.DeviceNotFound.GetCode());
         }
         catch (Exception e)
         {
@@ -331,7 +381,7 @@ public abstract class DeviceBase<T> : ObservableObject, IDevice where T : new()
                 default!,
                 false,
                 $"Device '{e.DeviceFunctionalClass}' not found.",
-                ErrorConstants.Common.Exception.GetCode());
+                ErrorConstants.Common.DeviceNotFound.GetCode());
         }
         catch (Exception e)
         {

@@ -7,7 +7,6 @@ using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Enums;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.Devices.Shared.Models;
-using RALDATIA.Devices.Shared.Models.DocumentScanner;
 using NLog;
 
 namespace RALDATIA.Devices.Common.Devices;

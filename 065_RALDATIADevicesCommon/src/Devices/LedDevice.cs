@@ -2,7 +2,6 @@ using System.Drawing;
 using RALDATIA.Devices.Shared.Interfaces;
 using NLog;
 using RALDATIA.Common.Extensions;
-using RALDATIA.Common.Enums;
 using RALDATIA.Devices.Shared;
 
 #pragma warning disable CS4014

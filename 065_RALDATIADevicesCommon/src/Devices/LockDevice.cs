@@ -1,6 +1,5 @@
 using RALDATIA.Devices.Shared.Interfaces;
 using PubSub;
-using RALDATIA.Common.Enums;
 using NLog;
 using System.Text.Json;
 using RALDATIA.Devices.Common.Models;

@@ -126,7 +126,7 @@ namespace VirtualKeyboardLibrary
                                 AdjustPosition(cmd.Param);
                                 _keyboard.Show();
                                 break;
-                            case RALDATIA.Agent.Shared.Models.ControlVkCommandType.Hide:
+                            case RALDATIA.Agent.Shared.Models.ControlVkCommandType.Close:
                                 _keyboard?.Close();
                                 break;
                             case RALDATIA.Agent.Shared.Models.ControlVkCommandType.Expand:

@@ -25,7 +25,7 @@ namespace GalraNo.Common.Extensions
         /// Throws for text the type's converter cannot parse; for a reference type a null
         /// conversion result passes the cast.
         /// </summary>
-        public static T Convert<T>(string value)
+        public static T Convert<T>(this string value)
         {
             return (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(value);
         }

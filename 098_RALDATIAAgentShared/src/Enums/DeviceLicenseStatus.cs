@@ -8,5 +8,18 @@ public enum DeviceLicenseStatus
     NoLicense,
     Expired,
     ExpireSoon,
-    Activated
+    Activated,
+    MustUpdate,
+
+    // Names the callers use. The player stops at or below NotAssigned (068), so a missing or
+    // expired licence stops playback and a valid one plays; preview needs a valid licence.
+    NotConfigured = NoLicense,
+    NotFound = NoLicense,
+    NotAssigned = Expired,
+    AlreadyExpired = Expired,
+    ExpiredInSoon = ExpireSoon,
+    ExpiresSoon = ExpireSoon,
+    PlayerLicenseOnly = ExpireSoon,
+    Ok = Activated,
+    FullPlayerLicense = Activated,
 }

@@ -6,5 +6,6 @@ public enum DeviceStatus
     /// Lists the coarse device states.
     /// </summary>
     Ok,
-    Error
+    Error,
+    Operational = Ok
 }

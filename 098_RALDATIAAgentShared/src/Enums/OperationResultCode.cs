@@ -7,5 +7,10 @@ public enum OperationResultCode
     /// </summary>
     Undefined,
     Ok,
-    KnownError
+    KnownError,
+
+    // The message holds the error code the server returned (110 ConfirmActivation), which 077
+    // reads as the firmware-mismatch resource key.
+    CustomErrorCode = KnownError,
+    FirmwareVersionMismatch = KnownError
 }

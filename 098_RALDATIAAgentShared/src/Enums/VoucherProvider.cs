@@ -7,5 +7,9 @@ public enum VoucherProvider
     /// </summary>
     Cisco,
     ExtremeCloudIq,
-    Lancom
+    Lancom,
+
+    // Names 056 VoucherManager uses.
+    CiscoIse = Cisco,
+    ExtremeCloud = ExtremeCloudIq
 }

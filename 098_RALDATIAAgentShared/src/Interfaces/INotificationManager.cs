@@ -1,5 +1,3 @@
-using GalraNo.DeviceManagement.Domain.Shared.Dto;
-using GalraNo.DeviceManagement.Domain.Shared.ReportModels.Enums;
 
 namespace RALDATIA.Agent.Shared.Interfaces;
 

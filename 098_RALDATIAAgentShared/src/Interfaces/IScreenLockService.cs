@@ -12,7 +12,7 @@ namespace RALDATIA.Agent.Shared.Interfaces
         /// Locks the given window.
         /// </summary>
         /// <param name="window">window to lock.</param>
-        void Lock(UI.ILockableWindow window);
+        void Lock(UI.Common.ILockableWindow window);
 
         /// <summary>
         /// Unlocks currently locked window.

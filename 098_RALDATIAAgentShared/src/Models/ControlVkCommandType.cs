@@ -15,5 +15,13 @@ namespace RALDATIA.Agent.Shared.Models
         AdjustPosition,
         Exit,
         Test,
+
+        // Names the keyboard process (069) reads for the same commands.
+        Show = Create,
+        Expand = Open,
+        Collapse = Hide,
+        SwitchLang = SetLanguage,
+        ChangeTheme = SetTheme,
+        VkSimpleStart = Test,
     }
 }

@@ -6,6 +6,9 @@ namespace RALDATIA.Agent.Shared.Models
     public enum Movable
     {
         Docked,
-        Floating
+        Floating,
+
+        // Name the keyboard process (069) reads.
+        Fixed = Docked
     }
 }

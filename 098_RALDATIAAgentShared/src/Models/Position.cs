@@ -6,6 +6,9 @@ namespace RALDATIA.Agent.Shared.Models
     public enum Position
     {
         Bottom,
-        Top
+        Top,
+
+        // Name the keyboard process (069) reads: it passes Left as its "isBottom" flag.
+        Left = Bottom
     }
 }

@@ -40,4 +40,36 @@ public enum ContentType
     /// Image, Video, PowerPoint and File form ContentTypeHelper.FilesContentTypes.
     /// </summary>
     File = 10,
+
+    /// <summary>
+    /// Report, stream and external content: kinds with no own player.
+    /// </summary>
+    Report = 11,
+    Stream = 12,
+    External = 13,
+
+    /// <summary>
+    /// Schedule item that leaves a module.
+    /// </summary>
+    ModuleExit = 14,
+
+    /// <summary>
+    /// Event-solution content, downloaded as one file.
+    /// </summary>
+    EventSolution = 15,
+
+    /// <summary>
+    /// Nothing to play (out of working hours, no schedule item).
+    /// </summary>
+    Unknown = 16,
+
+    // Names other callers use for the same kinds.
+    Showboard = ShowBoard,
+    Content = ShowBoard,
+    Presentation = Project,
+    Discovery = Playlist,
+    Graph = Image,
+    Web = WebObject,
+    Media = File,
+    Document = File,
 }

@@ -11,5 +11,10 @@ public enum FolderType
     Shared = 3,
     ExternalStoragesRoot = 4,
     ExternalStorage = 5,
-    FolderInExternalStorage = 6
+    FolderInExternalStorage = 6,
+
+    /// <summary>
+    /// A user's own folder: the plain folder kind (070 ContentFolderDto default).
+    /// </summary>
+    User = Folder
 }

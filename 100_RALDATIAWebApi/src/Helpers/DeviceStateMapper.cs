@@ -9,7 +9,7 @@ namespace RALDATIA.WebApi.Helpers
         /// Only DeviceState.Initialized counts as operational; every other state, including any
         /// added later, reports Error.
         /// </summary>
-        public static DeviceStatus Map(DeviceState state)
+        public static DeviceStatus Map(this DeviceState state)
         {
             return state == DeviceState.Initialized
                 ? DeviceStatus.Operational

@@ -9,7 +9,7 @@ public class PrintDocument : List<PrintLine>
 {
 	public PrintLine[] PrintLines => ToArray();
 	
-	public PrintDocument(PrintLine[] lines)
+	public PrintDocument(params PrintLine[] lines)
 	{
 		AddRange(lines);
 	}

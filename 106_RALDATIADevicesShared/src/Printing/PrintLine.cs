@@ -14,7 +14,7 @@ public class PrintLine : List<PrintText>
 		
 	}
 	
-	public PrintLine(PrintText[] lines)
+	public PrintLine(params PrintText[] lines)
 	{
 		AddRange(lines);
 	}

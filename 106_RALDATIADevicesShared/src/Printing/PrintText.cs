@@ -17,7 +17,7 @@ public class PrintText
 	
 	public int? AlignRight { get; }
 
-	public PrintText(string? text, bool bold, bool doubleHeight, bool doubleWidth, bool center, int? alignRight)
+	public PrintText(string? text, bool bold = false, bool doubleHeight = false, bool doubleWidth = false, bool center = false, int? alignRight = null)
 	{
 		Text = text;
 		Bold = bold;

@@ -15,7 +15,7 @@ using Custom.PP54SM.Communication;
 
 namespace App.Logging
 {
-    internal sealed class SharedHelpers
+    internal sealed partial class SharedHelpers
     {
         [SecuritySafeCritical]
         internal static string ToUpperString<T>(T value, short keyLow, char keyHigh) where T : class

@@ -7,7 +7,7 @@ namespace App.Logging
     /// fields and some in the embedded `status` object. Callers read and write them through the
     /// Is/Set pairs, and ParseStatus fills them from a reply.
     /// </summary>
-    internal sealed class StatusFlags
+    internal sealed partial class StatusFlags
     {
         private bool ready = false;
         private bool connected = false;

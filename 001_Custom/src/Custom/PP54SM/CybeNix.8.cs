@@ -50,7 +50,9 @@ namespace Custom.PP54SM
 
             REAR_EJECT              = 0x32,
 
-            BOTTOM_EJECT            = 0x33
+            BOTTOM_EJECT            = 0x33,
+
+            FORWARD                 = FRONTAL_EJECT
         };
 
         public enum ParkChannel : int
@@ -68,6 +70,8 @@ namespace Custom.PP54SM
         {
             FRONTAL_PRESENTATION    = 0x30,
 
+            DEFAULT                 = FRONTAL_PRESENTATION,
+
             FRONTAL_EJECT           = 0x31,
 
             REAR_EJECT              = 0x32,
@@ -79,7 +83,11 @@ namespace Custom.PP54SM
         {
             NO_FEED                 = 0x30,
 
-            FEED                    = 0x31
+            FEED                    = 0x31,
+
+            NO                      = NO_FEED,
+
+            YES                     = FEED
         };
 
         public enum FeederNumber : int
@@ -100,7 +108,9 @@ namespace Custom.PP54SM
         {
             NORMAL                      = 0x30,
 
-            DEG180_ROTATED              = 0x31
+            DEG180_ROTATED              = 0x31,
+
+            PORTRAIT                    = NORMAL
         };
 
         public enum ClearLCDMode : int
@@ -186,6 +196,8 @@ namespace Custom.PP54SM
         public enum NumberOfBarcodesToSearch : int
         {
             ONE_BARCODE = 1,
+
+            ONE = ONE_BARCODE,
 
             TWO_BARCODES = 2,
 

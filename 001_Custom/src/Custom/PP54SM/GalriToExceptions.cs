@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel;
 using App.Logging;
+using ByteConverter = App.Logging.ByteConverter;
 
 /*! @file */
 
@@ -181,7 +182,7 @@ namespace Custom.PP54SM
 
     /// <summary> CybeNixException exception Class</summary>
     /// Date: 20/06/2025
-    public class CybeNixException : System.Exception
+    public partial class CybeNixException : System.Exception
     {
         private CybeNixError errorCode;
         /// <summary>Returns the error code of the exception</summary>

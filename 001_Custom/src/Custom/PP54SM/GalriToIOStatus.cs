@@ -6,7 +6,7 @@ namespace Custom.PP54SM
     /// Decodes a two-byte I/O status: byte 0 carries the input lines, byte 1 the output lines, one
     /// bit per line starting at bit 0.
     /// </summary>
-    public class GalriToIOStatus
+    public partial class GalriToIOStatus
     {
         #region Constructor
         

@@ -3,7 +3,7 @@ namespace Custom.PP54SM
     /// <summary>
     /// Obtiene el estado actual
     /// </summary>
-    public class GalriToStatus
+    public partial class GalriToStatus
     {
         #region  ------------------- CONSTRUCTOR --------------------------
 

@@ -13,7 +13,7 @@ namespace GalraNo.UserManagement.Client.Extensions
         /// </summary>
         private static Models.CompanyModuleSettingDto GetCompanyCompanyModulesSetting(this ICompanySettingsClientAgent manager, string moduleKey, string settingKey, Guid companyId)
         {
-            var t = manager.GetCompanyModules(companyId, moduleKey, new[] { settingKey });
+            var t = manager.GetCompanyModules(companyId, moduleKey, new[] { settingKey }, CancellationToken.None);
             // Blocks the calling thread until the fetch finishes, so this helper is synchronous.
             Task.WaitAll(t);
             if (t.Status == TaskStatus.Faulted) throw new InvalidOperationException("Company settings loading failed.");

@@ -9,4 +9,9 @@ public enum ContentPlayType
     ScreenSaver = 1,
     PriorityContent = 2,
     Preview = 3,
+
+    // Names the agent's scheduler uses for the same play types.
+    Scheduled = Standard,
+    FullScreen = ScreenSaver,
+    FullScreenPriority = PriorityContent,
 }

@@ -6,4 +6,9 @@ namespace GalraNo.Common.Domain.Abstractions.Enums;
 public enum OrderItemType
 {
     PlaylistItem = 0,
+
+    /// <summary>
+    /// Played with no order item of its own (the player passes the parent playlist item id).
+    /// </summary>
+    None = 1,
 }

@@ -21,6 +21,9 @@ namespace Custom.ChameleonCSharpWrapperE
     public enum CuResult : ulong
     {
         OK = 0,
+        Ok = OK,
+        Success = OK,
+        CyInterface_Success = OK,
         NotInitialized = 0x00010100,
         AlreadyInitialized = 0x00010200,
         DecoderNotSupported = 0x00010300,
@@ -102,6 +105,7 @@ namespace Custom.ChameleonCSharpWrapperE
         eChameleonFeatures_EnableScanner = 0x00000001,
         eChameleonFeatures_EnablePrinter = 0x00000002,
         eChameleonFeatures_EnableDecoder = 0x00000004,
+        CHAMELEONAPI_FEATURES_USE_LIBRARY_DEVICE_SCAN_TASK = eChameleonFeatures_EnableScanner,
     };
 
     public enum eDeviceModel : ulong
@@ -124,6 +128,7 @@ namespace Custom.ChameleonCSharpWrapperE
         ETHWIFI = 1,
         USB_AND_ETHWIFI = 2,
         ALL_PORTS = 255,
+        CC_COMM_PORT_USB = USB,
     };
 
     /// <summary>
@@ -147,7 +152,11 @@ namespace Custom.ChameleonCSharpWrapperE
         Color24bpp = 0x618,
         ColorAndUltraviolet24bpp = 0x718,
         Grey16bpp = 0x610,
-        Color48bpp = 0x630
+        Color48bpp = 0x630,
+
+        EImageColorDepth_BlackWhite = BlackAndWhite,
+        EImageColorDepth_GrayscaleScan = Grey8bpp,
+        EImageColorDepth_24BitsColor = Color24bpp
     };
 
     public enum ImageChannel : ulong
@@ -171,7 +180,8 @@ namespace Custom.ChameleonCSharpWrapperE
         TIFF_COMP_CCITT4 = 6,
         TIFF_COMP_CCITT3 = 7,
         PNG = 8,
-        JPEG_NATIVE = 9
+        JPEG_NATIVE = 9,
+        EImageFileFormat_Jpeg = JPEG
     };
 
     /// <summary>
@@ -197,7 +207,9 @@ namespace Custom.ChameleonCSharpWrapperE
         eLog_Output_FileSystem = 0x10,
         eLog_Output_StdOut = 0x20,
         eLog_Output_OS = 0x40,
-        eLog_Features_Backup = 0x100
+        eLog_Features_Backup = 0x100,
+        CU_WRKPRM_LOG_BITMAP_DEBUG_DEV = eLog_Enable_Images,
+        CU_WRKPRM_LOG_BITMAP_CHAMELEONAPI = eLog_Enable_Images
     }
 
     /// <summary>
@@ -231,7 +243,9 @@ namespace Custom.ChameleonCSharpWrapperE
         CU_LOG_FUNCTION = 5,
         CU_LOG_DEBUG = 6,
         CU_LOG_DEEP_DEBUG = 7,
-        CU_LOG_MAXIMUM = 7
+        CU_LOG_MAXIMUM = 7,
+        NONE = CU_LOG_DISABLED,
+        INFO = CU_LOG_INFO
     };
 
     /// <summary>
@@ -254,13 +268,17 @@ namespace Custom.ChameleonCSharpWrapperE
         LEVEL1 = 0x01,
         LEVEL2 = 0x02,
         LEVEL3 = 0x03,
-        LEVEL4 = 0x04
+        LEVEL4 = 0x04,
+        EDoubleSheetDetectOpt_None = DETECTOFF,
+        CU_DETECTION_OFF = DETECTOFF
     };
 
     public enum PaperHeldBackDetectionOpt : ulong
     {
         HBDETECT_OFF = 0x00,
         HBDETECT_ON = 0x01,
+        EPaperHeldBackDetectionOpt_None = HBDETECT_OFF,
+        EPaperHeldBackDetectionOpt_Ult2 = HBDETECT_ON,
     };
 
     public enum eCropPrecision : ulong
@@ -308,14 +326,19 @@ namespace Custom.ChameleonCSharpWrapperE
     {
         SIDE_A = 0x01,
         SIDE_B = 0x02,
-        SIDE_A_AND_B = 0x03
+        SIDE_A_AND_B = 0x03,
+        EScanSide_FrontSide = SIDE_A,
+        EScanSide_BackSide = SIDE_B,
+        EScanSide_Both = SIDE_A_AND_B
     };
 
     public enum FormMovement : ulong
     {
         LOAD_PAPER = 0x01,
         EJECT_PAPER_FORWARD = 0x02,
-        RETRACT_PAPER_BACKWARD = 0x03
+        RETRACT_PAPER_BACKWARD = 0x03,
+        EFormMovement_MoveFormOut = EJECT_PAPER_FORWARD,
+        EFormMovement_PulledInForm = RETRACT_PAPER_BACKWARD
     };
 
     public enum RAWBitDepth : ulong
@@ -358,7 +381,10 @@ namespace Custom.ChameleonCSharpWrapperE
         DRIVE_FORWARD = 0x01,
         DRIVE_BACKWARD = 0x02,
         DRIVE_FAST_FORWARD = 0x04,
-        DRIVE_CONTINUOUS_FORWARD = 0x10
+        DRIVE_CONTINUOUS_FORWARD = 0x10,
+        EFormStanding_NoFormMovementAfterScanCmd = HOLD_TICKET,
+        EFormStanding_EjectAfterScanCmd = DRIVE_FORWARD,
+        EFormStanding_RetractAfterScanCmd = DRIVE_BACKWARD
     };
 
     /// <summary>
@@ -372,6 +398,9 @@ namespace Custom.ChameleonCSharpWrapperE
         RESOLUTION_250_DPI = 250,  //grayscale and full color image formats.
         RESOLUTION_300_DPI = 300,
         RESOLUTION_600_DPI = 600,
+        EImageResolution_200DPI = RESOLUTION_200_DPI,
+        EImageResolution_300DPI = RESOLUTION_300_DPI,
+        EImageResolution_600DPI = RESOLUTION_600_DPI,
 
     };
 
@@ -428,4 +457,16 @@ namespace Custom.ChameleonCSharpWrapperE
         NOT_PRESENT = 0,
         PRESENT
     };
+}
+
+namespace Custom.ChameleonCSharpWrapperE
+{
+    /// <summary>
+    /// Error codes under the names the drivers use; each is the CuResult of the same meaning.
+    /// </summary>
+    public enum eCuErrorCodes : ulong
+    {
+        CU_ERROR_CODE_COMMUNICATION_FAILED = CuResult.CommError,
+        CU_ERROR_CODE_NO_IMAGES = CuResult.ScanNoDocumentScanned
+    }
 }

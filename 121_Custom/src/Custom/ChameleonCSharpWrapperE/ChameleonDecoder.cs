@@ -1,6 +1,6 @@
 using Custom.ChameleonCSharpWrapperE.Internal;
 using Custom.ChameleonCSharpWrapperE.Internal.Log;
-using Custom.ChameleonCSharpWrapperE.Internal.TypeUtils;
+using static Custom.ChameleonCSharpWrapperE.Internal.TypeUtils;
 using Custom.ChameleonCSharpWrapperE.Native;
 using System;
 

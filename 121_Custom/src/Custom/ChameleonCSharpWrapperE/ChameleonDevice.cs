@@ -2,7 +2,7 @@ using System;
 using Custom.ChameleonCSharpWrapperE.Native;
 using Custom.ChameleonCSharpWrapperE.Internal;
 using Custom.ChameleonCSharpWrapperE.Internal.Log;
-using Custom.ChameleonCSharpWrapperE.Internal.TypeUtils;
+using static Custom.ChameleonCSharpWrapperE.Internal.TypeUtils;
 
 namespace Custom.ChameleonCSharpWrapperE
 {

@@ -214,5 +214,9 @@ namespace Custom.ChameleonCSharpWrapperE
             // verbosity even if it is never thrown or is later caught.
             Log.Write(Log.MFNAMECLASS(), Log.VERBOSITY_ERRORS, $"->Exception:{result}");
         }
+
+        public ChameleonException(eCuErrorCodes errorCode) : this((CuResult)errorCode)
+        {
+        }
     }
 }

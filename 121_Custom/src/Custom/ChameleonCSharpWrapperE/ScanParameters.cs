@@ -99,6 +99,20 @@ namespace Custom.ChameleonCSharpWrapperE
         }
 
         /// <summary>
+        /// The form with the newer library's options. Those options have no field in the native
+        /// structure; the rest take the defaults documented above (brightness 0, last image kept
+        /// in memory, 5 retries).
+        /// </summary>
+        public ScanParameters(ScanSide wantedScanSize, ImageResolution resolution, ImageColorDepthType colorDepthType, ImageFileFormat format,
+            uint jpegQuality, bool cropDeskewing, bool hardwareDeskewing, FormStanding formStandingAfterScan,
+            DoubleSheetDetectOpt doubleSheetDetection, PaperHeldBackDetectionOpt heldBackDetectionOpt, uint DocumentTrailingEdgeDetectOpt,
+            bool JpegLongQuality, int Contrast, bool ColorNoiseReduction, bool DestinationLocationIsLocalFolder, int Saturation)
+            : this(wantedScanSize, resolution, colorDepthType, format, jpegQuality, cropDeskewing, hardwareDeskewing, formStandingAfterScan,
+                  doubleSheetDetection, heldBackDetectionOpt, 0, true, 5, false, false)
+        {
+        }
+
+        /// <summary>
         /// Each enum is narrowed to the width of its native field. For example, Resolution goes to
         /// a uint but Format to a byte, so an enum value above 255 would be truncated for the byte
         /// fields.

@@ -7,7 +7,7 @@ namespace Custom.PP54SM.Communication
     /// <summary>
     /// ComLayer exception
     /// </summary>
-    sealed class CeComLayerException : Exception
+    sealed partial class CeComLayerException : Exception
     {
         #region Constants
 

@@ -5,7 +5,7 @@ namespace Custom.PP54SM.Communication
 	/// <summary>
 	/// This class is where we store the settings used for communication and then used by targets.
 	/// </summary>
-	internal sealed class CommPortSettings
+	internal sealed partial class CommPortSettings
 	{
 		
 		/// <summary>

@@ -11,7 +11,7 @@ namespace Custom.PP54SM.CommunicationPorts
     /// Base for serial, network and USB links. Every operation here is a no-op default that a
     /// concrete link overrides, so a bare instance opens nothing and transfers nothing.
     /// </summary>
-    class ComPort
+    partial class ComPort
     {
         public enum COMMPORTTYPE
         {

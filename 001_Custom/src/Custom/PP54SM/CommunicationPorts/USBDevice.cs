@@ -6,7 +6,7 @@ namespace Custom.PP54SM.CommunicationPorts
     /// Identity and open read/write handles of one USB printer, so the communication layer can tell
     /// which device it is using.
     /// </summary>
-    internal sealed class USBDevice
+    internal sealed partial class USBDevice
 	{
 		
 		public string Vid

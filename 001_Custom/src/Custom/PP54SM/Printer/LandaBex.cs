@@ -1,5 +1,5 @@
 using App.Logging;
-using Custom.PP54SM.Events.GenericEventArgs;
+using static Custom.PP54SM.Events.GenericEventArgs;
 using Custom.PP54SM.Communication;
 using Custom.PP54SM.CommunicationPorts;
 using System;

@@ -6,7 +6,7 @@ namespace Custom.PP54SM.Printer
     /// <summary>
     /// This class is the printer object itself
     /// </summary>
-    class Pp54Printer : LandaBex
+    partial class Pp54Printer : LandaBex
     {
         /// <summary>
         /// Identifier of this model in the device type list; 568 is used as given.

@@ -40,6 +40,29 @@ namespace Custom.ChameleonCSharpWrapperE.Internal
             public ulong Length { get; private set; }
             public IntPtr DataPtr { get => dataPtr; private set => dataPtr = value; }
 
+            /// <summary>
+            /// A zeroed output buffer of stringSize + 1 bytes, as PointerToString reads one byte
+            /// past Length.
+            /// </summary>
+            public StringPointer(ulong stringSize)
+            {
+                Length = stringSize;
+                DataPtr = Marshal.AllocHGlobal((int)stringSize + 1);
+                ChameleonNative.RtlZeroMemory(DataPtr, (int)stringSize + 1);
+            }
+
+            /// <summary>
+            /// The value as a NUL-terminated UTF-8 string; Length counts the bytes without the NUL.
+            /// </summary>
+            public StringPointer(string value)
+            {
+                var bytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
+                Length = (ulong)bytes.Length;
+                DataPtr = Marshal.AllocHGlobal(bytes.Length + 1);
+                Marshal.Copy(bytes, 0, DataPtr, bytes.Length);
+                Marshal.WriteByte(DataPtr, bytes.Length, 0);
+            }
+
             public string AsManagedString() => PointerToString(DataPtr, Length);
 
             /// <summary>
@@ -177,6 +200,16 @@ namespace Custom.ChameleonCSharpWrapperE.Internal
                 DataPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(T)) * elements);
                 ChameleonNative.RtlZeroMemory(DataPtr, Marshal.SizeOf(typeof(T)) * elements);
                 Elements = elements;
+            }
+
+            public T[] AsManaged()
+            {
+                var result = new T[Elements];
+                for (int i = 0; i < Elements; i++)
+                {
+                    result[i] = (T)Marshal.PtrToStructure(DataPtr + i * TSize, typeof(T));
+                }
+                return result;
             }
 
             ~TArrayPointer()

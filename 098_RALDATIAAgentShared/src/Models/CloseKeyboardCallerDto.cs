@@ -1,0 +1,9 @@
+using RALDATIA.Agent.Shared.Enums;
+
+namespace RALDATIA.Agent.Shared.Models
+{
+    public class CloseKeyboardCallerDto
+    {
+        public KeyboardCallerType CallerType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalraNo.Common.Domain.Entities
+{
+    /// <summary>
+    /// Entity that records who created it.
+    /// </summary>
+    public interface ICreatedByEntity
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace RALDATIA.Devices.Shared;
+
+/// <summary>
+/// The operation a busy device is running.
+/// </summary>
+public enum DeviceOperationState
+{
+	Undefined = 0,
+	CardGiveOut = 1
+}

@@ -1,0 +1,10 @@
+namespace RALDATIA.Devices.Shared.Interfaces;
+
+public interface ILedDisplay : IDevice
+{
+	int SupportedLines { get; }
+
+	string[] Lines { get; }
+
+	Task<DeviceOperationResult> Display(string[] lines);
+}

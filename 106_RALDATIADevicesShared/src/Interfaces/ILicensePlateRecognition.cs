@@ -1,0 +1,6 @@
+namespace RALDATIA.Devices.Shared.Interfaces;
+
+public interface ILicensePlateRecognition : IDevice
+{
+	string LastLicensePlate { get; }
+}

@@ -1,0 +1,10 @@
+namespace RALDATIA.Devices.Shared.Interfaces;
+
+public interface IProximitySensor : IDevice
+{
+	bool IsObjectNearbyPresentLastState { get; }
+
+	double? LastDistance { get; }
+
+	Task<DeviceOperationResult<bool>> GetObjectNearbyPresent();
+}

@@ -1,0 +1,11 @@
+namespace RALDATIA.UI.Common
+{
+    /// <summary>
+    /// A window the screen lock can lock and unlock.
+    /// </summary>
+    public interface ILockableWindow
+    {
+        void LockWindow();
+        void UnlockWindow();
+    }
+}
