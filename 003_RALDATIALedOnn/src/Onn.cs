@@ -28,6 +28,10 @@ namespace RALDATIA.Led.Onn {
         private const int ControllerPortsCount = 1;
         protected override int PortsCount => ControllerPortsCount;
 
+        public Onn() {
+            _comPortReader = new ComPortReader { ReadHandler = HandleReceivedData };
+        }
+
         /// <summary>
         /// Port settings must be applied before the reader is initialized. If the port fails to
         /// open, the base initialization never runs.

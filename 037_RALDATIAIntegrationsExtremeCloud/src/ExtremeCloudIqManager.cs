@@ -25,9 +25,8 @@ public class ExtremeCloudIqManager : IExtremeCloudIqManager
         _extremeCloudIqClient = extremeCloudIqClient;
         _optionsProvider = optionsProvider;
         _tokenService = tokenService;
-        // The subscription lives as long as this singleton; the returned handle is discarded
-        // because it is never unsubscribed.
-        _ = subscriber.Subscribe<CredentialsUpdatedMessage>(this, OnCredentialsUpdatedMessage);
+        // The subscription lives as long as this singleton; it is never unsubscribed.
+        subscriber.Subscribe<CredentialsUpdatedMessage>(this, OnCredentialsUpdatedMessage);
     }
 
     /// <summary>

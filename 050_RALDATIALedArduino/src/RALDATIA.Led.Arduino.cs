@@ -44,6 +44,11 @@ namespace RALDATIA.Led.Arduino
         /// </summary>
         protected override int PortsCount => Options.PortsCount is > 0 and < ControllerPortsCount ? Options.PortsCount : ControllerPortsCount;
 
+        public Arduino()
+        {
+            _comPortReader = new ComPortReader { ReadHandler = HandleReceivedData };
+        }
+
         protected override async Task<DeviceOperationResult> InitializeImplementation()
         {
             _comPortReader.PortName = Options.PortName;

@@ -51,14 +51,14 @@ namespace RALDATIA.Agent.BusinessLogic
                 {
                     // If the item is already playing at d, the occurrence starts at d. Otherwise
                     // it starts at the next play time.
-                    DateTime? start = item.ShouldPlay(d) ? d : item.NextPlay(d);
+                    DateTime? start = item.ShouldPlay(d) ? d : ScheduleItemLogic.NextPlay(item, d);
 
                     if (start == null || start >= dateEnd)
                     {
                         break;
                     }
 
-                    DateTime? stop = item.StopPlay(start.Value);
+                    DateTime? stop = ScheduleItemLogic.StopPlay(item, start.Value);
 
                     if (stop == null)
                     {

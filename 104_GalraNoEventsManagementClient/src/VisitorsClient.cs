@@ -1,11 +1,9 @@
 using System.Globalization;
 using GalraNo.Common.Client.Extensions;
-using GalraNo.Common.Interfaces;
 using GalraNo.Common.Models;
 using GalraNo.Common.Models.Dto;
 using GalraNo.Common.Models.Import;
 using GalraNo.EventsManagement.Abstractions.Clients;
-using GalraNo.EventsManagement.Abstractions.Interfaces;
 using GalraNo.EventsManagement.Abstractions.Models;
 using GalraNo.EventsManagement.Abstractions.Models.Import;
 

@@ -1,5 +1,4 @@
 using GalraNo.Common.Client.Extensions;
-using GalraNo.Common.Interfaces;
 using GalraNo.Common.Models;
 using GalraNo.Common.Models.Dto;
 using GalraNo.EventsManagement.Abstractions.Clients;

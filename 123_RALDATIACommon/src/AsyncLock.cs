@@ -36,6 +36,35 @@ public static class AsyncLock
 		}
 	}
 
+	/// <summary>
+	/// Synchronous form: blocks the calling thread until the lock is free.
+	/// </summary>
+	public static T Lock<T>(this SemaphoreSlim lockObject, Func<T> func)
+	{
+		lockObject.Wait();
+		try
+		{
+			return func();
+		}
+		finally
+		{
+			lockObject.Release();
+		}
+	}
+
+	public static void Lock(this SemaphoreSlim lockObject, Action action)
+	{
+		lockObject.Wait();
+		try
+		{
+			action();
+		}
+		finally
+		{
+			lockObject.Release();
+		}
+	}
+
 	private static async Task Enter(SemaphoreSlim lockObject, Logger logger, string operationName)
 	{
 		if (!lockObject.Wait(0))

@@ -89,13 +89,13 @@ public static class Api
     private static bool _connected;
     private static bool _scanned;
 
-    /// <summary>The reader reports itself plugged in to each new listener, from another thread.</summary>
+    /// <summary>The reader reports itself plugged in to each new listener as it subscribes.</summary>
     public static event EventHandler<PlugEventArgs> OnDevicePlugged
     {
         add
         {
             _onDevicePlugged += value;
-            Task.Run(() => value(null, new PlugEventArgs(PlugState.CONNECTED)));
+            value(null, new PlugEventArgs(PlugState.CONNECTED));
         }
         remove => _onDevicePlugged -= value;
     }

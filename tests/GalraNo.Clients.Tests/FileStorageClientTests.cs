@@ -55,6 +55,23 @@ public sealed class FileStorageClientTests : IClassFixture<GalraNoServerFixture>
         Directory.Delete(folder, true);
     }
 
+    [Fact]
+    public async Task IncompleteUploadIsNotDownloaded()
+    {
+        using var provider = _server.Services((s, c) => s.AddFileStorageClientExternal(c));
+        var client = provider.GetRequiredService<IFilesClient>();
+        var ct = CancellationToken.None;
+        var fileId = await client.CreateFile(new CreateFileDto { Name = "half.bin", ContentType = "application/octet-stream", ContentLength = 2000 }, ct);
+        await client.UploadFile(fileId, "application/octet-stream", 2000, new byte[1000], 0, 999, ct);
+        var destination = Path.Combine(Directory.CreateTempSubdirectory().FullName, "half.bin");
+
+        // The parts cover 1000 of 2000 bytes: the record counts as broken, nothing is written.
+        Assert.Null(await client.DownloadFileInParts(destination, fileId, null, ct));
+        Assert.False(File.Exists(destination));
+        Assert.False(File.Exists(Path.ChangeExtension(destination, "meta.json")));
+        Directory.Delete(Path.GetDirectoryName(destination)!, true);
+    }
+
     private sealed class SyncProgress(List<byte> values) : IProgress<byte>
     {
         public void Report(byte value) => values.Add(value);

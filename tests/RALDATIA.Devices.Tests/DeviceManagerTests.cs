@@ -81,7 +81,7 @@ public class DeviceManagerTests : IAsyncLifetime
         // PIN unlock: the DTMF digit unlocks the configured port, which locks again by itself.
         await door.Lock(2);
         var doorEvents = new List<bool>();
-        var relocked = new TaskCompletionSource();
+        var relocked = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         door.DoorReadStateChanged += (_, port, closed) =>
         {
             doorEvents.Add(closed);
@@ -90,7 +90,8 @@ public class DeviceManagerTests : IAsyncLifetime
         _hub.Publish(new DtmfReceived(7));
         await relocked.Task.WaitAsync(TimeSpan.FromSeconds(10));
         Assert.Equal([false, true], doorEvents);
-        Assert.True(door.IsLockedWriteLastState(2));
+        // The emulator reports the door closed just before it stores the lock state.
+        Assert.True(SpinWait.SpinUntil(() => door.IsLockedWriteLastState(2), 1000));
     }
 
     [Fact]

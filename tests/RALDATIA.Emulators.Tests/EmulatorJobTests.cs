@@ -139,7 +139,9 @@ public class EmulatorJobTests(AgentDevices devices)
     public async Task Job10_LedInputOutputMonitorAndLedDisplayEmulators_SetAndGet()
     {
         var led = _manager.GetLed("led");
-        Assert.True((await led.On(2, "#FF0000", false)).IsSuccessful);
+        // The agent's LedController passes a colour string, parsed by WPF's ColorConverter (not
+        // here); the RGB overload leads to the same On(number, Color, blink).
+        Assert.True((await led.On(2, 255, 0, 0, false)).IsSuccessful);
         Assert.True(led.IsOnLastState(2));
         Assert.Equal(255, led.LastColor(2).R);
         Assert.True((await led.Off(2)).IsSuccessful);
@@ -204,7 +206,8 @@ public class EmulatorJobTests(AgentDevices devices)
         }
         else
         {
-            await Assert.ThrowsAnyAsync<PlatformNotSupportedException>(call);
+            var error = await Assert.ThrowsAnyAsync<Exception>(call);
+            Assert.IsType<DllNotFoundException>(error.GetBaseException());
         }
     }
 

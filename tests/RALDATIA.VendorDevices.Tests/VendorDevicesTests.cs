@@ -4,6 +4,8 @@ using PubSub;
 using RALDATIA.Common;
 using RALDATIA.Devices.Domain;
 using RALDATIA.Devices.Shared;
+using RALDATIA.Devices.Shared.Enums;
+using RALDATIA.Devices.Shared.Models;
 using RALDATIA.Devices.Shared.Exceptions;
 using RALDATIA.Devices.Shared.Interfaces;
 using Xunit;
@@ -94,6 +96,57 @@ public class VendorDevicesTests : IAsyncLifetime
         var gdiMissing = Assert.IsType<TypeInitializationException>(error);
         Assert.IsType<DllNotFoundException>(gdiMissing.InnerException);
         Assert.Contains("Calrefen.FullPage.Api.GetImage", gdiMissing.StackTrace);
+    }
+
+    [Fact]
+    public async Task Custom_ScansTheSheet_ThenLedEjectAndRetract()
+    {
+        var scanner = await LoadDevice<IPageScanner>("RALDATIA.PageScanners.Custom.Generic.CustomPageScanner,RALDATIA.PageScanners.Custom.Generic",
+            """<Options LibraryLogVerbosity="NONE" StatusPollIntervalMs="20" />""");
+
+        // The stand-in starts with a sheet at the input; the scan waits for the driver to see it.
+        var page = await scanner.Scan(new PageScanRequest { Dpi = 200, AfterScan = PageScanAfterAction.None, TimeoutMs = 5000 });
+
+        var front = Convert.FromBase64String(page.FrontImage!);
+        Assert.Equal([0xFF, 0xD8], front[..2]);
+        Assert.Null(page.BackImage);
+        Assert.Equal((200, 8, 8), (page.Dpi, page.WidthPx, page.HeightPx));
+
+        Assert.True((await scanner.SetLed(PageScannerLedColor.Red, PageScannerLedMode.Flashing, PageScannerLedArea.Front)).IsSuccessful);
+        Assert.Equal(new PageScannerLedState(PageScannerLedColor.Red, PageScannerLedMode.Flashing, PageScannerLedArea.Front, false), scanner.Led);
+
+        // The scanned sheet is held: it goes back to the user, then is retracted into the scanner.
+        var eject = await scanner.Eject();
+        Assert.True(eject.IsSuccessful, eject.Message);
+        Assert.True(scanner.PaperPresent);
+        var removed = new TaskCompletionSource();
+        scanner.PaperRemoved += _ => removed.TrySetResult();
+        var retract = await scanner.Retract();
+        Assert.True(retract.IsSuccessful, retract.Message);
+        await removed.Task.WaitAsync(TimeSpan.FromSeconds(10));
+    }
+
+    /// <summary>
+    /// The reader is created and joined at initialization; with no document yet, AutoScan waits for
+    /// one and the reading finishes. The visible image is a JPEG that GDI+ (missing here) would
+    /// decode, so on Linux the scan ends with the driver's "no visible image" error.
+    /// </summary>
+    [Fact]
+    public async Task Lorbevel_ReadsTheDocumentOnceItIsPresented()
+    {
+        var scanner = await LoadDevice<IDocumentScanner>("RALDATIA.DocumentScanners.Lorbevel.Lorbevel,RALDATIA.DocumentScanners.Lorbevel",
+            """<Options ScanTimeoutMs="5000" ValidateDocument="true" />""");
+
+        var error = await Record.ExceptionAsync(scanner.Scan);
+
+        if (OperatingSystem.IsWindows())
+        {
+            Assert.Null(error);
+            return;
+        }
+        var failed = Assert.IsType<DeviceOperationException>(error);
+        Assert.Equal("Cannot read visible image from Lorbevel result.", failed.DeviceOperationResult.AdditionalMessage);
+        Assert.True(scanner.DocumentPresented);
     }
 
     public Task InitializeAsync() => Task.CompletedTask;

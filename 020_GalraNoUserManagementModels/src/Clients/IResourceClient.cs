@@ -12,15 +12,15 @@ namespace GalraNo.UserManagement.Models.Clients
     public interface IResourceClient
     {
         /// <summary>
-        /// Every filter besides resourcesIds is nullable; checkRoles controls whether role
+        /// Every filter besides resourcesIds is nullable; includeRoles (sent as checkRoles) controls whether role
         /// membership is considered.
         /// </summary>
-        Task<QueryList<ResourceRelationDto>> GetResourcesRelations(Guid[] resourcesIds, ResourceType? resourceType, ResourceRelationType? resourceRelationType, Guid? userId, bool checkRoles, CancellationToken cancellationToken);
+        Task<QueryList<ResourceRelationDto>> GetResourcesRelations(Guid[] resourcesIds, ResourceType? resourceType, ResourceRelationType? resourceRelationType, Guid? userId = null, bool includeRoles = false, CancellationToken cancellationToken = default);
         /// <summary>
         /// Takes both users and roles for one resource, relation type and resource type in a single
         /// call.
         /// </summary>
-        Task UpdateResourceRelationsUsersAndRoles(Guid resourceId, ResourceType resourceType, ResourceRelationType resourceRelationType, Guid[] users, Guid[] roles, CancellationToken cancellationToken);
+        Task UpdateResourceRelationsUsersAndRoles(Guid resourceId, ResourceType resourceType, ResourceRelationType resourceRelationType, Guid[] users = null, Guid[] rolesIds = null, CancellationToken cancellationToken = default);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ using RALDATIA.Devices.Domain;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.Monitors.Generic;
-using RALDATIA.UI.Common.Extensions;
+using GalraNo.Common.Extensions;
 using GalraNo.DeviceManagement.Abstractions.Models;
 using NLog;
 

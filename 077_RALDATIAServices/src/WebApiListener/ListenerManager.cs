@@ -1,8 +1,6 @@
 using System.Net;
 using RALDATIA.Agent.Shared.Interfaces;
-using RALDATIA.Client.WebSocket.Connection;
 using RALDATIA.Common;
-using RALDATIA.Services.Common;
 using RALDATIA.Services.Middlewares;
 using RALDATIA.Services.WebApiListener.Controllers;
 using RALDATIA.Services.WebApiListener.UserContext;
@@ -19,7 +17,6 @@ using NLog.Web;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using PubSub;
-using GalraNo.EventsManagement.Abstractions.Models.Enums;
 using RALDATIA.Services.ExternalCommands;
 using RALDATIA.Agent.GalraNoClient;
 using RALDATIA.Agent.GalraNoClient.Interfaces;

@@ -268,7 +268,9 @@ namespace GalraNo.Common.Helpers
                 return $"{searchValue} in {resultObject}";
             }
             // Handle static Enumerable.Contains method: Enumerable.Contains(collection, item)
-            else if (methodCall.Arguments.Count == 2)
+            // (C# 14 binds array.Contains to MemoryExtensions.Contains(span, item, comparer = null))
+            else if (methodCall.Arguments.Count == 2
+                     || (methodCall.Arguments.Count == 3 && methodCall.Arguments[2] is ConstantExpression { Value: null }))
             {
                 var collectionExpression = methodCall.Arguments[0];
                 var searchValue = ExpressionToString(methodCall.Arguments[1]);

@@ -6,4 +6,6 @@ public enum AutomationAuthType
     /// Lists the supported automation auth types.
     /// </summary>
     OAuth2,
+    // the name 115 uses: Microsoft's sign-in page is the OAuth2 authorization page
+    MSAuthPage = OAuth2,
 }

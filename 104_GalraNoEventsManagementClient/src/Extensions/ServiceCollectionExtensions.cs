@@ -4,7 +4,6 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using GalraNo.Common.Client.DelegatingHandlers;
 using GalraNo.Common.Client.Extensions;
 using GalraNo.EventsManagement.Abstractions.Clients;
-using GalraNo.EventsManagement.Abstractions.Interfaces;
 
 namespace GalraNo.EventsManagement.Client.Extensions;
 

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
 using RALDATIA.Agent.GalraNoClient.Models;
+using DownloadFileResult = RALDATIA.Agent.GalraNoClient.Models.DownloadFileResult;
 using RALDATIA.Agent.GalraNoClient.Services.DownloadProgress;
 using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
 using RALDATIA.Agent.Shared;

@@ -1,3 +1,4 @@
+using RALDATIA.Agent.GalraNoClient.Interfaces;
 using System.Net;
 using System.Net.Http;
 using Flurl.Http;

@@ -53,6 +53,24 @@ namespace RALDATIA.Agent.GalraNoClient.Services
             }
         }
 
+        /// <summary>
+        /// Whether the download queue handles this content type, i.e. whether Map accepts it.
+        /// </summary>
+        public static bool IsDownloadingSupported(GalraNo.Common.Domain.Enums.ContentType contentType)
+        {
+            switch (contentType)
+            {
+                case GalraNo.Common.Domain.Enums.ContentType.Project:
+                case GalraNo.Common.Domain.Enums.ContentType.Playlist:
+                case GalraNo.Common.Domain.Enums.ContentType.ShowBoard:
+                case GalraNo.Common.Domain.Enums.ContentType.File:
+                case GalraNo.Common.Domain.Enums.ContentType.WayFinding:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
         public static GalraNo.Common.Domain.Enums.ContentType Map(ItemType contentType)
         {
             switch (contentType)

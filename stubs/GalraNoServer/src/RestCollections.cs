@@ -64,19 +64,34 @@ internal static class RestCollections
             return Results.Ok();
         });
 
-        // PUT {collection} : the body names its record by "id" (or "<collection>Id").
+        // PUT {collection} : the body names its record by "id" (or "<collection>Id"); without one it is added.
         group.MapPut("{collection}", async (string collection, HttpRequest request, MemoryStore store) =>
         {
             var body = await Json.ReadObject(request);
             var id = Json.GetGuid(body, "id") ?? Json.GetGuid(body, collection.TrimEnd('s') + "Id");
             if (id == null)
             {
-                return Results.BadRequest("No id in body.");
+                store.Add(area, collection, body);
+            }
+            else
+            {
+                store.Upsert(area, collection, id.Value, body);
             }
 
-            store.Upsert(area, collection, id.Value, body);
             return Results.Ok();
         });
+
+        // POST {collection}/create-or-update : updates the record named by "id", else adds one; answers its id.
+        group.MapPost("{collection}/create-or-update", async (string collection, HttpRequest request, MemoryStore store) =>
+        {
+            var body = await Json.ReadObject(request);
+            var id = Json.GetGuid(body, "id");
+            return Results.Json(id != null ? Json.GetGuid(store.Upsert(area, collection, id.Value, body), "id") : store.Add(area, collection, body));
+        });
+
+        // GET {collection}/ids : the ids of all records.
+        group.MapGet("{collection}/ids", (string collection, HttpRequest request, MemoryStore store) =>
+            Results.Json(Filter(store.Collection(area, collection).Values, request).Select(x => Json.GetGuid(x, "id")).ToArray()));
 
         group.MapDelete("{collection}/{id:guid}", (string collection, Guid id, MemoryStore store) =>
             store.Collection(area, collection).TryRemove(id, out _) ? Results.Ok() : Results.NotFound());

@@ -1,4 +1,5 @@
 using RALDATIA.Agent.GalraNoClient.Models;
+using DownloadFileResult = RALDATIA.Agent.GalraNoClient.Models.DownloadFileResult;
 using RALDATIA.Agent.GalraNoClient.Services.DownloadProgress;
 using GalraNo.FileStorage.Abstractions.Models;
 using System;
