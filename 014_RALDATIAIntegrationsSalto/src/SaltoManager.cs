@@ -136,6 +136,7 @@ public class SaltoManager : ISaltoManager
         
         services.TryAddTransient<TokenAuthHandler<ITokenServiceSalto>>();
         services.TryAddTransient<BaseAddressHandler<OptionsProvider>>();
+        services.TryAddSingleton<HttpBodyLogger>();
         services.AddHttpClient<ISaltoClient, SaltoClient>(client =>
         {
             client.BaseAddress = new Uri("http://placeholder/");  // real url will be set by BaseAddressHandler

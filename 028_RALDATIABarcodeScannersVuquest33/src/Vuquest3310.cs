@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Runtime.Caching;
 using System.Text;
 using System.Text.RegularExpressions;
-using RALDATIA.Devices.Common.Attributes;
 using RALDATIA.Devices.Common.Devices;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Exceptions;

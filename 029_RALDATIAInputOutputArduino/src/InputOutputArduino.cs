@@ -204,16 +204,15 @@ namespace RALDATIA.InputOutput.Arduino
         public override async Task<DeviceOperationResult> Output(byte channel, bool on)
         {
             var onString = on ? "1" : "0";
-            // The channel argument is not used; the command always addresses output 0 as "0
-            // <state>".
-            return await SendCommand(SetOutputCommand, "0 " + onString, OkResponse);
+            // The command addresses the output as "<channel> <state>", e.g. "SetOutput 2 1".
+            return await SendCommand(SetOutputCommand, channel + " " + onString, OkResponse);
         }
 
         public override async Task<DeviceOperationResult> OutputWithAutoReset(byte channel, bool on, long resetTime)
         {
             var onString = on ? "1" : "0";
             // Same as Output, with the reset time appended unchanged as the third field.
-            return await SendCommand(SetOutputTimerCommand, $"0 {onString} {resetTime}", OkResponse);
+            return await SendCommand(SetOutputTimerCommand, $"{channel} {onString} {resetTime}", OkResponse);
         }
 
         private const int SerialPortBaudRate = 9600;

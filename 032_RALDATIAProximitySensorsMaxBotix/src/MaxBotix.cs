@@ -27,6 +27,12 @@ public class MaxBotix : ProximitySensor<Options>
 
    public override string ModelName => "Generic";
 
+   public MaxBotix()
+   {
+      _logger = LogManager.GetCurrentClassLogger();
+      _comPortReader = new ComPortReader { ReadHandler = HandleReceivedData };
+   }
+
    protected override async Task<DeviceOperationResult> InitializeImplementation()
    {
       _comPortReader.PortName = Options.PortName;

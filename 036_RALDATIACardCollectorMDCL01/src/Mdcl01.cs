@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using RALDATIA.Common;
 using RALDATIA.Devices.Common.Devices;
 using RALDATIA.Devices.Shared;
+using RALDATIA.Devices.Shared.Interfaces;
 
 namespace RALDATIA.CardCollector.MDCL01
 {
@@ -26,6 +27,13 @@ namespace RALDATIA.CardCollector.MDCL01
         public override string ManufacturerName => "Fischer Electronicsysteme";
 
         public override string ModelName => "MDCL-01";
+
+        public Mdcl01(IDeviceManager deviceManager) : base(deviceManager)
+        {
+            // TLP224 replies end with ETX, like the packets sent.
+            _comPortReader.BarcodeSplitters = new[] { ((char)3).ToString() };
+            _comPortReader.ReadHandler = HandleReceivedData;
+        }
 
         protected override async Task<DeviceOperationResult> InitializeImplementation()
         {
@@ -158,6 +166,11 @@ namespace RALDATIA.CardCollector.MDCL01
         /// Any error forces CheckInt to query the device on its next call instead of trusting the
         /// 30-second window.
         /// </summary>
+        // CardCollectorDevice sets Busy while a card is processed or taken out; the collector is still
+        // initialized for the eject, reposition and re-arm commands it sends then.
+        protected override DeviceOperationResult IsInitialized() =>
+            State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
+
         protected override void SetError(string message)
         {
             base.SetError(message);

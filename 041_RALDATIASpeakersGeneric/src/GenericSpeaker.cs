@@ -41,7 +41,7 @@ namespace RALDATIA.Speakers.Generic
         {
             var defaultPlayback = new CoreAudioController().DefaultPlaybackDevice;
             // The cast to int truncates any fractional volume.
-            return new DeviceOperationResult<int>(value: (int)defaultPlayback.Volume, success: true);
+            return new DeviceOperationResult<int>(data: (int)defaultPlayback.Volume, isSuccessful: true);
         }
     }
 }

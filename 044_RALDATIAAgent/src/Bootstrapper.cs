@@ -38,7 +38,6 @@ using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
 using RALDATIA.Agent.NLog;
 using RALDATIA.Agent.Services;
 using RALDATIA.Agent.Services.Automation;
-using RALDATIA.Agent.Services.Implementations;
 using RALDATIA.Agent.Services.Interfaces;
 using RALDATIA.Agent.Shared.Clients;
 using RALDATIA.Agent.Shared.Enums;
@@ -50,7 +49,9 @@ using RALDATIA.Agent.SignalR;
 using RALDATIA.Agent.Views;
 using RALDATIA.Common;
 using RALDATIA.Common.Extensions;
+using static GalraNo.Common.Extensions.ListExtensions;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using RALDATIA.Agent.GalraNoClient.Interfaces;
 using RALDATIA.Agent.RecognitionClient;
 using RALDATIA.Devices.Domain;
@@ -68,6 +69,9 @@ using RALDATIA.UI.Common;
 using PubSub;
 using IFilesClient = GalraNo.FileStorage.Abstractions.Clients.IFilesClient;
 using IScheduler = RALDATIA.Agent.Shared.Interfaces.IScheduler;
+using IListenerManager = RALDATIA.Agent.Shared.Interfaces.IListenerManager;
+using IUserManagementClient = RALDATIA.Agent.Shared.Interfaces.IUserManagementClient;
+using CompanySettingsManager = GalraNo.UserManagement.Models.Clients.CompanySettingsManager;
 using LogLevel = NLog.LogLevel;
 using RALDATIA.Player.EmbeddedBrowser;
 using GalraNo.Common.Models;
@@ -308,7 +312,7 @@ namespace RALDATIA.Agent
                                         // location VerifyCertificate used when it ensured the
                                         // certificate.
                                         listenOptions.UseHttps(StoreName.My, appSettingsProvider.GetValueOrDefault("Api.Certificate.Subject",
-                                            "fw_player_cert"), certificateLocation: certificateLocation);
+                                            "fw_player_cert"), allowInvalid: false, location: certificateLocation);
                                     });
                             });
                         }
@@ -715,7 +719,6 @@ namespace RALDATIA.Agent
                 client.DeviceNotActivated = OnGalraNoClientDeviceNotActivated;
                 return client;
             }, new ContainerControlledLifetimeManager());
-            container.RegisterType<IScheduleManagementClient, GalraNoScheduleManagementClient>(new ContainerControlledLifetimeManager());
             container.RegisterFactory<IProjectsManagementClient>(c =>
             {
                 var client = c.Resolve<GalraNoProjectsManagementClient>();
@@ -798,14 +801,14 @@ namespace RALDATIA.Agent
                 container.RegisterFactory<IFilesClient>(c =>
                 {
                     var galraNoClient = CreateGalraNoBaseClient(c, h => h.GetFileStorageUrl());
-                    var filesClient = new GalraNo.FileStorage.Client.FilesClient(galraNoClient.GalraNoClient.HttpClient);
+                    var filesClient = new GalraNo.FileStorage.Client.FilesClient(galraNoClient.GalraNoClient.HttpClient, c.Resolve<ILogger<GalraNo.FileStorage.Client.FilesClient>>());
                     return filesClient;
                 }, new ContainerControlledLifetimeManager());
 
                 container.RegisterFactory<GalraNo.UserManagement.Models.Clients.ICompaniesClient>(c =>
                 {
                     var galraNoClient = CreateGalraNoBaseClient(c, h => h.GetUserManagementUrl());
-                    var companiesClient = new GalraNo.UserManagement.Client.CompaniesClient(galraNoClient.GalraNoClient.HttpClient);
+                    var companiesClient = new GalraNo.UserManagement.Clients.CompaniesClient(galraNoClient.GalraNoClient.HttpClient, c.Resolve<ICustomMemoryCache>());
                     return companiesClient;
                 }, new ContainerControlledLifetimeManager());
                 container.RegisterFactory<GalraNo.DeviceManagement.Abstractions.Clients.IDeviceClient>(c =>
@@ -866,14 +869,8 @@ namespace RALDATIA.Agent
 
                 c.AddProfile<EmbeddedBrowsersProfile>();
 
-                var licenseKey = LicenseHelper.GetAutoMapperLicenseKey();
-                // The license key is assigned only when one is available, otherwise the
-                // configuration is left without it.
-                if (!string.IsNullOrEmpty(licenseKey))
-                {
-                    c.LicenseKey = licenseKey;
-                }
-            }, new global::NLog.Extensions.Logging.NLogLoggerFactory());
+                // AutoMapper 14 (the served version) takes neither a license key nor a logger factory.
+            });
             var mapper = config.CreateMapper();
             container.RegisterInstance(mapper);
 
@@ -909,7 +906,7 @@ namespace RALDATIA.Agent
             var communicationDataProvider = c.Resolve<ICommunicationDataProvider>();
 
             var baseUrl = getUrl(urlHelper);
-            var result = new GalraNoBaseClient(baseUrl, communicationDataProvider)
+            var result = new GalraNoBaseClient(baseUrl, communicationDataProvider, c.Resolve<IFailedRequestsService>())
             {
                 DeviceNotActivated = OnGalraNoClientDeviceNotActivated
             };

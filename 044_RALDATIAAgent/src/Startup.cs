@@ -153,8 +153,7 @@ public class Startup
         {
             c.AllowNullCollections = true;
             c.AddProfile<WayFindingProfile>();
-            if (!string.IsNullOrEmpty(_autoMapperLicenseKey))
-                c.LicenseKey = _autoMapperLicenseKey;
+            // AutoMapper 14 (the served version) takes no license key.
         });
     }
 

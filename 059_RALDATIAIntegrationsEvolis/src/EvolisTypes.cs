@@ -8,6 +8,9 @@ public enum ConnectionScopeStatus
     Open,
     Busy,
     NotConnected,
+    // Names used by 067 (Disconnected) and 114 (Timeout, a lock wait that ran out).
+    Disconnected = NotConnected,
+    Timeout = Busy,
 }
 
 /// <summary>

@@ -293,7 +293,7 @@ public class EvolisCardDispenser : CardDispenserDevice<Options>
             {
                 // The eject-empty minor state counts as a card at the exit; if the state cannot be
                 // read, the status flags below are used instead.
-                cardOnEject = state.GetMinorState() == State.MinorState.MinorEjectEmpty;
+                cardOnEject = state.GetMinorState() == global::Evolis.State.MinorState.MinorEjectEmpty;
             }
 
             if (!cardOnEject)
@@ -333,6 +333,11 @@ public class EvolisCardDispenser : CardDispenserDevice<Options>
 
         return result;
     }
+
+    // CardDispenserDevice sets Busy while a card is given out; the dispenser is still initialized
+    // for the state checks and card moves it makes then.
+    protected override DeviceOperationResult IsInitialized() =>
+        State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
 
     protected override bool CanUseDevice()
     {

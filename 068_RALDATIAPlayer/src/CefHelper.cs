@@ -13,7 +13,6 @@ using RALDATIA.Agent.GalraNoClient.Extensions;
 using RALDATIA.Agent.GalraNoClient.Services;
 using RALDATIA.Common;
 using NLog;
-using RALDATIA.UI.Common.Helpers;
 
 namespace RALDATIA.Player
 {

@@ -22,6 +22,7 @@ using RALDATIA.Agent.Services.Models;
 using RALDATIA.Agent.Shared;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Shared.Models;
+using RALDATIA.Agent.Shared.Enums;
 using NLog;
 using PubSub;
 using System.Collections.Generic;
@@ -39,6 +40,8 @@ using GalraNo.Common.Domain.Abstractions.Enums;
 using GalraNo.Common.Domain.Enums;
 using GalraNo.Common.Constants;
 using Environment = System.Environment;
+using IScheduler = RALDATIA.Agent.Shared.Interfaces.IScheduler;
+using Localization = RALDATIA.Common.Resources.Localization;
 
 namespace RALDATIA.Player
 {
@@ -67,13 +70,13 @@ namespace RALDATIA.Player
         private readonly ISubscriber _subscriber;
         private readonly IPublisher _publisher;
         private readonly IDeviceEventReporter _deviceEventReporter;
-        private ExternalApplicationsTaskBar _externalApplicationsTaskBar;
+        private ExternalApplicationsTaskBar.ExternalApplicationsTaskBar _externalApplicationsTaskBar;
 
         // In shell mode explorer.exe is the desktop shell: it must keep running, and the shell's
         // own taskbar must not be hidden.
         private bool _explorerKilled;
         private bool _taskBarHidden;
-        private ClosePriorityContentButton _closePriorityContentButton;
+        private ClosePriorityContentButton.ClosePriorityContentButton _closePriorityContentButton;
 
         private IWindow _playerWindow;
         private BasePlayer _player;
@@ -486,7 +489,7 @@ namespace RALDATIA.Player
                     // Show so it starts at its place.
                     if (e.AllowClosing)
                     {
-                        _closePriorityContentButton = _container.Resolve<ClosePriorityContentButton>();
+                        _closePriorityContentButton = _container.Resolve<ClosePriorityContentButton.ClosePriorityContentButton>();
                         _closePriorityContentButton.WindowOwner = _playerWindow;
                         _closePriorityContentButton.Show();
                         AdjustClosePriorityContentButton();
@@ -549,7 +552,7 @@ namespace RALDATIA.Player
             // as the main window.
             BasePlayer.MainPlayerWindow = _playerWindow;
             ContentPlayer.InitHistoryLogger(contentPlayType);
-            ContentPlayer.Init(contentId, parameters: contentParameter, parametersToWorkaround: null, direction: Stretch.None);
+            ContentPlayer.Init(contentId, null, contentData: contentParameter, stretch: Stretch.None);
             ContentPlayer.Play();
         }
 
@@ -611,7 +614,7 @@ namespace RALDATIA.Player
         {
             if (_externalApplicationsTaskBar == null)
             {
-                _externalApplicationsTaskBar = _container.Resolve<ExternalApplicationsTaskBar>();
+                _externalApplicationsTaskBar = _container.Resolve<ExternalApplicationsTaskBar.ExternalApplicationsTaskBar>();
                 _externalApplicationsTaskBar.WindowOwner = _playerWindow;
                 _externalApplicationsTaskBar.Show();
                 AdjustTaskBarPosition();

@@ -6,7 +6,7 @@ namespace RALDATIA.PaymentTerminal.ZVT
 {
     internal class NLogLogger : AbstractLogger
     {
-        readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
+        readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
 
         public NLogLogger(CardTerminalLibrary.Core.Log.Logger parent, CardTerminalLibrary.Core.Log.LogLevel initLevel, string loggerName) : base(parent, initLevel, loggerName)
         {

@@ -24,7 +24,7 @@ using System.Xml.Linq;
 
 namespace RALDATIA.PaymentTerminal.ZVT;
 
-public class Zvt : PaymentTerminal<Options>
+public class Zvt : RALDATIA.Devices.Common.Devices.PaymentTerminal<Options>
 {
     private ZvtCommandEnvironment? _zvtEnvironment;
     private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
@@ -41,7 +41,7 @@ public class Zvt : PaymentTerminal<Options>
     protected override async Task<DeviceOperationResult> InitializeImplementation()
     {
         // Logger
-        NLogLogger logger = new NLogLogger();
+        NLogLogger logger = new NLogLogger(null, CardTerminalLibrary.Core.Log.LogLevel.Trace, nameof(Zvt));
         // The card terminal library logs through a process-wide global. Setting it here redirects
         // the library's output to NLog for every instance.
         CardTerminalLibrary.Core.Log.LogManager.Global = new CardTerminalLibrary.Core.Log.LogManager(true, logger);

@@ -117,7 +117,7 @@ namespace RALDATIA.Integrations.Dahua
                 Session = session
             };
 
-            var result = await _httpClient.Post<RpcResponse<object, long>>("/RPC2", payload, cancellationToken);
+            var result = await _httpClient.Post<RpcResponse<object, long?>>("/RPC2", payload, cancellationToken);
 
             return result.Result;
         }

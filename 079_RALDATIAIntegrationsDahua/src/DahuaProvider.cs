@@ -65,6 +65,7 @@ namespace RALDATIA.Integrations.Dahua
             services.AddSingleton<OptionsProvider>();
             services.AddSingleton<IOptionsProvider>(sp => sp.GetRequiredService<OptionsProvider>());
             services.TryAddTransient<BaseAddressHandler<OptionsProvider>>();
+            services.TryAddSingleton<HttpBodyLogger>();
 
             services.AddHttpClient<IDahuaClient, DahuaClient>(client =>
                 {

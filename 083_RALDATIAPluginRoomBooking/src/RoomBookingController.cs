@@ -2,7 +2,6 @@ using System;
 using RALDATIA.Agent.Shared.Exceptions;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Shared.Models;
-using RALDATIA.Agent.Shared.Models.Facades;
 using Microsoft.AspNetCore.Mvc;
 using GalraNo.RoomBooking.Abstractions.Models;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Plugin.OrderStation.Interfaces;
 using Quartz;
+using IScheduler = Quartz.IScheduler;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -48,7 +49,7 @@ namespace RALDATIA.Plugin.OrderStation
             {
                 // An empty or missing cron leaves the daily end-of-day closing unscheduled while
                 // barcode forwarding still starts.
-                var cron = _deviceInfoProvider.GetDeviceVariableValue("order_station_end_of_day_cron");
+                var cron = _deviceInfoProvider.GetDeviceVariableValue("order_station_end_of_day_cron", "en");
                 if (!string.IsNullOrEmpty(cron))
                 {
                     var job = JobBuilder.Create<EndOfDayJob>().Build();

@@ -1,11 +1,9 @@
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Common;
-using RALDATIA.Common.Models;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Exceptions;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.Plugin.OrderStation.Extensions;
-using RALDATIA.Plugin.OrderStation.Helpers;
 using RALDATIA.Plugin.OrderStation.Interfaces;
 using GalraNo.OrderManagement.Abstractions.Models;
 using System;
@@ -84,7 +82,7 @@ namespace RALDATIA.Plugin.OrderStation
 
                     // An end-of-day result without text cannot be uploaded, so it is turned into a
                     // device error rather than an empty report.
-                    if (!responseText.Any())
+                    if (responseText == null || !responseText.Any())
                     {
                         throw new DeviceOperationException(new DeviceOperationResult(ErrorConstants.PaymentTerminal.UnableToParseEodPrintDocumentText));
                     }

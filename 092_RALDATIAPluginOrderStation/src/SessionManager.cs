@@ -1,5 +1,4 @@
 using RALDATIA.Common.Extensions;
-using RALDATIA.Plugin.OrderStation.Helpers;
 using RALDATIA.Plugin.OrderStation.Interfaces;
 using System;
 using System.Threading.Tasks;

@@ -64,7 +64,7 @@ public class TeamsClientFactory
         if(string.IsNullOrEmpty(channelId))
             throw new Exception("Device variable 'teams_channel_id' is not configured.");
 
-        var tokenData = await _credentialsClient.GetToken(credentialsId);
+        var tokenData = await _credentialsClient.GetToken(credentialsId, CancellationToken.None);
 
         if(tokenData == null)
             throw new Exception("Cannot get token");

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using RALDATIA.Common;
 using RALDATIA.Devices.Common.Devices;
 using RALDATIA.Devices.Shared;
+using PubSub;
 
 namespace RALDATIA.Locks.EAA06;
 
@@ -26,7 +27,7 @@ public class EAA06: LockDevice<Options> {
     private const Parity SerialPortParity = Parity.None;
     private const int SerialPortBaudRate = 38400;
 
-    private int _checkPortNumber;
+    private int _checkPortNumber = 1;
     public override string ManufacturerName => "Southco";
     public override string ModelName => "EA-A06";
     protected override int PortsCount => ControllerPortsCount;
@@ -36,6 +37,10 @@ public class EAA06: LockDevice<Options> {
     private DateTime _lastDataReceived = DateTime.Now;
     private bool _mode1;
     private bool _prevCheckWasOk;
+
+    public EAA06(ISubscriber subscriber) : base(subscriber) {
+        _comPortReader.ReadHandler = HandleReceivedData;
+    }
 
     /*********** Открытие устройства **************/
     protected override async Task<DeviceOperationResult> InitializeImplementation() {
@@ -113,8 +118,7 @@ public class EAA06: LockDevice<Options> {
             return new DeviceOperationResult(true);
         }
 
-        // Polling takes one port per call in turn, wrapping 14 back to 1. The counter starts at 0,
-        // so the first poll asks for port 0.
+        // Polling takes one port per call in turn, from 1 up to 14 and back to 1.
         var res = await CheckLock(_checkPortNumber);
         _checkPortNumber++;
         if (_checkPortNumber > PortsCount) {
@@ -124,7 +128,7 @@ public class EAA06: LockDevice<Options> {
     }
 
     public override async Task<DeviceOperationResult> CheckLock(int portNumber) {
-        var res = new DeviceOperationResult();
+        var res = new DeviceOperationResult(false);
         var attempt = 0;
         // A port that failed last time gets one attempt, otherwise three, so a dead controller
         // does not stall each check with three 2-second timeouts.

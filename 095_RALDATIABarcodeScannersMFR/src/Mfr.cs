@@ -1,5 +1,6 @@
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Common.Devices;
+using RALDATIA.Devices.Common.Models;
 using RALDATIA.Messages;
 using NLog;
 using PubSub;
@@ -27,6 +28,7 @@ public class Mfr : BarcodeScanner<Options>
     {
         _publisher = publisher;
         _subscriber = subscriber;
+        _subscriber.Subscribe<CodeScannedProcessResponse<CodeScannedProcessResponseData>>(this, OnCodeScannedProcessResponse);
     }
 
     private TaskCompletionSource<CodeScannedProcessResponseData>? _taskCompletionSource;
@@ -36,9 +38,32 @@ public class Mfr : BarcodeScanner<Options>
         TData? data
     ) where TResult : default where TData : default
     {
-        // Every command is accepted and returns the default of TResult, so callers get null or
-        // zero whatever the command or data.
-        return default;
+        // Only a scanned code is handled; any other command returns the default of TResult.
+        if (command != CommandCodeScannedDto.CommandName || data is not CommandCodeScannedDto codeScanned)
+        {
+            return default;
+        }
+
+        // The code is raised as a scan, then handed to whoever processes it; the reader gets the
+        // processing response, or, when none comes within OperationTimeOut, an empty title.
+        _taskCompletionSource = new TaskCompletionSource<CodeScannedProcessResponseData>(TaskCreationOptions.RunContinuationsAsynchronously);
+        RaiseScanComplete(new BarcodeScanResult(codeScanned.Code, true));
+        _publisher.Publish(new CodeScannedProcessRequest(codeScanned.Code));
+
+        var responseTask = _taskCompletionSource.Task;
+        CodeScannedProcessResponseData? response = null;
+        if (await Task.WhenAny(responseTask, Task.Delay(OperationTimeOut)) == responseTask)
+        {
+            response = responseTask.Result;
+        }
+        else
+        {
+            _logger.Warn($"No response for code '{codeScanned.Code}'.");
+        }
+
+        _taskCompletionSource = null;
+        object result = new CommandCodeScannedResultDto { Title = response?.Code };
+        return (TResult?)result;
     }
 
     protected override Task<DeviceOperationResult> CheckInt()

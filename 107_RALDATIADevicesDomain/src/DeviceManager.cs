@@ -94,7 +94,8 @@ namespace RALDATIA.Devices.Domain
 
 			// The reset loop starts only after the devices are loaded and the events are raised.
 			_cancellationTokenSource = new CancellationTokenSource();
-			ThreadPool.QueueUserWorkItem(_ => ResetDevices(_cancellationTokenSource.Token));
+			var token = _cancellationTokenSource.Token;
+			ThreadPool.QueueUserWorkItem(_ => ResetDevices(token));
 		}
 
 		public async Task UnloadDevices()

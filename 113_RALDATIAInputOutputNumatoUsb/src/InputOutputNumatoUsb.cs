@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RALDATIA.Common;
 using RALDATIA.Devices.Common.Devices;
 using RALDATIA.Devices.Shared;
-using RALDATIA.Devices.Shared.Tools;
 using NLog;
 
 namespace RALDATIA.InputOutput.Numato.Usb

@@ -11,7 +11,7 @@ using System.Xml;
 
 namespace RALDATIA.BarcodeScanners.ZebraNative;
 
-public class ZebraNative (
+public partial class ZebraNative (
 	PubSub.IPublisher publisher)
 	: BarcodeScanner<Options> (publisher)
 {
@@ -102,7 +102,7 @@ public class ZebraNative (
 	{
 		DeviceOperationResult result = await base.InitializeImplementation ();
 
-		if (result.Ok == false)
+		if (result.IsSuccessful == false)
 		{
 			return result;
 		}
@@ -126,7 +126,7 @@ public class ZebraNative (
 
 		result = CheckCommandResult (status);
 
-		if (result.Ok == false)
+		if (result.IsSuccessful == false)
 		{
 			return result;
 		}
@@ -137,7 +137,7 @@ public class ZebraNative (
 
 		result = GetScanners ();
 
-		if (result.Ok == false)
+		if (result.IsSuccessful == false)
 		{
 			return result;
 		}

@@ -65,6 +65,12 @@ public static class AsyncLock
 		}
 	}
 
+	// Without these two, an async lambda given without logger binds to the synchronous Lock<T>(Func<T>)
+	// (T = Task), which releases the lock at the lambda's first await.
+	public static Task<T> Lock<T>(this SemaphoreSlim lockObject, Func<Task<T>> func) => Lock(lockObject, func, null, null);
+
+	public static Task Lock(this SemaphoreSlim lockObject, Func<Task> func) => Lock(lockObject, func, null, null);
+
 	private static async Task Enter(SemaphoreSlim lockObject, Logger logger, string operationName)
 	{
 		if (!lockObject.Wait(0))

@@ -3,7 +3,7 @@ namespace RALDATIA.UI.Common
     /// <summary>
     /// A window the screen lock can lock and unlock.
     /// </summary>
-    public interface ILockableWindow
+    public interface ILockableWindow : IWindow
     {
         void LockWindow();
         void UnlockWindow();

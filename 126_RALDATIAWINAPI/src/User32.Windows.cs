@@ -88,6 +88,10 @@ namespace RALDATIA.WINAPI
         SW_RESTORE = 9,
         SW_SHOWMINIMIZED = 2,
         SW_MINIMIZE = 6,
+        SW_HIDE = 0,
+        HIDE = SW_HIDE,
+        SW_SHOW = 5,
+        SHOW = SW_SHOW,
     }
 
     /// <summary>

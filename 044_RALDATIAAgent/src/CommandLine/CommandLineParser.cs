@@ -1,5 +1,6 @@
 using CommandLine;
 using CommandLine.Text;
+using System.IO;
 using RALDATIA.Agent.CommandLine;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Services.ExternalCommands.Commands;

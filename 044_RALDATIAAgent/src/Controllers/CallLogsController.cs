@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
 using System.Threading;
 using GalraNo.UserManagement.Models.CallLogs;
-using GalraNo.Common.Models.Paging;
 using GalraNo.Common.Models;
 using RALDATIA.WebApi.Abstractions;
 using RALDATIA.WebApi.Application.CallLogs;

@@ -6,11 +6,6 @@ using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Common;
 using Microsoft.AspNetCore.Mvc;
-using GalraNo.Common.Client.Helpers;
-using GalraNo.Common.Domain.Abstractions.Exceptions;
-using GalraNo.DeviceManagement.Abstractions.Dtos.CommandParams;
-using GalraNo.DeviceManagement.Domain.Shared.Commands;
-using GalraNo.DeviceManagement.Domain.Shared.Exceptions;
 
 namespace RALDATIA.Agent.Controllers;
 

@@ -1,7 +1,6 @@
 using RALDATIA.Agent.GalraNoClient.Dtos;
 using RALDATIA.Agent.Shared.Interfaces;
 using Microsoft.AspNetCore.Mvc;
-using GalraNo.DeviceManagement.Abstractions.Dtos.Models;
 
 namespace RALDATIA.Agent.Controllers;
 

@@ -6,7 +6,6 @@ using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Plugin.AccessManager;
 using RALDATIA.Plugin.CardManager;
 using RALDATIA.Plugin.VoucherManager;
-using RALDATIA.Plugin.VoucherManager.Exceptions;
 using Microsoft.AspNetCore.Mvc;
 
 namespace RALDATIA.Agent.Controllers;

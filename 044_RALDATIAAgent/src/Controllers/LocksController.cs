@@ -3,7 +3,6 @@ using RALDATIA.Devices.Shared.Enums;
 using RALDATIA.Devices.Shared.Interfaces;
 using Microsoft.AspNetCore.Mvc;
 using System;
-using RALDATIA.Common.Logging;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Exceptions;
 using System.Threading.Tasks;

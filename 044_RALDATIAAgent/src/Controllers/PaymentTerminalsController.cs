@@ -16,7 +16,7 @@ namespace RALDATIA.Agent.Controllers
         public async Task<PaymentResponse> Pay([FromBody] PayDto amount, string instanceName = null, CancellationToken cancellationToken = default)
         {
             var device = _deviceManager.GetPaymentTerminal(instanceName);
-            var res = await device.Pay(amount.Amount, cancellationToken: cancellationToken);
+            var res = await device.Pay(amount.Amount, lastReceiptNumber: null, cancellationToken: cancellationToken);
             var response = res.Data ?? new PaymentResponse();
             response.IsSuccessful = res.IsSuccessful;
             response.Message = res.Message;
@@ -27,7 +27,7 @@ namespace RALDATIA.Agent.Controllers
         public async Task<PaymentResponse> Reversal([FromBody] ReversalDto data, string instanceName = null, CancellationToken cancellationToken = default)
         {
             var device = _deviceManager.GetPaymentTerminal(instanceName);
-            var res = await device.Reversal(data.ReceiptNumber, cancellationToken: cancellationToken);
+            var res = await device.Reversal(data.ReceiptNumber, lastReceiptNumber: null, cancellationToken: cancellationToken);
             var response = res.Data ?? new PaymentResponse();
             response.IsSuccessful = res.IsSuccessful;
             response.Message = res.Message;
@@ -38,7 +38,7 @@ namespace RALDATIA.Agent.Controllers
         public async Task<PaymentResponse> Refund([FromBody] PayDto data, string instanceName = null, CancellationToken cancellationToken = default)
         {
             var device = _deviceManager.GetPaymentTerminal(instanceName);
-            var res = await device.Refund(data.Amount, cancellationToken: cancellationToken);
+            var res = await device.Refund(data.Amount, lastReceiptNumber: null, cancellationToken: cancellationToken);
             var response = res.Data ?? new PaymentResponse();
             response.IsSuccessful = res.IsSuccessful;
             response.Message = res.Message;
@@ -49,7 +49,7 @@ namespace RALDATIA.Agent.Controllers
         public async Task<PaymentTerminalResponse> EndOfDay(string instanceName = null, CancellationToken cancellationToken = default)
         {
             var device = _deviceManager.GetPaymentTerminal(instanceName);
-            var res = await device.EndOfDay(cancellationToken: cancellationToken);
+            var res = await device.EndOfDay(lastReceiptNumber: null, cancellationToken: cancellationToken);
             var response = res.Data ?? new PaymentTerminalResponse();
             response.IsSuccessful = res.IsSuccessful;
             response.Message = res.Message;

@@ -265,9 +265,9 @@ public class DeviceManagementClientSignalRHostedService : SignalRHostedService
         {
             Logger.LogInformation("CheckAndRunUpdatePlayer called.");
 
-            // A heartbeat that carries the minimum app version is sent before the update check, so
+            // A heartbeat that marks the update as in progress is sent before the update check, so
             // the platform holds the current version while the update runs.
-            _heartBeatService.SendHeartBeat(minAppVersion: true);
+            _heartBeatService.SendHeartBeat(updateInProgress: true);
             return _updateService.CheckNewVersionsAndFireEvent();
         });
 
@@ -284,7 +284,8 @@ public class DeviceManagementClientSignalRHostedService : SignalRHostedService
 
             await _commandsProcessor.Process(new ProcessInDevice<string>
             {
-                DeviceFunctionalClass = commandDto.HardwareType,
+                // HardwareType and DeviceFunctionalClass number the device kinds alike.
+                DeviceFunctionalClass = (RALDATIA.Devices.Shared.DeviceFunctionalClass)commandDto.HardwareType,
                 InstanceName = commandDto.HardwareName,
                 CommandName = commandDto.CommandName,
                 CommandData = commandDto.CommandData

@@ -22,7 +22,7 @@ namespace RALDATIA.Agent.Services
         private readonly IWayFindingRepository _wayFindingRepository;
         private readonly IFoldersRepository _foldersRepository;
         private readonly IDeviceInfoProvider _deviceInfoProvider;
-        private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
+        private readonly global::NLog.Logger _logger = global::NLog.LogManager.GetCurrentClassLogger();
         public CleanupService(IPlaylistsRepository playlistsRepository,
             IDeviceInfoProvider deviceInfoProvider, IShowBoardsRepository showBoardsRepository, IProjectsRepository projectsRepository,
             IWayFindingRepository wayFindingRepository, IFoldersRepository foldersRepository)

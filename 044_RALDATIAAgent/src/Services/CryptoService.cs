@@ -15,7 +15,7 @@ namespace RALDATIA.Agent.Services
         /// Holds the public key once loaded; verification uses only this instance.
         /// </summary>
         private readonly RSA _rsa = RSA.Create();
-        private readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
+        private readonly global::NLog.Logger _logger = LogManager.GetCurrentClassLogger();
 
         private bool? _initialized;
         private readonly object _initLock = new();

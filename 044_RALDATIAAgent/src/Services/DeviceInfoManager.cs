@@ -20,7 +20,7 @@ public class DeviceInfoManager : IDeviceInfoManager
     private readonly IDeviceInfoProvider _deviceInfoProvider;
     private readonly IDeviceManagementClient _deviceManagementClient;
     private readonly IDownloadQueue _downloadQueue;
-    private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
+    private readonly global::NLog.Logger _logger = global::NLog.LogManager.GetCurrentClassLogger();
     private readonly Lazy<ProcessDataSourceVariablesService> _processDataSourceVariablesService;
     private readonly TimeSpan _initAttemptTimeout;
     private CancellationToken _cancellationToken;
@@ -163,8 +163,8 @@ public class DeviceInfoManager : IDeviceInfoManager
 
     public void PreviewContent(ContentType contentType, Guid contentId)
     {
-        _deviceInfoProvider.SetPreviewContent(contentType, contentId, Constants.PreviewContentId);
-        _downloadQueue.AddPreviewContentToDownloadQueue(contentType, contentId, Constants.PreviewContentId);
+        _deviceInfoProvider.SetPreviewContent(contentType, contentId, Shared.Constants.PreviewContentId);
+        _downloadQueue.AddPreviewContentToDownloadQueue(contentType, contentId, Shared.Constants.PreviewContentId);
     }
 
     public void StopPreviewContent()

@@ -84,7 +84,7 @@ public class PluginLicenseService : IPluginLicenseService, IDisposable
     private void DeviceInfoProvider_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
         // Only a change of PluginsLicenses triggers a refresh; other property changes are ignored.
-        if (e.PropertyName.Equals(nameof(IDeviceInfoProvider.PluginsLicenses)))
+        if (e.PropertyName.Equals(nameof(DeviceInfoProvider.PluginsLicenses)))
         {
             if (RefreshPluginsLicenses())
             {

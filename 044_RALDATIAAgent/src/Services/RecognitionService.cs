@@ -31,7 +31,7 @@ public class RecognitionService : IRecognitionService
     private          ICamera                _camera;
     private          RecognitionMode[]      _modes;
     private          DateTime               _sendNextFrame = DateTime.Now;
-    private readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
+    private readonly global::NLog.Logger _logger = LogManager.GetCurrentClassLogger();
 
     private bool IsStarted => _cancellationTokenSource != null;
 

@@ -36,7 +36,7 @@ public class Scheduler : RALDATIA.Common.ObservableObject, IScheduler, IDeviceSt
     private bool                    _isSleeping;
 
     private readonly           TimeSpan _monitorStateCheckTimeout = TimeSpan.FromSeconds(20);
-    private readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
+    private readonly global::NLog.Logger _logger = LogManager.GetCurrentClassLogger();
     private DateTime _closePriorityContentClicked = DateTime.MinValue;
 
     public bool IsSleeping

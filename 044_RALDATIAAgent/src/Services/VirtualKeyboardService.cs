@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Threading;
 using RALDATIA.Agent.GalraNoClient.Services;
 using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
-using RALDATIA.Agent.Services.Extensions;
 using RALDATIA.Agent.Services.Interfaces;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Shared.Models;

@@ -35,7 +35,7 @@ public class NotificationManager : INotificationManager
     private readonly IDeviceInfoProvider _deviceInfoProvider;
     private readonly IRecognitionService _recognitionService;
     private readonly ICommunicationDataProvider _communicationDataProvider;
-    private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
+    private readonly global::NLog.Logger _logger = global::NLog.LogManager.GetCurrentClassLogger();
 
     public NotificationManager(
         IDeviceManager deviceManager,

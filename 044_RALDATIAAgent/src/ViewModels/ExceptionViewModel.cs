@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Views;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using RALDATIA.UI.Common;
 using Microsoft.Extensions.Logging;
 using GalraNo.DeviceManagement.Abstractions.Models;

@@ -12,6 +12,7 @@ using RALDATIA.Agent.Shared;
 using RALDATIA.Agent.Shared.Enums;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using NLog;
 using Unity;
 using RALDATIA.UI.Common;
@@ -209,7 +210,7 @@ namespace RALDATIA.Agent.ViewModels
             var gesture = appSettingsProvider.GetValueOrDefault<string>("Application.BringToForegroundGestureKey", "ctrl,t");
             ModifierKeys modifierKeys = default;
             Key key = default;
-            GestureParser.Parse(gesture, "ctrl,t", ref modifierKeys, ref key);
+            GestureParser.Parse(gesture, "ctrl,t", out modifierKeys, out key);
             // The global hotkey is registered only when a key was parsed; Key.None means no hotkey
             // at all.
             if (key != Key.None)

@@ -8,6 +8,7 @@ using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Common;
 using RALDATIA.Common.Extensions;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using RALDATIA.UI.Common;
 using Unity;
 

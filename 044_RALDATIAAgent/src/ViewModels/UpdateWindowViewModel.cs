@@ -2,6 +2,7 @@ using System;
 using RALDATIA.Agent.Shared.Enums;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using RALDATIA.UI.Common;
 using System.Threading;
 using System.Threading.Tasks;

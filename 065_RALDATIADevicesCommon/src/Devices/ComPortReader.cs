@@ -247,7 +247,18 @@ namespace RALDATIA.Devices.Common.Devices
         {
             if (sender is SerialPort { IsOpen: true } serialPort)
             {
-                HandleReceivedData(serialPort.ReadExisting());
+                string data;
+                try
+                {
+                    data = serialPort.ReadExisting();
+                }
+                catch (InvalidOperationException)
+                {
+                    // Closed by Close() after the event was raised; the data goes with the port.
+                    return;
+                }
+
+                HandleReceivedData(data);
             }
         }
         

@@ -39,7 +39,7 @@ namespace RALDATIA.Player.ContentPlayer
             }
         }
 
-        public static BasePlayer ResolvePlayer(IUnityContainer container, ContentType contentType)
+        public static BasePlayer ResolvePlayer(this IUnityContainer container, ContentType contentType)
         {
             var type = contentType.GetPlayerType();
 

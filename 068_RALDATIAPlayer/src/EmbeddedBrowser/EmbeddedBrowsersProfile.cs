@@ -2,6 +2,8 @@ using AutoMapper;
 using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Player.WebBrowser;
 using System;
+using System.Collections.Generic;
+using System.Text.Json;
 
 namespace RALDATIA.Player.EmbeddedBrowser
 {
@@ -14,7 +16,11 @@ namespace RALDATIA.Player.EmbeddedBrowser
         public EmbeddedBrowsersProfile()
         {
             CreateMap<AddBrowserDto, ChromiumViewModelOptions>()
-               .ForMember(d => d.ZoomLevel, o => o.MapFrom(s => ZoomPercentageToLevel(s.ZoomPercentage)));
+               .ForMember(d => d.ZoomLevel, o => o.MapFrom(s => ZoomPercentageToLevel(s.ZoomPercentage)))
+               .ForMember(d => d.ResetCookies, o => o.Ignore());
+            // Headers and FormData come as JSON objects of name/value pairs.
+            CreateMap<string, Dictionary<string, string>>()
+               .ConvertUsing(s => string.IsNullOrEmpty(s) ? null : JsonSerializer.Deserialize<Dictionary<string, string>>(s, (JsonSerializerOptions)null));
         }
 
         /// <summary>

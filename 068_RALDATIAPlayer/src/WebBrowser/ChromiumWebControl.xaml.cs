@@ -230,7 +230,7 @@ namespace RALDATIA.Player.WebBrowser
                             // Keyboard callbacks arrive on a CEF thread, so the shortcut handling
                             // is marshalled to the WPF dispatcher, where Keyboard and Clipboard
                             // can be used.
-                            Application.Current.Dispatcher.BeginInvoke(OnKeyDown);
+                            Application.Current.Dispatcher.BeginInvoke((Action)OnKeyDown);
                         }
                     },
                     MenuHandler = new MenuHandler(),

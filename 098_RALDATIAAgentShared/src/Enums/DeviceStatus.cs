@@ -7,5 +7,10 @@ public enum DeviceStatus
     /// </summary>
     Ok,
     Error,
-    Operational = Ok
+    /// <summary>
+    /// Working but needing service (a card dispenser that is not idle after its soft check).
+    /// </summary>
+    UnderMaintenance,
+    Operational = Ok,
+    Online = Ok
 }

@@ -7,7 +7,10 @@ public enum PackageType
 {
     Agent,
     Renderer,
-    Plugins
+    Plugins,
+
+    // Name the agent's update service uses for its own package.
+    Player = Agent
 }
 
 /// <summary>

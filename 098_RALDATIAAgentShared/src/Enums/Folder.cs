@@ -11,4 +11,12 @@ public enum Folder
     Projects,
     WayFindings,
     Folders,
+
+    // Names the agent's repositories use for the same folders.
+    Playlist = Playlists,
+    ShowBoard = ShowBoards,
+    File = Files,
+    Project = Projects,
+    WayFinding = WayFindings,
+    GalraNoFolder = Folders,
 }

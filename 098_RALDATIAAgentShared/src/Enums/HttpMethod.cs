@@ -3,8 +3,12 @@ namespace RALDATIA.Agent.Shared.Enums;
 public enum HttpMethod
 {
     /// <summary>
-    /// Only GET and POST are represented.
+    /// GET, POST and form POST.
     /// </summary>
     Get,
-    Post
+    Post,
+    /// <summary>
+    /// A POST whose body is form data.
+    /// </summary>
+    Form
 }

@@ -18,4 +18,15 @@ public enum ProcessExitCode
     /// These negative exit codes sit apart from the usual small process codes.
     /// </summary>
     UpdateInProgress = -30_002,
+
+    /// <summary>
+    /// An ordinary exit (Application.Shutdown()): the agent leaves its state as NotRunning and the
+    /// watchdog starts it again.
+    /// </summary>
+    WatchdogReload = 0,
+
+    /// <summary>
+    /// Exit that also deletes the downloaded content folders.
+    /// </summary>
+    CleanUpContentFolders = -30_003,
 }

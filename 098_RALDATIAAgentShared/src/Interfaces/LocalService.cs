@@ -13,6 +13,9 @@ namespace RALDATIA.Agent.Shared.Interfaces
         /// <summary>
         /// Named pipe.
         /// </summary>
-        NamedPipe
+        NamedPipe,
+
+        // Name the agent's start-up uses for its web API.
+        AgentWeb = Api
     }
 }

@@ -23,6 +23,13 @@ namespace RALDATIA.Agent.Shared.Models
         /// <summary>
         /// User clicked Continue without the button.
         /// </summary>
-        Continue
+        Continue,
+
+        /// <summary>
+        /// The window was closed without the user choosing to continue.
+        /// </summary>
+        Close,
+
+        OkClicked = Continue
     }
 }

@@ -6,5 +6,10 @@ public interface IProximitySensor : IDevice
 
 	double? LastDistance { get; }
 
+	/// <summary>
+	/// Distance range in which an object counts as present (set through the agent's API).
+	/// </summary>
+	ProximityProcessingOptions ProcessingOptions { get; set; }
+
 	Task<DeviceOperationResult<bool>> GetObjectNearbyPresent();
 }

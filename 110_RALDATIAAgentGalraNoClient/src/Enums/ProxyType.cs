@@ -8,6 +8,8 @@ namespace RALDATIA.Agent.GalraNoClient.Enums
         Undefined,
         NoProxy,
         SystemProxySetings,
-        ManualProxySettings
+        ManualProxySettings,
+        SystemProxyInUse = SystemProxySetings,
+        ProxyInUse = ManualProxySettings
     }
 }

@@ -14,4 +14,12 @@ public static class StringExtensions
 		var text = Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
 		return template.Replace("{{" + name + "}}", text, StringComparison.Ordinal);
 	}
+
+	/// <summary>
+	/// string.Format with the current culture: "{0}" placeholders take the arguments in order.
+	/// </summary>
+	public static string FormatWith(this string format, params object[] args)
+	{
+		return string.Format(format, args);
+	}
 }

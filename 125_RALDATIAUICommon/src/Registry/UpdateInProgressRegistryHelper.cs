@@ -46,6 +46,23 @@ public static class UpdateInProgressRegistryHelper
 	}
 
 	/// <summary>
+	/// True when the marked update installs this version (the player restarted by the installer).
+	/// </summary>
+	public static bool IsTargetVersion(string version)
+	{
+		return !string.IsNullOrEmpty(version) && RegistryStore.Read(Area, "Version") == version;
+	}
+
+	/// <summary>
+	/// Clears the mark once the version it installs is the one running.
+	/// </summary>
+	public static void EndIfCompleted(string runningVersion)
+	{
+		if (IsTargetVersion(runningVersion))
+			End();
+	}
+
+	/// <summary>
 	/// The installer package of the running update, or null.
 	/// </summary>
 	public static string GetPackagePath()

@@ -41,6 +41,12 @@ public static class GalraNoServerHost
         DeviceManagementArea.Map(app.MapGroup(DeviceManagementArea.Prefix));
         UserManagementArea.Map(app.MapGroup(UserManagementArea.Prefix));
         EventsManagementArea.Map(app.MapGroup(EventsManagementArea.Prefix));
+        ParkingManagementArea.Map(app.MapGroup(ParkingManagementArea.Prefix));
+        RoomBookingArea.Map(app.MapGroup(RoomBookingArea.Prefix));
+        OrderManagementArea.Map(app.MapGroup(OrderManagementArea.Prefix));
+        AgentArea.Map(app);
+        AgentServicesArea.Map(app);
+        ThirdPartyAreas.Map(app);
 
         app.StartAsync().GetAwaiter().GetResult();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();

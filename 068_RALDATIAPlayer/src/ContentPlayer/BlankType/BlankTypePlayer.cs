@@ -29,7 +29,7 @@ namespace RALDATIA.Player.ContentPlayer.BlankType
         /// <summary>
         /// Gets the content type.
         /// </summary>
-        public override IEnumerable<ContentType> ContentType => new[] { ContentType.Image };
+        public override IEnumerable<ContentType> ContentType => new[] { GalraNo.Common.Domain.Enums.ContentType.Image };
 
         /// <summary>
         /// Gets the template key.

@@ -69,7 +69,7 @@ namespace RALDATIA.Player.ContentPlayer.ModuleType
         /// <summary>
         /// Gets the content type.
         /// </summary>
-        public override IEnumerable<ContentType> ContentType => new[] { ContentType.Module };
+        public override IEnumerable<ContentType> ContentType => new[] { GalraNo.Common.Domain.Enums.ContentType.Module };
 
         /// <summary>
         /// The init.

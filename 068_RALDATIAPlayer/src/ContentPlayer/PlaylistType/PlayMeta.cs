@@ -1,4 +1,3 @@
-using RALDATIA.Player.ContentPlayer.PlaylistType.Contents;
 using RALDATIA.Agent.Shared.Models;
 
 namespace RALDATIA.Player.ContentPlayer.PlaylistType

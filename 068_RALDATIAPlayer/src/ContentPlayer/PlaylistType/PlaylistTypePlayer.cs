@@ -11,12 +11,9 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using RALDATIA.Agent.GalraNoClient.Services;
 using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
-using RALDATIA.Agent.Shared.Abstractions;
 using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.Shared.Models;
-using RALDATIA.Agent.Shared.Models.History;
 using RALDATIA.Common.Extensions;
-using RALDATIA.Common.Interfaces;
 using RALDATIA.Messages;
 using RALDATIA.Player.BackgroundAudio;
 using RALDATIA.Player.BackgroundAudio.Effects;
@@ -24,7 +21,6 @@ using RALDATIA.Player.ContentPlayer.BlackScreenType;
 using RALDATIA.Player.ContentPlayer.ProjectType;
 using RALDATIA.Player.ContentPlayer.PlaylistType.Effects;
 using RALDATIA.Player.ContentPlayer.VideoType;
-using RALDATIA.Player.ContentPlayer.WebPageType;
 using RALDATIA.Player.Interfaces;
 using RALDATIA.UI.Common;
 using GalraNo.Common.Domain.Abstractions.Enums;
@@ -399,7 +395,7 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
         }
 
         player.InitHistoryLogger(ContentPlayType);
-        player.SetOrderItem(OrderItemType.None, plItem.ParentPlaylistItemId);
+        player.SetOrderItem(GalraNo.Common.Domain.Abstractions.Enums.OrderItemType.None, plItem.ParentPlaylistItemId);
 
         return player;
     }
@@ -567,7 +563,7 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
         {
             // Download events can arrive on another thread; stop, reload and play have to run on
             // the UI dispatcher.
-            App.Current.Dispatcher.Invoke(new Action(() =>
+            Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 Stop();
                 LoadData();
@@ -621,6 +617,37 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
         
 
         base.OnPropertyChanged(propertyName);
+    }
+
+    /// <summary>
+    /// The playlist's background audio plays while the given item has no sound of its own and stops
+    /// while it has.
+    /// </summary>
+    private void CheckBackgroundAudio(BasePlayer? player)
+    {
+        var ownAudio = player is IAudioSupported audioSupported && audioSupported.AudioVolume > 0d;
+        var backgroundAudio = _playlist != null
+                              && (!string.IsNullOrEmpty(_playlist.BackgroundAudioUrl) || _playlist.BackgroundAudioItems?.Any() == true);
+        if (ownAudio || !backgroundAudio)
+        {
+            if (_backgroundAudioIsPlaying)
+            {
+                _publisher.Publish(new BackgroundAudioStop(HistoryId, false));
+                _backgroundAudioIsPlaying = false;
+            }
+            return;
+        }
+
+        if (_backgroundAudioIsPlaying)
+        {
+            return;
+        }
+
+        var url = _playlist!.BackgroundAudioType == BackgroundAudioSourceType.Url ? _playlist.BackgroundAudioUrl : null;
+        var files = url == null ? _playlist.BackgroundAudioItems.Select(x => FilesRepository.ResolvePath(x)).ToArray() : null;
+        _publisher.Publish(new BackgroundAudioPlay(HistoryId, url, files, (float)(AudioVolume * (_playlist.BackgroundAudioVolume / 100f)),
+            _playlist.BackgroundAudioFadeEffect));
+        _backgroundAudioIsPlaying = true;
     }
 
     private void PreCheckBackgroundAudio(BasePlayer? player, TimeSpan playListItemDuration)
@@ -690,7 +717,7 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
         // it uses the file, then the visible item is ended early.
         if (_player?.ContentId == _releaseFileId || _player2?.ContentId == _releaseFileId)
         {
-            App.Current.Dispatcher.Invoke(new Action(() =>
+            Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 if (_nextPlayer?.Item?.ContentId == _releaseFileId)
                 {

@@ -2,6 +2,7 @@ using RALDATIA.Agent.GalraNoClient;
 using RALDATIA.Agent.Shared;
 using RALDATIA.Common.Extensions;
 using RALDATIA.Common.Resources;
+using Localization = RALDATIA.Common.Resources.Localization;
 using RALDATIA.UI.Common;
 using GalraNo.DeviceManagement.Abstractions.Models;
 using NLog;

@@ -1,0 +1,61 @@
+// Stand-in for the GalraNo cloud platform (not the real service): the routes the agent itself calls
+// with its "Device <token>" authorization (110 GalraNoDeviceManagementClient,
+// GalraNoCredentialsManagementClient). Device variables are the device-management "deviceVariables"
+// collection; credentials are the credentials-management "credentials" collection.
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
+
+namespace GalraNoServer;
+
+internal static class AgentArea
+{
+    public const string CredentialsPrefix = "credentials-management";
+
+    public static void Map(WebApplication app)
+    {
+        var devices = app.MapGroup(DeviceManagementArea.Prefix).AddEndpointFilter(RequireDeviceToken);
+
+        devices.MapGet("devices/{id:guid}/variables", (Guid id, MemoryStore store) => Results.Json(new JsonObject
+        {
+            ["items"] = new JsonArray(store.Collection(DeviceManagementArea.Prefix, "deviceVariables").Values
+                .Where(v => Json.GetGuid(v, "deviceId") == id).Select(v => v.DeepClone()).ToArray()),
+        }));
+
+        // Heartbeat: the last state per device is kept; the answer is the state record's id.
+        devices.MapPost("devices/{id:guid}/states", async (Guid id, HttpRequest request, MemoryStore store) =>
+        {
+            var state = await Json.ReadObject(request);
+            state["id"] = id.ToString();
+            store.Upsert(DeviceManagementArea.Prefix, "deviceStates", id, state);
+            return Results.Json(id);
+        });
+
+        var credentials = app.MapGroup(CredentialsPrefix);
+        credentials.MapGet("credentials/{id:guid}/auth-data", (Guid id, MemoryStore store) =>
+        {
+            var item = store.Find(CredentialsPrefix, "credentials", id);
+            return item == null
+                ? Results.NotFound()
+                : Results.Json(new JsonObject
+                {
+                    ["clientId"] = Json.GetString(item, "clientId"),
+                    ["secret"] = Json.GetString(item, "secret"),
+                    ["url"] = Json.GetString(item, "url"),
+                });
+        }).AddEndpointFilter(RequireDeviceToken);
+        RestCollections.Map(credentials, CredentialsPrefix);
+    }
+
+    private static async ValueTask<object> RequireDeviceToken(EndpointFilterInvocationContext context, EndpointFilterDelegate next)
+    {
+        string authorization = context.HttpContext.Request.Headers.Authorization;
+        if (authorization == null || !authorization.StartsWith("Device ", StringComparison.Ordinal) || authorization.Length <= "Device ".Length)
+        {
+            return Results.Unauthorized();
+        }
+
+        return await next(context);
+    }
+}

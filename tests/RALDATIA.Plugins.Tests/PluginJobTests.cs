@@ -1,0 +1,131 @@
+using System.Net.Http.Json;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Mvc;
+using Quartz;
+using Quartz.Impl.Matchers;
+using RALDATIA.Devices.Shared;
+using RALDATIA.Devices.Shared.Interfaces;
+using RALDATIA.LicensePlateRecognition.Emulator;
+using RALDATIA.Plugin.FenreMex;
+using RALDATIA.Plugin.OrderStation;
+using RALDATIA.Plugin.OrderStation.Controllers;
+using RALDATIA.Plugin.OrderStation.Jobs;
+using RALDATIA.Plugin.Parking;
+using RALDATIA.Plugin.RoomBooking;
+using Unity;
+using Xunit;
+
+namespace RALDATIA.Plugins.Tests;
+
+[Collection(nameof(Agent))]
+public class PluginJobTests(Agent agent)
+{
+    [Fact]
+    public void PluginsRunner_LoadsTheFourPluginsFromThePluginsFolder()
+    {
+        Assert.Equal(
+            new[] { "CheckIn", "OrderStation", "Parking", "RoomBooking" },
+            agent.Runner.PluginInfos.Select(x => x.Type.Name).Order().ToArray());
+        Assert.NotNull(agent.Runner.FindPlugin("pickUp"));
+    }
+
+    [Fact]
+    public async Task Job1_Parking_GrantedPlateOpensTheBarrierAndTheLastPlateIsReplayed()
+    {
+        await agent.Post("parking-management/licensePlates", new { licensePlate = "B-AB 123" });
+        var controller = agent.Container.Resolve<ParkingController>();
+        var barrier = agent.Devices.GetLock("lock");
+        // Parking.Run loads the gate configuration from the platform once the devices are loaded.
+        await Agent.Until(() => Task.FromResult(agent.Container.Resolve<ParkingManager>().GetEntranceLicensePlate() != null));
+        await barrier.Lock(1);
+
+        var camera = (LicensePlateRecognitionEmulator)agent.Devices.FindDevice(DeviceFunctionalClass.LicensePlateRecognition, "plates");
+        camera.RecognizeLicensePlate = "B-AB 123";
+        camera.Recognize.Execute(null);
+        await Agent.Until(() => Task.FromResult(!barrier.IsLockedWriteLastState(1)));
+
+        var last = Assert.IsType<EntranceLicensePlateDto>(Assert.IsType<OkObjectResult>(controller.GetEntranceLicensePlate().Result).Value);
+        Assert.Equal(("plates", "B-AB 123"), (last.DeviceHardwareName, last.LicensePlate));
+
+        await barrier.Lock(1);
+        var replay = await controller.ReplayLastLicensePlate(0);
+        Assert.Equal("B-AB 123", ((ScheduledLicensePlateReplayDto)Assert.IsType<AcceptedResult>(replay.Result).Value).LicensePlate);
+        await Agent.Until(() => Task.FromResult(!barrier.IsLockedWriteLastState(1)));
+
+        await controller.ReplayLastLicensePlate(600);
+        Assert.IsType<OkResult>(controller.CancelReplayLastLicensePlate());
+        Assert.IsType<NoContentResult>(controller.CancelReplayLastLicensePlate());
+    }
+
+    [Fact]
+    public async Task Job2_RoomBooking_FutureMeetingsOfTheConfiguredRoom()
+    {
+        var room = new { id = Agent.RoomId };
+        var other = new { id = Guid.NewGuid() };
+        var ours = await (await agent.Platform.PostAsJsonAsync("roombooking/meetings", new { name = "Standup", rooms = new[] { room }, endDate = DateTime.UtcNow.AddHours(1) })).Content.ReadFromJsonAsync<Guid>();
+        await agent.Post("roombooking/meetings", new { name = "Elsewhere", rooms = new[] { other }, endDate = DateTime.UtcNow.AddHours(1) });
+        await agent.Post("roombooking/meetings", new { name = "Over", rooms = new[] { room }, endDate = DateTime.UtcNow.AddHours(-1) });
+
+        var meetings = await agent.Container.Resolve<RoomBookingController>().GetMeetingsInFuture();
+
+        Assert.Equal(ours, Assert.Single(meetings).Id);
+    }
+
+    [Fact]
+    public async Task Job3_OrderStation_StorageUnlocksWithGreenLedAndLocksAgain()
+    {
+        var storageId = Guid.NewGuid();
+        var lck = agent.Devices.GetLock("lock");
+        var led = agent.Devices.GetLed("led");
+        await agent.Post("order-management/stationHardware", new
+        {
+            enabled = true,
+            storages = new[] { new { id = storageId, enabled = true, lockDeviceHardwareId = lck.Id, lockPort = 5, ledDeviceHardwareId = led.Id, ledPort = 1 } },
+        });
+        var controller = agent.Container.Resolve<StationController>();
+
+        Assert.IsType<OkResult>(await controller.UnlockStorage(storageId, new UnlockStorageDto()));
+        Assert.False(lck.IsLockedWriteLastState(5));
+        Assert.Equal(System.Drawing.Color.FromArgb(0, 255, 0), led.LastColor(1));
+        var state = Assert.IsType<Dictionary<Guid, RALDATIA.Agent.Shared.Models.LockStateDto>>(((OkObjectResult)(await controller.GetStoragesLocksState()).Result).Value);
+        Assert.False(state[storageId].LockLocked);
+
+        Assert.IsType<OkResult>(await controller.LockStorage(storageId));
+        Assert.True(lck.IsLockedWriteLastState(5));
+    }
+
+    [Fact]
+    public async Task Job4_OrderStation_PayKeepsTheReceiptNumberAndTheEndOfDayJobReportsToThePlatform()
+    {
+        await agent.Post("order-management/paymentTerminals", new { terminalId = "56094997", lastReceiptNumber = 41 });
+        var controller = agent.Container.Resolve<StationController>();
+
+        var paid = (PaymentResponse)await controller.Pay(new PayDto { Amount = 10 });
+        var terminal = (await agent.Platform.GetFromJsonAsync<JsonObject>("order-management/paymentTerminals"))!["items"]![0]!;
+        Assert.Equal(paid.ReceiptNr, terminal["lastReceiptNumber"]!.GetValue<long>());
+        Assert.False(controller.Abort());
+
+        // OrderStation.Run scheduled the end-of-day job on the device's cron; fire it now.
+        var jobKey = (await agent.Scheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()))
+            .Single(k => agent.Scheduler.GetJobDetail(k).Result!.JobType == typeof(EndOfDayJob));
+        await agent.Scheduler.TriggerJob(jobKey);
+        JsonNode report = null;
+        await Agent.Until(async () => (report = (await agent.Platform.GetFromJsonAsync<JsonObject>("order-management/reports"))!["items"]!.AsArray().FirstOrDefault()) != null);
+        Assert.Equal("56094997", report!["terminalId"]!.GetValue<string>());
+        Assert.Contains("Kassenschnitt", report["text"]!.GetValue<string>());
+        Assert.Equal(agent.Variables["device_location_ID"], report["locationId"]!.GetValue<string>());
+    }
+
+    [Fact]
+    public async Task Job6_CheckIn_ReadsTheCardAndAppendsTheRowToTheCsvFile()
+    {
+        ((IRfidReaderEmulator)agent.Devices.GetRfidReader("rfid")).SetCode("04A1B2C3");
+
+        var read = await agent.Container.Resolve<CheckInController>()
+            .ReadRfid(new CheckInCommand { Code = "E-7", TimeOut = 5, RfidReaderInstanceName = "rfid" });
+
+        Assert.True(read);
+        var row = Assert.Single(File.ReadAllLines(agent.CheckInFile));
+        Assert.Matches(@"^04A1B2C3;\d{8};\d{6};E-7;CheckIn;;;;;;;;;$", row);
+    }
+}
