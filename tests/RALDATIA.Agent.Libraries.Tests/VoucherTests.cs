@@ -7,6 +7,7 @@ using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Common;
 using RALDATIA.Integrations.Cisco;
 using RALDATIA.Integrations.ExtremeCloudIq;
+using RALDATIA.Integrations.Lancom;
 using RALDATIA.Integrations.Lancom.Interfaces;
 using RALDATIA.Plugin.VoucherManager;
 using Xunit;
@@ -33,7 +34,9 @@ public class VoucherTests
         services.AddSingleton<ICredentialsManagementClient>(new GalraNoCredentialsManagementClient(platform.UrlHelper, platform.Device, null));
         services.AddSingleton<ISubscriber>(new Subscriber(new Hub()));
         services.AddSingleton<IAppSettingsProvider>(platform.Settings);
+        ExtremeCloudIqManager.RegisterTypes(services);
         CiscoIseManager.RegisterTypes(services);
+        LancomManager.RegisterTypes(services);
         var provider = services.BuildServiceProvider();
         var manager = new VoucherManager(
             new Lazy<ICiscoIseManager>(provider.GetRequiredService<ICiscoIseManager>),
@@ -62,6 +65,47 @@ public class VoucherTests
 
         Assert.Equal("JuergenGross", first.Login);
         Assert.Equal("JuergenGross", second.Login);
+        Assert.NotEqual(first.Password, second.Password);
+    }
+
+    [Fact]
+    public async Task ExtremeCloudIq_LogsIn_ThenCreatesEndUserFromTemplate_WithBearer()
+    {
+        using var platform = new Platform();
+        var variables = new Dictionary<string, string>
+        {
+            ["voucher_provider_payload"] = "{\"user_group_id\":7,\"name\":\"{{FullName}}\",\"user_name\":\"{{VisitorEmail}}\",\"organization\":\"{{Company}}\"}",
+        };
+        var (manager, services, credentialsId) = Wire(platform, variables);
+        await using var _ = services;
+        await platform.Post("extremecloud/accounts", new { username = "admin@site", password = "s3cret" });
+        await platform.Put($"credentials-management/credentials/{credentialsId}", new { clientId = "admin@site", secret = "s3cret", url = platform.BaseUrl + "extremecloud/" });
+        var visitor = new VisitorDto { FirstName = "Ann", LastName = "Lee", Email = "ann@example.org" };
+
+        var voucher = await manager.GetVoucher(VoucherProvider.ExtremeCloud, visitor, CancellationToken.None);
+
+        Assert.Equal("ann@example.org", voucher.Login);
+        Assert.NotEmpty(voucher.Password);
+    }
+
+    [Fact]
+    public async Task Lancom_SendsApiKey_AndReadsNetworkAndVoucherFromCsvReply()
+    {
+        using var platform = new Platform();
+        var variables = new Dictionary<string, string>
+        {
+            ["voucher_provider_payload"] = "{\"networkName\":\"Guests\",\"validUntil\":\"{{ValidUntil}}\",\"devices\":2}",
+        };
+        var (manager, services, credentialsId) = Wire(platform, variables);
+        await using var _ = services;
+        await platform.Post("lancom/api-keys", new { key = "lmc-key" });
+        await platform.Put($"credentials-management/credentials/{credentialsId}", new { secret = "lmc-key", url = platform.BaseUrl + "lancom/vouchers" });
+
+        var first = await manager.GetVoucher(VoucherProvider.Lancom, new VisitorDto(), CancellationToken.None);
+        var second = await manager.GetVoucher(VoucherProvider.Lancom, new VisitorDto(), CancellationToken.None);
+
+        Assert.Equal("Guests", first.Login);
+        Assert.Equal(8, first.Password.Length);
         Assert.NotEqual(first.Password, second.Password);
     }
 }

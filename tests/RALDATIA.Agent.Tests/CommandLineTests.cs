@@ -43,6 +43,8 @@ public class CommandLineTests
         {
             var doorOpened = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
             var lockDevice = (ILock)deviceManager.FindDevice(RALDATIA.Devices.Shared.DeviceFunctionalClass.Lock, "lock");
+            // Door 4 starts closed, so the unlock shows as the door opening.
+            await lockDevice.Lock(4);
             lockDevice.DoorReadStateChanged += (_, number, closed) =>
             {
                 if (!closed) doorOpened.TrySetResult(number);

@@ -15,8 +15,8 @@ using Xunit;
 namespace RALDATIA.Drivers.Tests;
 
 /// <summary>
-/// The agent's device start-up: devices.xml in the output folder, DeviceManager, DeviceFactory creating each
-/// driver from its Type ("Namespace.Class, Assembly") among the RALDATIA*.dll beside it.
+/// The agent's device start-up: devices.xml in the output folder, DeviceManager, DeviceFactory finding each
+/// driver by MEF among the RALDATIA*.dll beside it (the Type attribute carries no assembly name).
 /// </summary>
 public sealed class Agent : IAsyncDisposable
 {
@@ -37,7 +37,7 @@ public sealed class Agent : IAsyncDisposable
         return new XElement("Device",
             new XAttribute("Id", deviceType.Id),
             new XAttribute("InstanceName", instanceName),
-            new XAttribute("Type", $"{deviceType.Type.FullName}, {deviceType.Type.Assembly.GetName().Name}"),
+            new XAttribute("Type", deviceType.Type.FullName!),
             optionsElement).ToString();
     }
 

@@ -52,6 +52,7 @@ public sealed class Agent : IAsyncLifetime
         await Post("parking-management/hardwareItems", new { gateId = Gate, entrance = true, deviceHardwareType = 0, deviceHardwareName = "plates" });
         await Post("parking-management/hardwareItems", new { gateId = Gate, entrance = true, deviceHardwareType = 1, deviceHardwareName = "scanner" });
         await Post("parking-management/hardwareItems", new { gateId = Gate, entrance = true, deviceHardwareType = 2, deviceHardwareName = "lock" });
+        await Post("order-management/paymentTerminals", new { terminalId = "56094997", lastReceiptNumber = 41 });
 
         var settings = new AppSettingsProvider(_settingsFile);
         settings.SetValue("GalraNoClient.BaseUrl", BaseUrl);
@@ -87,7 +88,7 @@ public sealed class Agent : IAsyncLifetime
             };
         }));
         c.RegisterInstance(Fake<INotificationManager>.Create(v => v["StationDoorStateChanged"] = (Func<Guid, bool, Task>)((_, _) => Task.CompletedTask)));
-        c.RegisterInstance(Fake<ICredentialsManagementClient>.Create(_ => { }));
+        c.RegisterType<ICredentialsManagementClient, GalraNoCredentialsManagementClient>(new ContainerControlledLifetimeManager());
 
         Scheduler = await new StdSchedulerFactory(new System.Collections.Specialized.NameValueCollection
         {

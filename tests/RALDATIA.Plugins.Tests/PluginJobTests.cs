@@ -3,6 +3,8 @@ using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Mvc;
 using Quartz;
 using Quartz.Impl.Matchers;
+using RALDATIA.Agent.TeamsClient;
+using RALDATIA.BarcodeScanner.Emulator;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.LicensePlateRecognition.Emulator;
@@ -12,6 +14,8 @@ using RALDATIA.Plugin.OrderStation.Controllers;
 using RALDATIA.Plugin.OrderStation.Jobs;
 using RALDATIA.Plugin.Parking;
 using RALDATIA.Plugin.RoomBooking;
+using RALDATIA.Services.ExternalCommands;
+using RALDATIA.Services.ExternalCommands.Commands;
 using Unity;
 using Xunit;
 
@@ -97,7 +101,6 @@ public class PluginJobTests(Agent agent)
     [Fact]
     public async Task Job4_OrderStation_PayKeepsTheReceiptNumberAndTheEndOfDayJobReportsToThePlatform()
     {
-        await agent.Post("order-management/paymentTerminals", new { terminalId = "56094997", lastReceiptNumber = 41 });
         var controller = agent.Container.Resolve<StationController>();
 
         var paid = (PaymentResponse)await controller.Pay(new PayDto { Amount = 10 });
@@ -114,6 +117,61 @@ public class PluginJobTests(Agent agent)
         Assert.Equal("56094997", report!["terminalId"]!.GetValue<string>());
         Assert.Contains("Kassenschnitt", report["text"]!.GetValue<string>());
         Assert.Equal(agent.Variables["device_location_ID"], report["locationId"]!.GetValue<string>());
+    }
+
+    [Fact]
+    public async Task Job5_OrderStation_SessionForwardsBarcodesAndBotCommandsReplyInTheChannel()
+    {
+        // 122 TeamsClient always calls graph.microsoft.com (no base-URL setting): the channel is recorded at ITeamsClient.
+        var channel = new TeamsChannel();
+        agent.Container.RegisterInstance<ITeamsClient>(channel);
+        var sessions = agent.Container.Resolve<SessionsController>();
+        Assert.False((await sessions.Start("Anna")).Success); // no teams_* device variables: chat is off
+
+        var credentials = await (await agent.Platform.PostAsJsonAsync("credentials-management/credentials", new { name = "Teams", token = "graph-token" })).Content.ReadFromJsonAsync<Guid>();
+        agent.Variables["teams_credentials_id"] = credentials.ToString();
+        agent.Variables["teams_team_id"] = "team-1";
+        agent.Variables["teams_channel_id"] = "channel-1";
+        Assert.True((await sessions.Start("Anna")).Success);
+        var scanner = (BarcodeScannerEmulator)agent.Devices.FindDevice(DeviceFunctionalClass.BarcodeScanner, "scanner");
+        scanner.ReadCode = "4006381333931";
+        scanner.Read.Execute(null);
+        await Agent.Until(() => Task.FromResult(channel.Sent.Count == 2));
+        Assert.True((await sessions.Stop()).Success);
+        Assert.False((await sessions.Stop()).Success);
+
+        // The bot's "Pay" arrives as a ProcessInPlugin command for "pickUp" (077 CommandsProcessor).
+        await new CommandsProcessor(agent.Devices, agent.Runner).Process(new ProcessInPlugin
+        {
+            PluginName = "pickUp", CommandName = "pay", CommandData = """{"ContextId":"ctx-7","Amount":12.5}""",
+        });
+        var receipt = (await agent.Platform.GetFromJsonAsync<JsonObject>("order-management/paymentTerminals"))!["items"]![0]!["lastReceiptNumber"]!.GetValue<long>();
+        Assert.Equal(new[]
+        {
+            "graph-token team-1/channel-1: " + string.Format(Localization.StartSession, "Anna"),
+            "graph-token team-1/channel-1/post-1: 4006381333931",
+            "graph-token team-1/channel-1/post-1: " + Localization.StopSession,
+            "graph-token team-1/channel-1/ctx-7: " + string.Format(Localization.CommandPay_Completed, receipt),
+        }, channel.Sent);
+    }
+
+    private sealed class TeamsChannel : ITeamsClient
+    {
+        private string _token;
+        public List<string> Sent { get; } = new();
+        public void SetToken(string token) => _token = token;
+
+        public Task SendMessage(string teamId, string channelId, string messageId, string text)
+        {
+            lock (Sent) Sent.Add($"{_token} {teamId}/{channelId}/{messageId}: {text}");
+            return Task.CompletedTask;
+        }
+
+        public Task<string> CreatePost(string teamId, string channelId, string text)
+        {
+            lock (Sent) Sent.Add($"{_token} {teamId}/{channelId}: {text}");
+            return Task.FromResult("post-1");
+        }
     }
 
     [Fact]

@@ -101,7 +101,7 @@ public class AgentServicesRepositoriesTests
         };
         DeviceVariable[] saved = null;
         var service = new ProcessDataSourceVariablesService(
-            Fake<IDeviceInfoProvider>.Create(v => v["DeviceVariables"] = new[] { source }),
+            Fake<IDeviceInfoProvider>.Create(v => v["DeviceVariables"] = (Func<DeviceVariable[]>)(() => saved ?? [source])),
             Fake<IDeviceInfoManager>.Create(v => v["UpdateDeviceVariablesWithGeneratedVariables"] = (Action<DeviceVariable[]>)(x => saved = x)));
 
         Assert.True(await service.ProcessVariables());

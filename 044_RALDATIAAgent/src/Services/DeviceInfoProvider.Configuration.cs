@@ -2,10 +2,15 @@ using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Common.Extensions;
 using GalraNo.DeviceManagement.Abstractions.Models;
 using GalraNo.DeviceManagement.Domain.Shared.Enums;
+using RALDATIA.Services;
 
 namespace RALDATIA.Agent.Services;
 
-public partial class DeviceInfoProvider
+/// <summary>
+/// The provider also keeps the platform refresh token for CommunicationDataManager (Bootstrapper
+/// registers it as the IRefreshTokenStorage).
+/// </summary>
+public partial class DeviceInfoProvider : IRefreshTokenStorage
 {
     /// <summary>
     /// Reads the device's configuration from the platform and keeps the agent's part of it: the

@@ -45,6 +45,12 @@ internal static class AgentArea
                     ["url"] = Json.GetString(item, "url"),
                 });
         }).AddEndpointFilter(RequireDeviceToken);
+        // The access token stored on the credential (GalraNoCredentialsManagementClient.GetToken).
+        credentials.MapGet("credentials/{id:guid}/token", (Guid id, MemoryStore store) =>
+        {
+            var item = store.Find(CredentialsPrefix, "credentials", id);
+            return item == null ? Results.NotFound() : Results.Json(new JsonObject { ["token"] = Json.GetString(item, "token"), ["cookie"] = null });
+        }).AddEndpointFilter(RequireDeviceToken);
         RestCollections.Map(credentials, CredentialsPrefix);
     }
 

@@ -106,6 +106,20 @@ internal static class FileStorageArea
 
         g.MapGet("Files/{id:guid}", (Guid id, HttpRequest request, MemoryStore store) => FileDto(store, id, request));
 
+        // GET files?fileIds= : the file DTOs asked for, with their downloadUrl (agent 110 GalraNoFileStorageClient.GetFileDtos);
+        // without fileIds the plain QueryList page.
+        g.MapGet("Files", (HttpRequest request, MemoryStore store) => request.Query.ContainsKey("fileIds")
+            ? Results.Json(FindFiles(store, Json.QueryGuids(request, "fileIds")).Select(f =>
+            {
+                lock (f)
+                {
+                    var dto = (JsonObject)f.DeepClone();
+                    dto["downloadUrl"] = FileUrl(request, Json.GetString(f, "id"), "content");
+                    return dto;
+                }
+            }).ToArray())
+            : Json.Page(RestCollections.Filter(store.Collection(Prefix, Files).Values, request), request));
+
         // The part DownloadUrl: ranged reads (Range: bytes=a-b gives 206 with those bytes).
         g.MapGet("Files/{id:guid}/content", (Guid id, MemoryStore store) => Content(store, id, true));
         g.MapGet("Files/{id:guid}/download", (Guid id, MemoryStore store) => Content(store, id, false));

@@ -11,5 +11,7 @@ internal static class ThirdPartyAreas
         CiscoIseArea.Map(app.MapGroup(CiscoIseArea.Prefix));
         DahuaArea.Map(app.MapGroup(DahuaArea.Prefix));
         SaltoArea.Map(app.MapGroup(SaltoArea.Prefix));
+        ExtremeCloudArea.Map(app.MapGroup(ExtremeCloudArea.Prefix));
+        LancomArea.Map(app.MapGroup(LancomArea.Prefix));
     }
 }

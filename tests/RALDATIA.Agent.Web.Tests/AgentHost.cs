@@ -1,0 +1,180 @@
+using System.ComponentModel.Composition.Hosting;
+using System.Net;
+using System.Reflection;
+using System.Xml.Linq;
+using AutoMapper;
+using GalraNo.Common.Models;
+using GalraNo.Common.Models.Interfaces;
+using GalraNo.FileStorage.Abstractions.Models;
+using GalraNo.ProjectManagement.Abstractions.Models;
+using GalraNo.WayFinding.Abstractions.Models;
+using GalraNoServer;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Mvc.ApplicationParts;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using PubSub;
+using RALDATIA.Agent.GalraNoClient;
+using RALDATIA.Agent.GalraNoClient.Interfaces;
+using RALDATIA.Agent.GalraNoClient.Services;
+using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
+using RALDATIA.Agent.Helpers;
+using RALDATIA.Agent.Services;
+using RALDATIA.Agent.Services.Interfaces;
+using RALDATIA.Agent.Shared.Interfaces;
+using RALDATIA.Agent.Shared.Interfaces.EmbeddedBrowser;
+using RALDATIA.Agent.SignalR;
+using RALDATIA.Common;
+using RALDATIA.Devices.Domain;
+using RALDATIA.Devices.Shared.Interfaces;
+using RALDATIA.Services;
+using RALDATIA.Services.Implementations;
+using Unity;
+using Unity.Lifetime;
+using Unity.Microsoft.DependencyInjection;
+using Xunit;
+using IScheduler = RALDATIA.Agent.Shared.Interfaces.IScheduler;
+
+// devices.xml beside the program and the agent's static folders are shared by the tests.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RALDATIA.Agent.Web.Tests;
+
+/// <summary>
+/// The agent's web app as Bootstrapper.Run builds it (WebApplication, Unity service provider, Startup's
+/// ConfigureServices and Configure) on 127.0.0.1:0, over a container with Bootstrapper.CreateContainer's
+/// registrations that have no WPF type (its windows and the 068 content players are left out), the emulators
+/// of devices.xml and the platform stand-in. Offline mode, as the settings say.
+/// </summary>
+public sealed class AgentHost : IAsyncLifetime
+{
+    public string PlatformUrl { get; } = GalraNoServerHost.Start(0);
+    public Hub Hub { get; } = new();
+    public UnityContainer Container { get; } = new();
+    public WebApplication App { get; private set; }
+    public string Url { get; private set; }
+    public HttpClient Http { get; private set; }
+    public IDeviceManager Devices => Container.Resolve<IDeviceManager>();
+
+    public async Task InitializeAsync()
+    {
+        var settingsPath = Path.Combine(Path.GetTempPath(), "agent-web-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(settingsPath, $$"""{ "Application.OnlineMode": false, "GalraNoClient.BaseUrl": "{{PlatformUrl.TrimEnd('/')}}" }""");
+        var settings = new AppSettingsProvider(settingsPath);
+        settings.SetValue(DeviceManager.CheckDevicesIntervalMSec, 0);
+        FilesHelper.RendererFolderPath = Folder("Renderer");
+        FilesHelper.FilesFolderPath = Folder("Files");
+        FilesHelper.FoldersFolderPath = Folder("Folders");
+        FilesHelper.ProjectsFolderPath = Folder("Projects");
+        FilesHelper.WayFindingsFolderPath = Folder("WayFindings");
+        FilesHelper.PlaylistsFolderPath = Folder("Playlists");
+        FilesHelper.ShowBoardsFolderPath = Folder("ShowBoards");
+
+        var c = Container;
+        c.RegisterInstance<IUnityContainer>(c);
+        c.RegisterInstance<ILoggerFactory>(LoggerFactory.Create(_ => { }));
+        c.RegisterFactory(typeof(ILogger<>), (u, t, _) =>
+            Activator.CreateInstance(typeof(Logger<>).MakeGenericType(t.GenericTypeArguments[0]), u.Resolve<ILoggerFactory>()));
+        c.RegisterInstance<IAppSettingsProvider>(settings);
+        c.RegisterInstance<IPublisher>(new Publisher(Hub));
+        c.RegisterInstance<ISubscriber>(new Subscriber(Hub));
+        c.RegisterType<IClassFactory, UnityClassFactory>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IDeviceFactory, DriversFactory>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IDeviceManager, DeviceManager>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IObjectsRepository<PublishedWayFindingDto>, ObjectsRepository<PublishedWayFindingDto>>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IObjectsRepository<PublishedProjectDto>, ObjectsRepository<PublishedProjectDto>>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IObjectsRepository<FolderDto>, ObjectsRepository<FolderDto>>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IWayFindingRepository, WayFindingRepository>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IFilesRepository, FilesRepository>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IProjectsRepository, ProjectsRepository>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IFoldersRepository, FoldersRepository>(new ContainerControlledLifetimeManager());
+        c.RegisterType<INotificationManager, NotificationManager>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IHealthService, HealthService>(new ContainerControlledLifetimeManager());
+        c.RegisterType<IDeviceInfoProvider, DeviceInfoProvider>(new ContainerControlledLifetimeManager());
+        c.RegisterFactory<ISettingsProvider>(u => u.Resolve<IDeviceInfoProvider>(), new ContainerControlledLifetimeManager());
+        c.RegisterType<IDeviceInfoManager, DeviceInfoManager>(new ContainerControlledLifetimeManager());
+        c.RegisterType<ICommunicationDataManager, CommunicationDataManager>(new ContainerControlledLifetimeManager());
+        c.RegisterFactory<ICommunicationDataProvider>(u => u.Resolve<ICommunicationDataManager>(), new ContainerControlledLifetimeManager());
+        c.RegisterFactory<IRefreshTokenStorage>(u => u.Resolve<IDeviceInfoProvider>(), new ContainerControlledLifetimeManager());
+        c.RegisterSingleton<IRecognitionService, RecognitionService>();
+        c.RegisterSingleton<RALDATIA.Agent.RecognitionClient.IRecognitionClient, RecognitionClient.RecognitionClient>();
+        c.RegisterSingleton<ICustomMemoryCache, CustomMemoryCache>();
+        c.RegisterFactory<IMemoryCache>(_ => new MemoryCache(new MemoryCacheOptions()), FactoryLifetime.Singleton);
+        c.RegisterInstance(new MapperConfiguration(m => m.AllowNullCollections = true).CreateMapper());
+
+        await Devices.LoadDevices();
+
+        var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ApplicationName = typeof(Startup).Assembly.GetName().Name });
+        builder.Host.UseUnityServiceProvider(c);
+        builder.Logging.ClearProviders();
+        builder.WebHost.UseKestrel(o => o.Listen(IPAddress.Loopback, 0));
+        // The entry assembly's part (the agent's own controllers), whose types are read as far as they load:
+        // RALDATIA.Services.dll and the agent hold WPF windows, and WindowsBase is absent here.
+        var parts = new ApplicationPartManager();
+        parts.ApplicationParts.Add(new AssemblyPart(typeof(Startup).Assembly));
+        parts.FeatureProviders.Add(new LoadableControllers());
+        builder.Services.AddSingleton(parts);
+        var startup = new Startup(builder.Configuration, settings, c.Resolve<PluginsRunner>());
+        startup.ConfigureServices(builder.Services);
+        App = builder.Build();
+        startup.Configure(App, App.Environment);
+        await App.StartAsync();
+
+        var address = App.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+        Url = $"http://127.0.0.1:{new Uri(address).Port}";
+        c.Resolve<IDeviceInfoProvider>().WebServerUrl = Url;
+        Http = new HttpClient { BaseAddress = new Uri(Url) };
+    }
+
+    public IAppSettingsProvider Settings => Container.Resolve<IAppSettingsProvider>();
+
+    private static string Folder(string name) => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "agent-web", name)).FullName;
+
+    public async Task DisposeAsync()
+    {
+        if (App != null) await App.StopAsync();
+        await Devices.UnloadDevices();
+        GalraNoServerHost.Stop(PlatformUrl);
+    }
+
+    /// <summary>DeviceFactory's MEF catalog over the drivers devices.xml names (its scan of every RALDATIA*.dll meets WPF types).</summary>
+    private sealed class DriversFactory : DeviceFactory
+    {
+        public DriversFactory(IClassFactory classFactory) : base(classFactory)
+        {
+            var assemblies = XDocument.Load(DeviceManager.GetDevicesFilePath()).Descendants("Device")
+                .Select(d => d.Attribute("Type")!.Value.Split(',')[1].Trim()).Distinct();
+            var catalog = new AggregateCatalog(assemblies.Select(a => new AssemblyCatalog(Assembly.Load(a))));
+            DevicesTypes = new CompositionContainer(catalog).GetExportedValues<IDeviceType>().ToList();
+        }
+    }
+
+    private sealed class LoadableControllers : ControllerFeatureProvider, IApplicationFeatureProvider<ControllerFeature>
+    {
+        void IApplicationFeatureProvider<ControllerFeature>.PopulateFeature(IEnumerable<ApplicationPart> parts, ControllerFeature feature) =>
+            PopulateFeature(parts.Select(p => p is AssemblyPart a ? new LoadablePart(a.Assembly) : p), feature);
+    }
+
+    private sealed class LoadablePart(Assembly assembly) : ApplicationPart, IApplicationPartTypeProvider
+    {
+        public override string Name => assembly.GetName().Name!;
+
+        public IEnumerable<TypeInfo> Types
+        {
+            get
+            {
+                try { return assembly.DefinedTypes; }
+                catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).Select(t => t!.GetTypeInfo()); }
+            }
+        }
+    }
+}
+
+[CollectionDefinition(nameof(AgentHost))]
+public class AgentHostCollection : ICollectionFixture<AgentHost>;

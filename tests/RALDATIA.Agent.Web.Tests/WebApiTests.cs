@@ -1,0 +1,19 @@
+using System.Net;
+using System.Net.Http.Json;
+using Xunit;
+
+namespace RALDATIA.Agent.Web.Tests;
+
+/// <summary>Issue 6 jobs 3-6: the agent's routes as its Startup serves them.</summary>
+[Collection(nameof(AgentHost))]
+public class WebApiTests(AgentHost agent)
+{
+    [Fact]
+    public async Task Job3_DiscoverHealthAndSwagger()
+    {
+        var discover = await agent.Http.GetFromJsonAsync<Dictionary<string, string>>("discover");
+        Assert.Equal(agent.Url, discover!["applicationUrl"]);
+        Assert.Equal(HttpStatusCode.OK, (await agent.Http.GetAsync("health")).StatusCode);
+        Assert.Contains("/discover", await agent.Http.GetStringAsync("swagger/v1/swagger.json"));
+    }
+}
