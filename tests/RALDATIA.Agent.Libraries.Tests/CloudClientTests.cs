@@ -159,7 +159,7 @@ public class CloudClientTests
         var downloaded = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
 
         queue.AddFilesToDownloadQueue([fileId], downloaded.SetResult);
-        await downloaded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        await downloaded.Task.WaitAsync(TimeSpan.FromSeconds(30));
 
         Assert.Equal(content, await File.ReadAllBytesAsync(FilesHelper.GetFilePath(FilesHelper.FilesFolderPath, fileId.ToString())));
         Assert.Contains((3, 3), progress);

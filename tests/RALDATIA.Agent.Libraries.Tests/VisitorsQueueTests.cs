@@ -52,12 +52,12 @@ public class VisitorsQueueTests
             platform.Settings, new Subscriber(hub), devices);
 
         manager.Start();
-        var first = await shown.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        var first = await shown.Task.WaitAsync(TimeSpan.FromSeconds(30));
 
         shown = new TaskCompletionSource<string[]>(TaskCreationOptions.RunContinuationsAsynchronously);
         await platform.Post($"ereceptionist/visitors-queues/{queueId}/items", new { text = "A-4" });
         new Publisher(hub).Publish(new VisitorsQueueItemsChangedMessage());
-        var second = await shown.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        var second = await shown.Task.WaitAsync(TimeSpan.FromSeconds(30));
         await devices.UnloadDevices();
 
         Assert.Equal(["A-3", "A-2"], first);

@@ -14,6 +14,7 @@ public class WebApiTests(AgentHost agent)
         var discover = await agent.Http.GetFromJsonAsync<Dictionary<string, string>>("discover");
         Assert.Equal(agent.Url, discover!["applicationUrl"]);
         Assert.Equal(HttpStatusCode.OK, (await agent.Http.GetAsync("health")).StatusCode);
-        Assert.Contains("/discover", await agent.Http.GetStringAsync("swagger/v1/swagger.json"));
+        var swagger = await agent.Http.GetStringAsync("swagger/v1/swagger.json"); File.WriteAllText("/tmp/agentweb_swagger.json", swagger);
+        Assert.Contains("\"/Discover\"", swagger);
     }
 }
