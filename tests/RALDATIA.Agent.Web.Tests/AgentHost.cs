@@ -8,6 +8,9 @@ using GalraNo.Common.Models.Interfaces;
 using GalraNo.FileStorage.Abstractions.Models;
 using GalraNo.ProjectManagement.Abstractions.Models;
 using GalraNo.WayFinding.Abstractions.Models;
+using GalraNo.DeviceManagement.Abstractions.Clients;
+using GalraNo.UserManagement.Models.Clients;
+using Devices.Stubs;
 using GalraNoServer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -65,6 +68,8 @@ namespace RALDATIA.Agent.Web.Tests;
 public sealed class AgentHost : IAsyncLifetime
 {
     public string PlatformUrl { get; } = GalraNoServerHost.Start(0);
+    public Guid DeviceId { get; } = Guid.NewGuid();
+    public MaxBotixSonar Sonar { get; } = new();
     public Hub Hub { get; } = new();
     public UnityContainer Container { get; } = new();
     public WebApplication App { get; private set; }
@@ -72,10 +77,12 @@ public sealed class AgentHost : IAsyncLifetime
     public HttpClient Http { get; private set; }
     public IDeviceManager Devices => Container.Resolve<IDeviceManager>();
 
+    private string settingsPath;
+
     public async Task InitializeAsync()
     {
-        var settingsPath = Path.Combine(Path.GetTempPath(), "agent-web-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(settingsPath, $$"""{ "Application.OnlineMode": false, "GalraNoClient.BaseUrl": "{{PlatformUrl.TrimEnd('/')}}" }""");
+        settingsPath = Path.Combine(Path.GetTempPath(), "agent-web-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(settingsPath, $$"""{ "Application.OnlineMode": false, "Application.DeviceId": "{{DeviceId}}", "GalraNoClient.BaseUrl": "{{PlatformUrl.TrimEnd('/')}}" }""");
         var settings = new AppSettingsProvider(settingsPath);
         settings.SetValue(DeviceManager.CheckDevicesIntervalMSec, 0);
         FilesHelper.RendererFolderPath = Folder("Renderer");
@@ -137,6 +144,8 @@ public sealed class AgentHost : IAsyncLifetime
         S<IVirtualKeyboardService, VirtualKeyboardService>();
         c.RegisterInstance<IHeartBeatService>(null);
         c.RegisterInstance<SendLogsService>(null);
+        S<IDeviceLogsExporter, DeviceLogsExporter>(); // online-mode services of the platform push channel (job 8)
+        S<IScreenShotService, ScreenShotService>();
         S<IScreenLockService, ScreenLockService>();
         S<IDownloadQueue, DownloadQueue>();
         S<IDownloadService, DownloadService>();
@@ -161,13 +170,23 @@ public sealed class AgentHost : IAsyncLifetime
         S<ICommunicationDataManager, CommunicationDataManager>();
         c.RegisterFactory<ICommunicationDataProvider>(u => u.Resolve<ICommunicationDataManager>(), new ContainerControlledLifetimeManager());
         c.RegisterFactory<IRefreshTokenStorage>(u => u.Resolve<IDeviceInfoProvider>(), new ContainerControlledLifetimeManager());
-        c.RegisterFactory<IPlatformProxyClient>(u => new PlatformProxyClient(settings, u.Resolve<ICommunicationDataProvider>(), () =>
+        GalraNoBaseClient Base(IUnityContainer u, Func<GalraNoUrlHelper, string> url) // Bootstrapper.CreateGalraNoBaseClient
         {
-            var baseUrl = u.Resolve<GalraNoUrlHelper>().GetBaseUrl();
+            var baseUrl = url(u.Resolve<GalraNoUrlHelper>());
             var client = new GalraNoBaseClient(baseUrl, u.Resolve<ICommunicationDataProvider>(), u.Resolve<IFailedRequestsService>());
             client.GalraNoClient.HttpClient.BaseAddress = new Uri(baseUrl.TrimEnd('/') + "/");
             return client;
-        }), new ContainerControlledLifetimeManager());
+        }
+        c.RegisterFactory<IPlatformProxyClient>(u => new PlatformProxyClient(settings, u.Resolve<ICommunicationDataProvider>(),
+            () => Base(u, h => h.GetBaseUrl())), new ContainerControlledLifetimeManager());
+        c.RegisterFactory<GalraNo.FileStorage.Abstractions.Clients.IFilesClient>(u => new GalraNo.FileStorage.Client.FilesClient(
+            Base(u, h => h.GetFileStorageUrl()).GalraNoClient.HttpClient, u.Resolve<ILogger<GalraNo.FileStorage.Client.FilesClient>>()), new ContainerControlledLifetimeManager());
+        c.RegisterFactory<IDeviceClient>(u => new GalraNo.DeviceManagement.Client.DeviceClient(
+            Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+        c.RegisterFactory<ICallLogsClient>(u => new GalraNo.UserManagement.Client.CallLogsClient(
+            Base(u, h => h.GetUserManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+        c.RegisterFactory<IPrintDocumentsClient>(u => new GalraNo.DeviceManagement.Client.PrintDocumentsClient(
+            Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
         S<ICustomMemoryCache, CustomMemoryCache>();
         c.RegisterType<IPluginSyncService, PluginSyncService>();
         S<IPluginLicenseService, PluginLicenseService>();
@@ -180,7 +199,23 @@ public sealed class AgentHost : IAsyncLifetime
         c.RegisterInstance(plugins);
         c.RegisterInstance(c.Resolve<CommandsProcessor>());
 
+        // The serial proximity sensor's port is made now: its device joins devices.xml (stubs/Devices answers on the other end).
+        var devicesXml = XDocument.Load(DeviceManager.GetDevicesFilePath());
+        devicesXml.Root!.Elements().Where(d => (string)d.Attribute("InstanceName") == "proximity").Remove();
+        devicesXml.Root.Add(XElement.Parse($"""
+            <Device Id="00000000-7B62-48BB-A09A-6A00FB1C0033" InstanceName="proximity" Type="RALDATIA.ProximitySensors.MaxBotix.MaxBotix, RALDATIA.ProximitySensors.MaxBotix"><Options PortName="{Sonar.PortName}" /></Device>
+            """));
+        devicesXml.Save(DeviceManager.GetDevicesFilePath());
+
+        // Bootstrapper.Run's start-up steps before the web app.
+        ((DeviceInfoProvider)c.Resolve<IDeviceInfoProvider>()).Initialize();
+        ((FailedRequestsService)c.Resolve<IFailedRequestsService>()).ReadStoredData();
+        c.Resolve<IFilesRepository>().Initialize();
+        c.Resolve<IProjectsRepository>().Initialize();
+        c.Resolve<IWayFindingRepository>().Initialize();
+        c.Resolve<IFoldersRepository>().Initialize();
         await Devices.LoadDevices();
+        plugins.LoadPlugins();
 
         var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ApplicationName = typeof(Startup).Assembly.GetName().Name });
         builder.Host.UseUnityServiceProvider(c);
@@ -204,6 +239,22 @@ public sealed class AgentHost : IAsyncLifetime
         Http = new HttpClient { BaseAddress = new Uri(Url) };
     }
 
+    /// <summary>Sends "METHOD route [body]" (a JSON body, or name=value&amp;... as a form) and returns status and text.</summary>
+    public async Task<(int Status, string Body)> Call(string call)
+    {
+        var parts = call.Split(' ', 3);
+        var request = new HttpRequestMessage(new HttpMethod(parts[0]), parts[1]);
+        if (parts.Length > 2)
+        {
+            request.Content = "{[\"".Contains(parts[2][0])
+                ? new StringContent(parts[2], System.Text.Encoding.UTF8, "application/json")
+                : new FormUrlEncodedContent(parts[2].Split('&').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]));
+        }
+
+        var response = await Http.SendAsync(request);
+        return ((int)response.StatusCode, await response.Content.ReadAsStringAsync());
+    }
+
     public IAppSettingsProvider Settings => Container.Resolve<IAppSettingsProvider>();
 
     private static string Folder(string name) => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "agent-web", name)).FullName;
@@ -213,6 +264,8 @@ public sealed class AgentHost : IAsyncLifetime
         if (App != null) await App.StopAsync();
         await Devices.UnloadDevices();
         GalraNoServerHost.Stop(PlatformUrl);
+        Sonar.Dispose();
+        File.Delete(settingsPath);
     }
 
     /// <summary>DeviceFactory's MEF catalog over the drivers devices.xml names (its scan of every RALDATIA*.dll meets WPF types).</summary>
@@ -244,6 +297,19 @@ public sealed class AgentHost : IAsyncLifetime
                 try { return assembly.DefinedTypes; }
                 catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).Select(t => t!.GetTypeInfo()); }
             }
+        }
+    }
+}
+
+public static class AgentHostExtensions
+{
+    public static async Task Until(Func<bool> condition, int timeoutMs = 10000)
+    {
+        var start = DateTime.UtcNow;
+        while (!condition())
+        {
+            Assert.True((DateTime.UtcNow - start).TotalMilliseconds < timeoutMs, "Timed out.");
+            await Task.Delay(20);
         }
     }
 }

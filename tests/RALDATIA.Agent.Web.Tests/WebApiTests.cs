@@ -14,7 +14,16 @@ public class WebApiTests(AgentHost agent)
         var discover = await agent.Http.GetFromJsonAsync<Dictionary<string, string>>("discover");
         Assert.Equal(agent.Url, discover!["applicationUrl"]);
         Assert.Equal(HttpStatusCode.OK, (await agent.Http.GetAsync("health")).StatusCode);
-        var swagger = await agent.Http.GetStringAsync("swagger/v1/swagger.json"); File.WriteAllText("/tmp/agentweb_swagger.json", swagger);
+        var swagger = await agent.Http.GetStringAsync("swagger/v1/swagger.json");
         Assert.Contains("\"/Discover\"", swagger);
+    }
+
+    [Fact]
+    public async Task UnknownDevice_IsBadRequestNamingClassAndInstance()
+    {
+        var response = await agent.Http.GetAsync("api/DocumentScanners/scan?instanceName=nowhere");
+
+        Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        Assert.Equal("Device not found. Class: DocumentScanner. Instance name: nowhere", await response.Content.ReadAsStringAsync());
     }
 }

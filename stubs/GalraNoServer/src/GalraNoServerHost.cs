@@ -35,6 +35,7 @@ public static class GalraNoServerHost
         builder.WebHost.UseKestrel(o => o.Listen(IPAddress.Loopback, port));
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.Services.AddSingleton<MemoryStore>();
+        var mapDeviceManagementHub = DeviceManagementHubArea.Register(builder.Services);
 
         var app = builder.Build();
         FileStorageArea.Map(app.MapGroup(FileStorageArea.Prefix));
@@ -47,6 +48,7 @@ public static class GalraNoServerHost
         AgentArea.Map(app);
         AgentServicesArea.Map(app);
         ThirdPartyAreas.Map(app);
+        mapDeviceManagementHub(app);
 
         app.StartAsync().GetAwaiter().GetResult();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
