@@ -166,11 +166,6 @@ namespace RALDATIA.CardCollector.MDCL01
         /// Any error forces CheckInt to query the device on its next call instead of trusting the
         /// 30-second window.
         /// </summary>
-        // CardCollectorDevice sets Busy while a card is processed or taken out; the collector is still
-        // initialized for the eject, reposition and re-arm commands it sends then.
-        protected override DeviceOperationResult IsInitialized() =>
-            State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
-
         protected override void SetError(string message)
         {
             base.SetError(message);

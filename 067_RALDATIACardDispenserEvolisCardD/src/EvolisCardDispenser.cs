@@ -334,11 +334,6 @@ public class EvolisCardDispenser : CardDispenserDevice<Options>
         return result;
     }
 
-    // CardDispenserDevice sets Busy while a card is given out; the dispenser is still initialized
-    // for the state checks and card moves it makes then.
-    protected override DeviceOperationResult IsInitialized() =>
-        State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
-
     protected override bool CanUseDevice()
     {
         // The dispenser is usable unless some card reader device is internally unusable; with no

@@ -311,11 +311,6 @@ public class EvolisCardCollector : CardCollectorDevice<Options>
         }
     }
 
-    // CardCollectorDevice sets Busy while a card is processed or taken out; the collector is still
-    // initialized for the card moves it makes then.
-    protected override DeviceOperationResult IsInitialized() =>
-        State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
-
     /// <summary>
     /// The device is usable only while no device of the Dispenser class is Active.
     /// </summary>

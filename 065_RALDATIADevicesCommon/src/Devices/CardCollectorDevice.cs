@@ -480,4 +480,9 @@ public abstract class CardCollectorDevice<T> : DeviceBase<T>, ICardCollector whe
 	{
 		return true;
 	}
+
+	// This class sets Busy while a card is processed or taken out; the collector is still
+	// initialized for the card moves its driver makes then.
+	protected override DeviceOperationResult IsInitialized() =>
+		State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
 }

@@ -339,5 +339,10 @@ namespace RALDATIA.Devices.Common.Devices
                 res.Code,
                 res.FailReason);
         }
+
+        // This class sets Busy while a card is given out; the dispenser is still initialized for
+        // the state checks and card moves its driver makes then.
+        protected override DeviceOperationResult IsInitialized() =>
+            State == DeviceState.Busy ? new DeviceOperationResult(true) : base.IsInitialized();
     }
 }
