@@ -5,6 +5,7 @@ using Quartz;
 using Quartz.Impl;
 using Quartz.Spi;
 using RALDATIA.Agent.GalraNoClient;
+using RALDATIA.Agent.Libraries.Tests;
 using RALDATIA.Agent.GalraNoClient.Interfaces;
 using RALDATIA.Agent.GalraNoClient.Services;
 using RALDATIA.Agent.Shared.Interfaces;
