@@ -29,6 +29,8 @@ public class EvolisCardDispenser : CardDispenserDevice<Options>
 
     public override string ModelName => "Generic";
 
+    protected override bool CanPrintImage() => true;
+
     private const int ImageHeight = 648;
     private const int ImageWidth = 1016;
 

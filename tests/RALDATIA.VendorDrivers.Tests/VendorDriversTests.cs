@@ -79,6 +79,45 @@ public class VendorDriversTests : IAsyncLifetime
         }
     }
 
+    /// <summary>
+    /// A printed card: the image (a blank BMP of the card face size) is printed on the card at the
+    /// reader, then the card goes out. GDI+ is missing here, so on Linux the give-out ends where the
+    /// driver decodes the image.
+    /// </summary>
+    [Fact]
+    public async Task EvolisDispenser_GivesOutAPrintedCard()
+    {
+        Evolis.StandIn.Reset();
+        var dispenser = await Load<ICardDispenser>("RALDATIA.CardDispenser.EvolisCardDispenser.EvolisCardDispenser,RALDATIA.CardDispenser.EvolisCardDispenser",
+            """<Options ReaderName="reader" WaitToTakeOutPollIntervalMs="50" />""", CardReader);
+        var bmp = new MemoryStream();
+        using (var w = new BinaryWriter(bmp))
+        {
+            w.Write("BM"u8); w.Write(54 + 3048 * 648); w.Write(0); w.Write(54);
+            w.Write(40); w.Write(1016); w.Write(648); w.Write((short)1); w.Write((short)24); w.Write(new byte[24 + 3048 * 648]);
+        }
+        Action<Evolis.StandIn.CardPlace> userTakesCard = place => { if (place == Evolis.StandIn.CardPlace.Bezel) Evolis.StandIn.TakeCard(); };
+        Evolis.StandIn.CardMoved += userTakesCard;
+        try
+        {
+            var giveOut = dispenser.CardGiveOut(true, bmp.ToArray());
+
+            if (!OperatingSystem.IsWindows())
+            {
+                var gdiMissing = await Assert.ThrowsAsync<TypeInitializationException>(() => giveOut);
+                Assert.Contains("EvolisCardDispenser.PrintImage", gdiMissing.StackTrace);
+                return;
+            }
+            var result = await giveOut;
+            Assert.True(result.IsSuccessful, result.Message);
+            Assert.Equal((1, 99, Evolis.StandIn.CardPlace.None), (Evolis.StandIn.PrintedCards, Evolis.StandIn.FeederCards, Evolis.StandIn.Card));
+        }
+        finally
+        {
+            Evolis.StandIn.CardMoved -= userTakesCard;
+        }
+    }
+
     [Fact]
     public async Task EvolisCollector_ReadsTheInsertedCard_KeepsOne_GivesTheNextBack()
     {
