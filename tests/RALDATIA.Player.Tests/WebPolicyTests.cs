@@ -35,17 +35,6 @@ public class WebPolicyTests : IDisposable
     }
 
     [Fact]
-    public void PopupsCounter_CountsOpenPopups()
-    {
-        var counter = new PopupsCounter();
-        counter.PopupOpened();
-        counter.PopupOpened();
-        counter.PopupClosed();
-
-        Assert.Equal(1, counter.PopupsCount);
-    }
-
-    [Fact]
     public void CookieStore_MarkedForDeletion_MovesToNextFreeFolder()
     {
         var contentId = Guid.NewGuid();

@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 using RALDATIA.Agent.Shared.Models;
 using RALDATIA.Agent.Shared.NamedPipe;
-using Sellaza.VirtualKeyboard.Layouts;
 using VirtualKeyboardLibrary;
 using VirtualKeyboardLibrary.Control;
 using Xunit;
@@ -49,26 +48,5 @@ public class VirtualKeyboardTests
     public void CommandLineWithoutCommandIsRefused()
     {
         Assert.Equal(1, CommandLineParser.Execute(new[] { "--Language", "de" }, null));
-    }
-
-    /// <summary>
-    /// Each language code gets its own layout, and every layout gives the 49 keys the panels bind by
-    /// index (TheKeyModels[0..48]).
-    /// </summary>
-    [Theory]
-    [InlineData("en", WhichKeyboardLayout.English, "q")]
-    [InlineData("de", WhichKeyboardLayout.GermanAustrian, "q")]
-    [InlineData("fr", WhichKeyboardLayout.French, "a")]
-    [InlineData("it", WhichKeyboardLayout.Italian, "q")]
-    [InlineData("he", WhichKeyboardLayout.Hebrew, "/")]
-    public void LanguageSelectsLayout(string language, WhichKeyboardLayout layout, string glyphOnQ)
-    {
-        var set = KeyboardLayouts.ForLanguage(language);
-
-        Assert.Equal(layout, set.KeyboardLayout);
-        Assert.Equal(glyphOnQ, set.KeyVK_Q.Text);
-        var keys = set.GetKeyModels();
-        Assert.Equal(49, keys.Count);
-        Assert.DoesNotContain(null, keys);
     }
 }

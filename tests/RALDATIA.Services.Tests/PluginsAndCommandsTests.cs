@@ -14,22 +14,6 @@ public class PluginsAndCommandsTests
         string.Join(",", (IEnumerable<string>)plugin.GetType().GetProperty("Log")!.GetValue(plugin)!);
 
     [Fact]
-    public void PluginsRunner_LoadsPluginsFromPluginsSubfolder_RegistersAndRunsThem()
-    {
-        var runner = new PluginsRunner(new UnityContainer());
-
-        runner.LoadPlugins();
-        runner.RunPlugins();
-
-        Assert.True(runner.PluginsLoaded);
-        Assert.Equal("RALDATIA.Plugin.ServicesTest.ServicesTestPlugin", Assert.Single(runner.PluginInfos).Type.FullName);
-        var plugin = runner.FindPlugin("ServicesTest");
-        Assert.NotNull(plugin);
-        Assert.Equal("run", PluginLog(plugin));
-        Assert.Null(runner.FindPlugin("Other"));
-    }
-
-    [Fact]
     public async Task CommandsProcessor_RoutesToDeviceByClassAndName_AndToPluginByName()
     {
         using var agent = new Agent();

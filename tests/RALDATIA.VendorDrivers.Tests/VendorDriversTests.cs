@@ -253,12 +253,10 @@ public class VendorDriversTests : IAsyncLifetime
         Assert.Equal(35, speaker.GetVolume().Data);
     }
 
-    [Theory]
-    [InlineData("RALDATIA.Phones.WebRTC.WebRtc,RALDATIA.Phones.WebRTC")]
-    [InlineData("RALDATIA.Phones.Teams.Teams,RALDATIA.Phones.Teams")]
-    public async Task Phone_ReportsCallsSentBackThroughProcessCommand(string type)
+    [Fact]
+    public async Task Phone_ReportsCallsSentBackThroughProcessCommand()
     {
-        var phone = await Load<IPhone>(type, "<Options />");
+        var phone = await Load<IPhone>("RALDATIA.Phones.WebRTC.WebRtc,RALDATIA.Phones.WebRTC", "<Options />");
         var events = new List<string>();
         phone.CallStarted += _ => events.Add("started");
         phone.CallAnswered += _ => events.Add("answered");

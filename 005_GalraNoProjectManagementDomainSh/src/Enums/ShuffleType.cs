@@ -9,7 +9,10 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Enums
 
         Shuffle,
 
-        Dynamic
+        Dynamic,
+
+        // Name the player uses for the plain order.
+        None = Normal
 
     }
 }
