@@ -6,7 +6,11 @@ using Xunit;
 
 namespace RALDATIA.Player.Tests;
 
-/// <summary>Job 13: playlist playback order (DynamicPlayService with DynamicPlayCalculator).</summary>
+/// <summary>
+/// Job 13: playlist playback order of a Dynamic playlist (DynamicPlayService with DynamicPlayCalculator).
+/// Normal (in order) and Shuffle (at random) are picked inside PlaylistTypePlayer, whose WPF fields
+/// (PresentationCore) do not load here.
+/// </summary>
 public class PlaylistOrderTests
 {
     private static PlaylistItem Item(int order, DateTime? validToDate = null) => new()

@@ -9,10 +9,7 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Enums
 
         Shuffle,
 
-        Dynamic,
-
-        // Name the player uses for the plain order.
-        None = Normal
+        Dynamic
 
     }
 }

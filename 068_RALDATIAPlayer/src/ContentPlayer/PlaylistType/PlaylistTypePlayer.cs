@@ -196,10 +196,10 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
         }
 
         TakeScreenShotTrigger = -1;
-        // Repeats are expanded here only for no shuffle and normal shuffle; the other modes take
+        // Repeats are expanded here only for normal order and shuffle; the other modes take
         // their items from _dynamicPlayService, so each entry appears once.
         _playlistItems = _playlist?.Items?
-            .Select(i => Enumerable.Repeat(i, _playlist.Shuffle.In(ShuffleType.None, ShuffleType.Normal) ? i.RepeatCount : 1))
+            .Select(i => Enumerable.Repeat(i, _playlist.Shuffle.In(ShuffleType.Normal, ShuffleType.Shuffle) ? i.RepeatCount : 1))
             .SelectMany(i => i)
             .Select(i => new PlayItem(i))
             .ToList() ?? new List<PlayItem>();
@@ -499,7 +499,7 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
             return null;
 
         int item2Index;
-        if (_playlist.Shuffle == ShuffleType.Normal)
+        if (_playlist.Shuffle == ShuffleType.Shuffle)
         {
             Random rnd = new Random();
             do
@@ -536,7 +536,7 @@ public class PlaylistTypePlayer : BasePlayer, IAudioSupported
             int attempts = 0;
             do
             { 
-                playItem = _playlist != null && !_playlist.Shuffle.In(ShuffleType.None, ShuffleType.Normal)
+                playItem = _playlist != null && !_playlist.Shuffle.In(ShuffleType.Normal, ShuffleType.Shuffle)
                     ? _dynamicPlayService.GetNextItem()
                     : GetNormalPlayListItem();
                 attempts++;
