@@ -56,9 +56,10 @@ public class WebApiTests(AgentDevices devices)
         var list = new DevicesController(_manager).Get()!;
 
         Assert.Equal(15, list.Length);
-        Assert.DoesNotContain(list, d => d.FunctionalClass == DeviceFunctionalClass.ErrorDevice.ToString());
+        Assert.DoesNotContain(list, d => d.FunctionalClass == "ErrorDevice");
         var scanner = Assert.Single(list, d => d.InstanceName == "scanner");
-        Assert.Equal(("Barcode", DeviceState.Initialized.ToString()), (scanner.ModelName, scanner.State));
+        // State and class come out under the enums' own member names, not their aliases (Ready, CodeScanner...).
+        Assert.Equal(("Barcode", "BarcodeScanner", "Initialized"), (scanner.ModelName, scanner.FunctionalClass, scanner.State));
     }
 
     private Task<T> Published<T>()

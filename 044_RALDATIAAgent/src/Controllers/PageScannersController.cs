@@ -1,3 +1,4 @@
+using RALDATIA.Common.Extensions;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Enums;
 using RALDATIA.Devices.Shared.Extensions;
@@ -77,7 +78,7 @@ namespace RALDATIA.Agent.Controllers
             var scanner = GetDevice(instanceName);
             return new PageScannerStatusDto
             {
-                State = scanner.State.ToString(),
+                State = scanner.State.GetMemberName(),
                 StateMessage = scanner.StateMessage,
                 PaperPresent = scanner.PaperPresent,
                 LedColor = scanner.Led.Color.ToString(),

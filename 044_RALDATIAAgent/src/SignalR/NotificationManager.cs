@@ -6,6 +6,7 @@ using RALDATIA.Agent.Services.Interfaces;
 using RALDATIA.Agent.Shared.Interfaces;
 using GalraNo.Common.Domain.Enums;
 using RALDATIA.Agent.SignalR.Clients;
+using RALDATIA.Common.Extensions;
 using RALDATIA.Devices.Shared;
 using RALDATIA.Devices.Shared.Interfaces;
 using Microsoft.AspNetCore.SignalR;
@@ -249,7 +250,7 @@ public class NotificationManager : INotificationManager
             // The sender must be the IPageScanner that raised the event; the cast throws
             // otherwise, and is caught below.
             var pageScanner = (IPageScanner)sender;
-            await _pageScannerHubContext.Clients.All.StateChanged(pageScanner.InstanceName, pageScanner.State.ToString(), pageScanner.StateMessage);
+            await _pageScannerHubContext.Clients.All.StateChanged(pageScanner.InstanceName, pageScanner.State.GetMemberName(), pageScanner.StateMessage);
         }
         catch (Exception ex)
         {

@@ -1,4 +1,5 @@
 using RALDATIA.Agent.Shared.Models;
+using RALDATIA.Common.Extensions;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.WebApi.Helpers;
 using Microsoft.AspNetCore.Mvc;
@@ -24,10 +25,10 @@ namespace RALDATIA.WebApi.Controllers
             // output.
             return [.. _deviceManager.Devices.Select(d => new DeviceDto()
             {
-                FunctionalClass = d.FunctionalClass.ToString(),
+                FunctionalClass = d.FunctionalClass.GetMemberName(),
                 InstanceName = d.InstanceName,
                 ModelName = d.ModelName,
-                State = d.State.ToString()
+                State = d.State.GetMemberName()
             })];
         }
     }

@@ -12,4 +12,12 @@ public static class EnumExtensions
 		var field = value.GetType().GetField(value.ToString());
 		return field?.GetCustomAttribute<EnumDescriptionAttribute>()?.Description ?? value.ToString();
 	}
+
+	/// <summary>
+	/// The member the enum declares first for the value (its own member, not an alias added after
+	/// it), where ToString() may give any of the value's names.
+	/// </summary>
+	public static string GetMemberName(this Enum value) =>
+		value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Where(f => f.GetValue(null).Equals(value)).MinBy(f => f.MetadataToken)?.Name ?? value.ToString();
 }
