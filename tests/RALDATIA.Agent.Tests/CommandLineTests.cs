@@ -50,10 +50,11 @@ public class CommandLineTests
                 if (!closed) doorOpened.TrySetResult(number);
             };
 
+            // The data after the command name is JSON with spaces in it.
             var exitCode = CommandLineParser.Process(
             [
                 "ProcessInDevice", "--DeviceFunctionalClass", "Lock", "--InstanceName", "lock",
-                "--Data", "unlock {\"Number\":4,\"AutoLockTime\":60000}"
+                "--Data", "unlock {\"Number\": 4, \"AutoLockTime\": 60000}"
             ]);
 
             Assert.Equal(0, exitCode);

@@ -75,10 +75,10 @@ internal static class RunProcessInDeviceAndReturnExitCode
 {
     public static int Run(ProcessInDeviceOptions options)
     {
-        // Data is split on single spaces. The first word becomes CommandName and the second
-        // CommandData, and later words are dropped. For example, "CallStarted" gives CommandName
+        // Data is split at its first space. The first word becomes CommandName and the rest
+        // CommandData, spaces included. For example, "CallStarted" gives CommandName
         // "CallStarted" and CommandData null.
-        var data = options.Data?.Split(' ') ?? Array.Empty<string>();
+        var data = options.Data?.Split(' ', 2) ?? Array.Empty<string>();
 
         var cmd = new ProcessInDevice<string>()
         {
