@@ -125,6 +125,8 @@ namespace RALDATIA.Player
             _updateService.NewVersionAvailable += UpdateService_OnNewVersionAvailable;
             _deviceInfoProvider.OnDeviceLicenseStatusChanged += OnDeviceLicenseStatusChanged;
             _container = container;
+            // The background audio singleton is created with the first player, on the UI thread.
+            BackgroundAudio.BackgroundAudioPlayer.CheckInstance(_container);
             WindowClosedCommand = new DelegateCommand(WindowClosedExecute);
             WindowClosingCommand = new DelegateCommand(WindowClosingExecute);
             InteractionCommand = new DelegateCommand(InteractionCommandExecute);
