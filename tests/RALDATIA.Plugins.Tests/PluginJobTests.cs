@@ -1,4 +1,6 @@
 using System.Net.Http.Json;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Mvc;
 using Quartz;
@@ -31,6 +33,10 @@ public class PluginJobTests(Agent agent)
             new[] { "CheckIn", "OrderStation", "Parking", "RoomBooking" },
             agent.Runner.PluginInfos.Select(x => x.Type.Name).Order().ToArray());
         Assert.NotNull(agent.Runner.FindPlugin("pickUp"));
+        // OrderStation's Teams client needs Microsoft.Graph, which the agent's own folder lacks: the plug-in's folder holds it.
+        var orderStation = Path.Combine(agent.Runner.PluginsFolderPath, "RALDATIA.Plugin.OrderStation", "RALDATIA.Plugin.OrderStation.dll");
+        Assert.Equal(Path.Combine(Path.GetDirectoryName(orderStation), "Microsoft.Graph.dll"),
+            new AssemblyDependencyResolver(orderStation).ResolveAssemblyToPath(new AssemblyName("Microsoft.Graph")));
     }
 
     [Fact]
