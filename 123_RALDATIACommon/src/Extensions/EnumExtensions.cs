@@ -9,8 +9,8 @@ public static class EnumExtensions
 	/// </summary>
 	public static string GetDescription(this Enum value)
 	{
-		var field = value.GetType().GetField(value.ToString());
-		return field?.GetCustomAttribute<EnumDescriptionAttribute>()?.Description ?? value.ToString();
+		var field = value.GetType().GetField(value.GetMemberName());
+		return field?.GetCustomAttribute<EnumDescriptionAttribute>()?.Description ?? value.GetMemberName();
 	}
 
 	/// <summary>
