@@ -127,9 +127,9 @@ public class VisitorsQueueManager
 
     private async Task ReadAndDisplayItems(Guid queueId, ILedDisplay display, CancellationToken cancellationToken)
     {
-        // It asks for as many entries as the sign has lines, newest first, so each line shows one
-        // entry and older entries are left out.
-        var items = await _visitorsQueuesClient.GetItems(queueId, 0, display.SupportedLines, null, "CreatedDate.desc", cancellationToken);
+        // It asks for as many entries as the sign has lines (the end index is inclusive), newest
+        // first, so each line shows one entry and older entries are left out.
+        var items = await _visitorsQueuesClient.GetItems(queueId, 0, display.SupportedLines - 1, null, "CreatedDate.desc", cancellationToken);
         var lines = items.Items.Select(x => x.Text).ToArray();
         await display.Display(lines);
     }

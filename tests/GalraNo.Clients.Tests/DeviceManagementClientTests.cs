@@ -45,4 +45,18 @@ public sealed class DeviceManagementClientTests : IClassFixture<GalraNoServerFix
         await groups.DeleteGroupAsync(groupId, ct);
         await Assert.ThrowsAsync<HttpRequestException>(() => groups.GetGroupAsync(groupId, ct));
     }
+
+    [Fact]
+    public async Task DeviceCreatedWithoutCompany_ReadsBackWithTheCallersCompany()
+    {
+        var ct = CancellationToken.None;
+        using var provider = _server.Services((s, c) => s.AddDeviceManagementClients(c));
+        var devices = provider.GetRequiredService<IDeviceClient>();
+
+        var id = Guid.Parse(await devices.CreateDeviceAsync(new DeviceModel { Name = "Lobby kiosk" }, ct));
+
+        // DeviceDto.CompanyId is not nullable: a device kept without one could not be read back.
+        Assert.NotEqual(Guid.Empty, (await devices.GetDeviceAsync(id, ct)).CompanyId);
+        Assert.Contains(id, (await devices.GetDevicesAsync(cancellationToken: ct)).Items.Select(d => d.Id));
+    }
 }

@@ -5,6 +5,7 @@ using GalraNo.UserManagement.Client;
 using GalraNo.UserManagement.Client.Extensions;
 using GalraNo.UserManagement.Domain.Shared.Enums;
 using GalraNo.UserManagement.Models.CallLogs;
+using GalraNo.UserManagement.Models.Extensions;
 using GalraNo.UserManagement.Models.Clients;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -53,5 +54,27 @@ public sealed class UserManagementClientTests : IClassFixture<GalraNoServerFixtu
         Assert.Equal(4, log.GetProperty("rating").GetInt32());
 
         await Assert.ThrowsAsync<HttpRequestException>(() => callLogs.UpdateCallLogItemRating(Guid.NewGuid(), 1, ct));
+    }
+
+    [Fact]
+    public async Task SigninUserNamesAndLicences_AsTheClientsReadThem()
+    {
+        var ct = CancellationToken.None;
+        using var provider = _server.Services((s, c) => s.AddUserManagementClients(c));
+        using var admin = new HttpClient { BaseAddress = new Uri(_server.BaseUrl + "user-management/") };
+        async Task<Guid> Add(string collection, object body) =>
+            await (await admin.PostAsJsonAsync(collection, body, ct)).Content.ReadFromJsonAsync<Guid>(ct);
+        var users = provider.GetRequiredService<IUserManagementClientAgent>();
+
+        Assert.False(string.IsNullOrEmpty((await users.Signin("reception@example.org", "secret", ct)).AccessToken));
+
+        var userId = await Add("Users", new { firstName = "Grace", lastName = "Hopper", email = "grace@example.org" });
+        var name = Assert.Single(await users.GetNames([userId], false, ct));
+        Assert.Equal(("Grace Hopper", "grace@example.org"), (name.GetFullName(), name.Email));
+
+        // 023 FindLicenses asks for its ids as repeated l= parameters.
+        var licences = new[] { "Player", "Kiosk", "Parking" }.Select(n => Add("Licenses", new { name = n, companyId = Guid.NewGuid() }).Result).ToArray();
+        var found = await provider.GetRequiredService<ILicenseClientAgent>().FindLicenses(licences[..2], ct);
+        Assert.Equal(licences[..2].Order(), found.Select(l => l.Id).Order());
     }
 }

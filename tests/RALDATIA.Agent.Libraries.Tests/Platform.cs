@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Net.Http.Json;
+using System.Text.Json.Nodes;
 using GalraNoServer;
 using RALDATIA.Agent.GalraNoClient;
 using RALDATIA.Agent.GalraNoClient.Interfaces;
@@ -9,7 +10,7 @@ namespace RALDATIA.Agent.Libraries.Tests;
 
 /// <summary>
 /// stubs/GalraNoServer on 127.0.0.1 (port 0), the agent's settings file pointing at it, and a
-/// device that holds an access token.
+/// device that holds an access token the platform issued to it.
 /// </summary>
 public sealed class Platform : IDisposable
 {
@@ -21,10 +22,11 @@ public sealed class Platform : IDisposable
         Settings = new AppSettingsProvider(_settingsFile);
         Settings.SetValue("GalraNoClient.BaseUrl", BaseUrl);
         UrlHelper = new GalraNoUrlHelper(Settings);
+        var tokens = Admin.GetFromJsonAsync<JsonObject>($"device-management/devices/{DeviceId}/tokens").GetAwaiter().GetResult()!;
         Device = Fake<ICommunicationDataProvider>.Create(v =>
         {
             v["DeviceId"] = DeviceId;
-            v["AccessToken"] = "device-token";
+            v["AccessToken"] = (string)tokens["access_token"];
             v["IsApplicationOnlineMode"] = true;
             v["CanCommunicateToPlatform"] = true;
         });

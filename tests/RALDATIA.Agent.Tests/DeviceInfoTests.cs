@@ -31,6 +31,32 @@ public class DeviceInfoTests : IDisposable
         File.Delete(_settingsPath);
     }
 
+    /// <summary>The device's DeviceInfoProvider as the agent's online start makes it, with the tokens it requests.</summary>
+    private async Task<DeviceInfoProvider> Device(Guid deviceId)
+    {
+        File.WriteAllText(_settingsPath, $$"""
+            { "Application.OnlineMode": true, "Application.DeviceId": "{{deviceId}}", "GalraNoClient.BaseUrl": "{{_baseUrl}}" }
+            """);
+        File.Delete(DeviceInfoProvider.GetDataFilePath());
+
+        var settings = new AppSettingsProvider(_settingsPath);
+        var publisher = new Publisher(new Hub());
+        CommunicationDataManager communication = null;
+        GalraNoDeviceManagementClient client = null;
+        var provider = new DeviceInfoProvider(null, new Lazy<IDeviceManagementClient>(() => client), new HealthService(publisher),
+            settings, new CryptoService(), null, null, null, null, null, null,
+            new Lazy<ICommunicationDataManager>(() => communication), null, publisher,
+            new MapperConfiguration(_ => { }).CreateMapper());
+        communication = new CommunicationDataManager(new Lazy<IDeviceManagementClient>(() => client), provider,
+            NullLogger<CommunicationDataManager>.Instance) { IsApplicationOnlineMode = true };
+        client = new GalraNoDeviceManagementClient(new GalraNoUrlHelper(settings), new FailedRequestsService(communication, settings), communication);
+
+        provider.Initialize();
+        // Bootstrapper.GetOnlineConfiguration: tokens for the stored device id first.
+        await communication.RequestTokensIfNecessary(deviceId);
+        return provider;
+    }
+
     [Fact]
     public async Task DeviceConfiguration_IsStored_AndUnverifiedLicenceReadsAsNotConfigured()
     {
@@ -52,24 +78,7 @@ public class DeviceInfoTests : IDisposable
             seeded.EnsureSuccessStatusCode();
         }
 
-        File.WriteAllText(_settingsPath, $$"""
-            { "Application.OnlineMode": true, "Application.DeviceId": "{{deviceId}}", "GalraNoClient.BaseUrl": "{{_baseUrl}}" }
-            """);
-        File.Delete(DeviceInfoProvider.GetDataFilePath());
-
-        var settings = new AppSettingsProvider(_settingsPath);
-        var publisher = new Publisher(new Hub());
-        CommunicationDataManager communication = null;
-        GalraNoDeviceManagementClient client = null;
-        var provider = new DeviceInfoProvider(null, new Lazy<IDeviceManagementClient>(() => client), new HealthService(publisher),
-            settings, new CryptoService(), null, null, null, null, null, null,
-            new Lazy<ICommunicationDataManager>(() => communication), null, publisher,
-            new MapperConfiguration(_ => { }).CreateMapper());
-        communication = new CommunicationDataManager(new Lazy<IDeviceManagementClient>(() => client), provider,
-            NullLogger<CommunicationDataManager>.Instance) { IsApplicationOnlineMode = true };
-        client = new GalraNoDeviceManagementClient(new GalraNoUrlHelper(settings), new FailedRequestsService(communication, settings), communication);
-
-        provider.Initialize();
+        var provider = await Device(deviceId);
         try
         {
             Assert.False(provider.CanCommunicateToPlatform);
@@ -87,6 +96,31 @@ public class DeviceInfoTests : IDisposable
             // The signature cannot be verified without the vendor's public key: no licence.
             Assert.Equal(DeviceLicenseStatus.NotConfigured, provider.DeviceLicenseStatus);
             Assert.Contains("Full player", File.ReadAllText(DeviceInfoProvider.GetDataFilePath()));
+        }
+        finally
+        {
+            provider.Shutdown();
+        }
+    }
+
+    [Fact]
+    public async Task NewDevice_ReadsItsOwnConfiguration_NotAnotherDevices()
+    {
+        using (var http = new HttpClient { BaseAddress = new Uri(_baseUrl) })
+        {
+            (await http.PostAsJsonAsync("device-management/configuration", new { id = Guid.NewGuid(), name = "Other kiosk" })).EnsureSuccessStatusCode();
+        }
+
+        var deviceId = Guid.NewGuid();
+        var provider = await Device(deviceId);
+        try
+        {
+            // First start after activation: nothing configured for this device yet, but it learns its id.
+            Assert.True(await provider.UpdateDeviceInfo());
+
+            Assert.True(provider.CanCommunicateToPlatform);
+            Assert.Equal(deviceId, provider.DeviceId);
+            Assert.Null(provider.Name);
         }
         finally
         {

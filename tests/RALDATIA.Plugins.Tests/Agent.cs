@@ -71,10 +71,12 @@ public sealed class Agent : IAsyncLifetime
         c.RegisterInstance<ISubscriber>(new Subscriber(hub));
         c.RegisterType<IHealthService, HealthService>(new ContainerControlledLifetimeManager());
         c.RegisterType<GalraNoUrlHelper>();
+        var deviceId = Guid.NewGuid();
+        var tokens = await Platform.GetFromJsonAsync<System.Text.Json.Nodes.JsonObject>($"device-management/devices/{deviceId}/tokens");
         c.RegisterInstance(Fake<ICommunicationDataProvider>.Create(v =>
         {
-            v["DeviceId"] = Guid.NewGuid();
-            v["AccessToken"] = "device-token";
+            v["DeviceId"] = deviceId;
+            v["AccessToken"] = (string)tokens!["access_token"];
             v["IsApplicationOnlineMode"] = true;
             v["CanCommunicateToPlatform"] = true;
         }));

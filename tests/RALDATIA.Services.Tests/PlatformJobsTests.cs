@@ -1,4 +1,6 @@
+using System.Buffers.Text;
 using System.Net.Http.Json;
+using System.Text;
 using System.Text.Json.Nodes;
 using GalraNo.DeviceManagement.Domain.Shared.Enums;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -143,12 +145,22 @@ public class PlatformJobsTests
         await manager.RequestTokensIfNecessary(platform.DeviceId);
         var (firstAccess, firstRefresh) = (manager.AccessToken, storage.RefreshToken);
         await manager.Init(stop.Token);
+        var afterInit = manager.AccessToken;
+        // An access token about to expire (its exp claim within three minutes) is refreshed with the stored refresh token.
+        manager.AccessToken = "eyJhbGciOiJub25lIn0." + Base64Url.EncodeToString(Encoding.UTF8.GetBytes(
+            $"{{\"exp\":{DateTimeOffset.UtcNow.AddMinutes(1).ToUnixTimeSeconds()}}}")) + ".";
+        await manager.Init(stop.Token);
         stop.Cancel();
 
         Assert.NotEmpty(firstAccess);
         Assert.NotEmpty(firstRefresh);
+        Assert.Equal(firstAccess, afterInit);
         Assert.NotEqual(firstAccess, manager.AccessToken);
         Assert.NotEqual(firstRefresh, storage.RefreshToken);
         Assert.NotEmpty(storage.RefreshToken);
+        // Only the refreshed token is good now.
+        var stale = Fake<ICommunicationDataProvider>.Create(v => { v["DeviceId"] = platform.DeviceId; v["AccessToken"] = firstAccess; });
+        Assert.Equal(401, (await Assert.ThrowsAsync<Flurl.Http.FlurlHttpException>(() => Client(platform, stale).GetDeviceVariables())).StatusCode);
+        Assert.Empty(await Client(platform, manager).GetDeviceVariables());
     }
 }

@@ -6,6 +6,7 @@ using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace GalraNoServer;
 
@@ -54,10 +55,11 @@ internal static class AgentArea
         RestCollections.Map(credentials, CredentialsPrefix);
     }
 
+    /// <summary>Refuses a caller without the current access token of a device (401).</summary>
     private static async ValueTask<object> RequireDeviceToken(EndpointFilterInvocationContext context, EndpointFilterDelegate next)
     {
-        string authorization = context.HttpContext.Request.Headers.Authorization;
-        if (authorization == null || !authorization.StartsWith("Device ", StringComparison.Ordinal) || authorization.Length <= "Device ".Length)
+        var request = context.HttpContext.Request;
+        if (AgentServicesArea.CallerDevice(request, request.HttpContext.RequestServices.GetRequiredService<MemoryStore>()) == null)
         {
             return Results.Unauthorized();
         }

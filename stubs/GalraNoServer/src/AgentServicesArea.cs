@@ -2,6 +2,9 @@
 // agent services (077): activation by code, tokens and their refresh, the device's hardware list, and
 // device logs. Activation codes are the "activationCodes" collection ({ code }); hardware is the
 // "hardwares" collection ({ deviceId, hardwareId, name, config }); logs go to the "logs" collection.
+// Only the access token last issued to a device is accepted from it (CallerDevice).
+using System.Buffers.Text;
+using System.Text;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -12,6 +15,9 @@ namespace GalraNoServer;
 internal static class AgentServicesArea
 {
     private const string Prefix = DeviceManagementArea.Prefix;
+
+    /// <summary>The current access token of each device, by device id.</summary>
+    private const string AccessTokens = "accessTokens";
 
     public static void Map(WebApplication app)
     {
@@ -83,16 +89,40 @@ internal static class AgentServicesArea
         });
     }
 
-    /// <summary>A new access token and a new single-use refresh token for the device.</summary>
+    /// <summary>
+    /// The device whose current access token the request carries ("Device &lt;token&gt;", or "Bearer &lt;token&gt;" from
+    /// the 0xx clients' AgentAuthorizationHeaderHandler); null for a token not issued here or already replaced.
+    /// </summary>
+    public static Guid? CallerDevice(HttpRequest request, MemoryStore store)
+    {
+        var token = request.Headers.Authorization.ToString().Split(' ', 2);
+        return token.Length == 2 && (token[0] is "Device" or "Bearer") && token[1].Length > 0
+            ? store.Collection(Prefix, AccessTokens).Values.Where(t => Json.GetString(t, "accessToken") == token[1]).Select(t => Json.GetGuid(t, "id")).FirstOrDefault()
+            : null;
+    }
+
+    /// <summary>
+    /// A new access token, which replaces the device's earlier one, and a new single-use refresh token. The access
+    /// token is an unsigned JWT (alg none) with the device id as "sub" and its expiry as "exp".
+    /// </summary>
     private static JsonObject Tokens(MemoryStore store, Guid deviceId)
     {
+        const int lifetime = 3600;
         var refreshToken = Guid.NewGuid().ToString("N");
         store.Add(Prefix, "refreshTokens", new JsonObject { ["deviceId"] = deviceId.ToString(), ["refreshToken"] = refreshToken });
+        var claims = new JsonObject
+        {
+            ["sub"] = deviceId.ToString(), ["jti"] = Guid.NewGuid().ToString("N"),
+            ["exp"] = DateTimeOffset.UtcNow.AddSeconds(lifetime).ToUnixTimeSeconds(),
+        };
+        var accessToken = Base64Url.EncodeToString("{\"alg\":\"none\",\"typ\":\"JWT\"}"u8) + "."
+                          + Base64Url.EncodeToString(Encoding.UTF8.GetBytes(claims.ToJsonString())) + ".";
+        store.Upsert(Prefix, AccessTokens, deviceId, new JsonObject { ["accessToken"] = accessToken });
         return new JsonObject
         {
             ["token_type"] = "Device",
-            ["access_token"] = Guid.NewGuid().ToString("N"),
-            ["expires_in"] = 3600,
+            ["access_token"] = accessToken,
+            ["expires_in"] = lifetime,
             ["refresh_token"] = refreshToken,
         };
     }

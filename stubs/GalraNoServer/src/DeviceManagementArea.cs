@@ -27,10 +27,10 @@ internal static class DeviceManagementArea
             return Results.Ok();
         });
 
-        // Create answers the id as plain text (the client reads Post<string>).
+        // Create answers the id as plain text (the client reads Post<string>); a device sent without a company gets the caller's.
         g.MapPost("devices", async (HttpRequest request, MemoryStore store) =>
         {
-            var body = await Json.ReadObject(request);
+            var body = UserManagementArea.WithCallerCompany(await Json.ReadObject(request), request);
             body["id"] = (Json.GetGuid(body, "deviceId") ?? Guid.NewGuid()).ToString();
             return Results.Text(store.Add(Prefix, Devices, body).ToString());
         });
@@ -80,9 +80,20 @@ internal static class DeviceManagementArea
         g.MapPost("groups/{id:guid}/devices/SendMessage", async (Guid id, HttpRequest request, MemoryStore store) =>
             Message(store, await Json.ReadObject(request), "groupId", id));
 
-        // devices/configuration: the configuration of the calling device, kept as one record.
-        g.MapGet("devices/configuration", (MemoryStore store) =>
-            Results.Json(store.Collection(Prefix, "configuration").Values.FirstOrDefault()?.DeepClone() ?? new JsonObject()));
+        // devices/configuration: the configuration of the device whose access token calls (its "configuration" record,
+        // under the device id), carrying that device's id; 401 without a valid device token.
+        g.MapGet("devices/configuration", (HttpRequest request, MemoryStore store) =>
+        {
+            var deviceId = AgentServicesArea.CallerDevice(request, store);
+            if (deviceId == null)
+            {
+                return Results.Unauthorized();
+            }
+
+            var configuration = store.Find(Prefix, "configuration", deviceId.Value)?.DeepClone() as JsonObject ?? new JsonObject();
+            configuration["id"] = deviceId.ToString();
+            return Results.Json(configuration);
+        });
 
         g.MapGet("devices/logs", (HttpRequest request, MemoryStore store) =>
             Json.Page(RestCollections.Filter(store.Collection(Prefix, "logs").Values, request), request));

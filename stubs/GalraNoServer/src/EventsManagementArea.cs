@@ -16,7 +16,7 @@ internal static class EventsManagementArea
     public static void Map(RouteGroupBuilder g)
     {
         // GET visitors-queues/{id}/items?startIndex&endIndex&filter&sort= : items of one queue as a QueryList
-        // (endIndex exclusive, sort such as "CreatedDate.desc"; 011 VisitorsQueueManager).
+        // (endIndex inclusive, sort such as "CreatedDate.desc"; 011 VisitorsQueueManager).
         g.MapGet("visitors-queues/{id:guid}/items", (Guid id, HttpRequest request, MemoryStore store) =>
         {
             string filter = request.Query["filter"];
@@ -89,8 +89,19 @@ internal static class EventsManagementArea
         g.MapPost("Events/send-invitation", () => Results.Ok());
         g.MapPost("Events/send-online-registration-confirmation", () => Results.Ok());
 
-        g.MapGet("email-templates/key/{key}", (string key, MemoryStore store) =>
-            Json.Item(store.Collection(Prefix, "email-templates").Values.FirstOrDefault(x => Json.GetString(x, "key") == key)));
+        // email-templates/key/{key}?language= : the template with that key in that language (104 EmailTemplateClient).
+        g.MapGet("email-templates/key/{key}", (string key, HttpRequest request, MemoryStore store) =>
+        {
+            string language = request.Query["language"];
+            return Json.Item(store.Collection(Prefix, "email-templates").Values.FirstOrDefault(x =>
+                Json.GetString(x, "key") == key && (string.IsNullOrEmpty(language) || Json.GetString(x, "language") == language)));
+        });
+
+        // Contacts/external-id/{externalId}?companyId= : the contact with that external id, 404 when none
+        // (104 ContactsClient.FindContactByExternalId).
+        g.MapGet("Contacts/external-id/{externalId}", (string externalId, HttpRequest request, MemoryStore store) =>
+            Json.Item(RestCollections.Filter(store.Collection(Prefix, "Contacts").Values, request)
+                .FirstOrDefault(x => Json.GetString(x, "externalId") == externalId)));
 
         // Settings/...: any stored settings record by its path, else an empty object.
         g.MapGet("Settings/{**path}", (string path, MemoryStore store) =>

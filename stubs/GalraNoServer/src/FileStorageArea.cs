@@ -106,18 +106,10 @@ internal static class FileStorageArea
 
         g.MapGet("Files/{id:guid}", (Guid id, HttpRequest request, MemoryStore store) => FileDto(store, id, request));
 
-        // GET files?fileIds= : the file DTOs asked for, with their downloadUrl (agent 110 GalraNoFileStorageClient.GetFileDtos);
+        // GET files?fileIds= : the file DTOs asked for, with their URLs (agent 110 GalraNoFileStorageClient.GetFileDtos);
         // without fileIds the plain QueryList page.
         g.MapGet("Files", (HttpRequest request, MemoryStore store) => request.Query.ContainsKey("fileIds")
-            ? Results.Json(FindFiles(store, Json.QueryGuids(request, "fileIds")).Select(f =>
-            {
-                lock (f)
-                {
-                    var dto = (JsonObject)f.DeepClone();
-                    dto["downloadUrl"] = FileUrl(request, Json.GetString(f, "id"), "content");
-                    return dto;
-                }
-            }).ToArray())
+            ? Results.Json(FindFiles(store, Json.QueryGuids(request, "fileIds")).Select(f => Dto(f, request)).ToArray())
             : Json.Page(RestCollections.Filter(store.Collection(Prefix, Files).Values, request), request));
 
         // The part DownloadUrl: ranged reads (Range: bytes=a-b gives 206 with those bytes).
@@ -334,18 +326,20 @@ internal static class FileStorageArea
     private static IResult FileDto(MemoryStore store, Guid id, HttpRequest request)
     {
         var file = store.Find(Prefix, Files, id);
-        if (file == null)
-        {
-            return Results.NotFound();
-        }
+        return file == null ? Results.NotFound() : Results.Json(Dto(file, request));
+    }
 
+    /// <summary>The file record with its download, preview and thumbnail URLs.</summary>
+    private static JsonObject Dto(JsonObject file, HttpRequest request)
+    {
         lock (file)
         {
             var dto = (JsonObject)file.DeepClone();
-            dto["downloadUrl"] = FileUrl(request, id.ToString(), "content");
-            dto["previewUrl"] = FileUrl(request, id.ToString(), "preview");
-            dto["thumbnailUrl"] = FileUrl(request, id.ToString(), "thumbnail");
-            return Results.Json(dto);
+            var id = Json.GetString(file, "id");
+            dto["downloadUrl"] = FileUrl(request, id, "content");
+            dto["previewUrl"] = FileUrl(request, id, "preview");
+            dto["thumbnailUrl"] = FileUrl(request, id, "thumbnail");
+            return dto;
         }
     }
 

@@ -23,6 +23,7 @@ public static class GalraNoServerHost
         DeviceManagementArea.Prefix + "/",
         UserManagementArea.Prefix + "/",
         EventsManagementArea.Prefix + "/",
+        ScheduleManagementArea.Prefix + "/",
     };
 
     /// <summary>
@@ -45,6 +46,7 @@ public static class GalraNoServerHost
         ParkingManagementArea.Map(app.MapGroup(ParkingManagementArea.Prefix));
         RoomBookingArea.Map(app.MapGroup(RoomBookingArea.Prefix));
         OrderManagementArea.Map(app.MapGroup(OrderManagementArea.Prefix));
+        ScheduleManagementArea.Map(app.MapGroup(ScheduleManagementArea.Prefix));
         AgentArea.Map(app);
         AgentServicesArea.Map(app);
         ThirdPartyAreas.Map(app);

@@ -75,7 +75,8 @@ internal static class Json
     }
 
     /// <summary>
-    /// A page as the platform's QueryList: { items, total }. endIndex is exclusive; sort is "Field" or "Field.desc".
+    /// A page as the platform's QueryList: { items, total }. endIndex is inclusive (0..99 is the first hundred,
+    /// as 058 GetDataInPagesHelper asks); sort is "Field" or "Field.desc".
     /// </summary>
     public static IResult Page(IEnumerable<JsonObject> items, HttpRequest request)
     {
@@ -91,8 +92,8 @@ internal static class Json
         }
 
         int start = int.TryParse(request.Query["startIndex"], out var s) ? s : 0;
-        int end = int.TryParse(request.Query["endIndex"], out var e) ? e : int.MaxValue;
-        var page = list.Skip(start).Take(Math.Max(0, end - start)).Select(x => x.DeepClone());
+        int end = int.TryParse(request.Query["endIndex"], out var e) ? e : int.MaxValue - 1;
+        var page = list.Skip(start).Take(Math.Max(0, end - start + 1)).Select(x => x.DeepClone());
         return Results.Json(new JsonObject
         {
             ["items"] = new JsonArray(page.ToArray()),

@@ -26,9 +26,19 @@ public sealed class MemoryStore
         return Collection(area, name).TryGetValue(id, out var item) ? item : null;
     }
 
-    /// <summary>Stores a record under its "id" property, or a new id when it has none; returns the id.</summary>
+    /// <summary>
+    /// Stores a record under its "id" property, or a new id when it has none; returns the id. Its property names are
+    /// camel-cased, as <see cref="Upsert"/> does, so each name is kept in one case.
+    /// </summary>
     public Guid Add(string area, string name, JsonObject item)
     {
+        foreach (var key in item.Select(p => p.Key).Where(k => k != Json.CamelCase(k)).ToList())
+        {
+            var value = item[key];
+            item.Remove(key);
+            item[Json.CamelCase(key)] = value;
+        }
+
         var id = Json.GetGuid(item, "id") ?? Guid.NewGuid();
         item["id"] = id.ToString();
         item["createdDate"] ??= Json.Now();

@@ -14,9 +14,11 @@ internal static class RestCollections
     {
         foreach (var (key, values) in request.Query)
         {
-            if (Guid.TryParse(values.ToString(), out var id))
+            var ids = values.Select(v => Guid.TryParse(v, out var id) ? id : (Guid?)null).ToArray();
+            if (ids.Length > 0 && !ids.Contains(null))
             {
-                items = items.Where(x => Json.GetGuid(x, key) == id);
+                // Repeated values keep the records with any of them; "l" repeats record ids (023 LicenseClient).
+                items = items.Where(x => ids.Contains(Json.GetGuid(x, key == "l" ? "id" : key)));
             }
             else if (key.Equals("search", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(values.ToString()))
             {
@@ -34,7 +36,8 @@ internal static class RestCollections
         group.MapGet("{collection}", (string collection, HttpRequest request, MemoryStore store) =>
             Json.Page(Filter(store.Collection(area, collection).Values, request), request));
 
-        // GET {collection}/names?ids= : [{ id, name }] of the records asked for.
+        // GET {collection}/names?ids= : [{ id, name, firstName, lastName, email, fullName }] of the records asked for
+        // (ObjectIdWithName, 020 UserNameDto, 104 VisitorNameDto and ContactNameDto); fullName is "first last".
         group.MapGet("{collection}/names", (string collection, HttpRequest request, MemoryStore store) =>
         {
             var ids = Json.QueryGuids(request, "ids");
@@ -44,7 +47,12 @@ internal static class RestCollections
                 var item = store.Find(area, collection, id);
                 if (item != null)
                 {
-                    names.Add(new JsonObject { ["id"] = id.ToString(), ["name"] = Json.GetString(item, "name") });
+                    string name = Json.GetString(item, "name"), first = Json.GetString(item, "firstName"), last = Json.GetString(item, "lastName");
+                    names.Add(new JsonObject
+                    {
+                        ["id"] = id.ToString(), ["name"] = name, ["firstName"] = first, ["lastName"] = last, ["email"] = Json.GetString(item, "email"),
+                        ["fullName"] = Json.GetString(item, "fullName") ?? ((first ?? last) != null ? $"{first} {last}" : name),
+                    });
                 }
             }
 
@@ -54,9 +62,9 @@ internal static class RestCollections
         group.MapGet("{collection}/{id:guid}", (string collection, Guid id, MemoryStore store) =>
             Json.Item(store.Find(area, collection, id)));
 
-        // POST {collection} : stores the body and answers the new id.
+        // POST {collection} : stores the body (without a company, with the caller's) and answers the new id.
         group.MapPost("{collection}", async (string collection, HttpRequest request, MemoryStore store) =>
-            Results.Json(store.Add(area, collection, await Json.ReadObject(request))));
+            Results.Json(store.Add(area, collection, UserManagementArea.WithCallerCompany(await Json.ReadObject(request), request))));
 
         group.MapPut("{collection}/{id:guid}", async (string collection, Guid id, HttpRequest request, MemoryStore store) =>
         {

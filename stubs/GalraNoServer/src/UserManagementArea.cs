@@ -92,7 +92,7 @@ internal static class UserManagementArea
         g.MapPut(CallLogs + "/{id:guid}/rating", async (Guid id, HttpRequest request, MemoryStore store) =>
             await UpdateExisting(store, CallLogs, id, await Json.ReadObject(request)));
 
-        // Auth: any sign-in succeeds with a fixed stand-in token.
+        // Auth: any sign-in succeeds with a fixed stand-in token (020 TokenDto's snake_case names).
         g.MapPost("Auth/signin", () => Token());
         g.MapPost("Auth/signin-verify", () => Token());
         g.MapPost("Auth/create-code", () => Results.Json(new JsonObject { ["code"] = Guid.NewGuid().ToString("N") }));
@@ -104,6 +104,18 @@ internal static class UserManagementArea
     public static Guid CallerCompany(HttpRequest request)
     {
         return Guid.TryParse(request.Headers[CompanyIdHeader].ToString(), out var id) ? id : DefaultCompanyId;
+    }
+
+    /// <summary>Gives a record sent without a company (none, or null) the caller's company, as the platform does.</summary>
+    public static JsonObject WithCallerCompany(JsonObject body, HttpRequest request)
+    {
+        if (Json.GetGuid(body, "companyId") == null)
+        {
+            body.Remove("CompanyId");
+            body["companyId"] = CallerCompany(request).ToString();
+        }
+
+        return body;
     }
 
     private static string SettingValue(MemoryStore store, Guid companyId, string moduleKey, string key)
@@ -153,11 +165,11 @@ internal static class UserManagementArea
     {
         return Results.Json(new JsonObject
         {
-            ["tokenType"] = "Bearer",
-            ["accessToken"] = "galrano-stand-in-token",
-            ["expiresIn"] = 3600,
-            ["refreshToken"] = "galrano-stand-in-refresh",
-            ["refreshExpiresIn"] = 86400,
+            ["token_type"] = "Bearer",
+            ["access_token"] = "galrano-stand-in-token",
+            ["expires_in"] = 3600,
+            ["refresh_token"] = "galrano-stand-in-refresh",
+            ["refresh_expires_in"] = 86400,
         });
     }
 }
