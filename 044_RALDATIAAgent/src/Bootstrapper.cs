@@ -343,9 +343,10 @@ namespace RALDATIA.Agent
                 if (Startup.GetIsApplicationOnlineMode(appSettingsProvider))
                 {
                     _container.Resolve<IFailedRequestsService>().Start();
+                    // The visitors queue is the platform's: its client is registered online only.
+                    _container.Resolve<VisitorsQueueManager>().Start();
                 }
                 _container.Resolve<ProcessDataSourceVariablesService>().Start();
-                _container.Resolve<VisitorsQueueManager>().Start();
 
                 var assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version;
 
@@ -687,9 +688,10 @@ namespace RALDATIA.Agent
             container.RegisterType<UiResponsivenessMonitor>(new ContainerControlledLifetimeManager());
             container.RegisterType<IDeviceEventReporter, DeviceEventReporter>(new ContainerControlledLifetimeManager());
 
+            // MainWindowViewModel takes the activation service in both modes; offline its Activate button is disabled.
+            container.RegisterType<IActivationService, ActivationService>();
             if (Startup.GetIsApplicationOnlineMode(appSettingsProvider))
             {
-                container.RegisterType<IActivationService, ActivationService>();
                 container.RegisterType<GalraNoUrlHelper>();
                 container.RegisterType<SendLogsService>(new ContainerControlledLifetimeManager());
                 container.RegisterType<IDeviceLogsExporter, DeviceLogsExporter>(new ContainerControlledLifetimeManager());

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition.Hosting;
 using System.Net;
+using System.Net.Http.Json;
 using System.Reflection;
 using System.Xml.Linq;
 using AutoMapper;
@@ -10,6 +11,7 @@ using GalraNo.ProjectManagement.Abstractions.Models;
 using GalraNo.WayFinding.Abstractions.Models;
 using GalraNo.DeviceManagement.Abstractions.Clients;
 using GalraNo.UserManagement.Models.Clients;
+using GalraNo.EventsManagement.Abstractions.Clients;
 using Devices.Stubs;
 using GalraNoServer;
 using Microsoft.AspNetCore.Builder;
@@ -28,6 +30,7 @@ using RALDATIA.Agent.GalraNoClient.Interfaces;
 using RALDATIA.Agent.GalraNoClient.Services;
 using RALDATIA.Agent.GalraNoClient.Services.Interfaces;
 using RALDATIA.Agent.Helpers;
+using RALDATIA.Agent.HostedServices;
 using RALDATIA.Agent.Services;
 using RALDATIA.Agent.Services.Interfaces;
 using RALDATIA.Agent.Shared.Interfaces;
@@ -63,10 +66,13 @@ namespace RALDATIA.Agent.Web.Tests;
 /// The agent's web app as Bootstrapper.Run builds it (WebApplication, Unity service provider, Startup's
 /// ConfigureServices and Configure) on 127.0.0.1:0, over a container with Bootstrapper.CreateContainer's
 /// registrations that have no WPF type (its windows and the 068 content players are left out), the emulators
-/// of devices.xml and the platform stand-in. Offline mode, as the settings say.
+/// of devices.xml and the platform stand-in. Offline mode, as the settings say; <see cref="OnlineAgentHost"/> runs online.
+/// Either way only what Bootstrapper registers in that mode is registered.
 /// </summary>
-public sealed class AgentHost : IAsyncLifetime
+public class AgentHost : IAsyncLifetime
 {
+    protected virtual bool OnlineMode => false;
+
     public string PlatformUrl { get; } = GalraNoServerHost.Start(0);
     public Guid DeviceId { get; } = Guid.NewGuid();
     public MaxBotixSonar Sonar { get; } = new();
@@ -82,7 +88,7 @@ public sealed class AgentHost : IAsyncLifetime
     public async Task InitializeAsync()
     {
         settingsPath = Path.Combine(Path.GetTempPath(), "agent-web-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(settingsPath, $$"""{ "Application.OnlineMode": false, "Application.DeviceId": "{{DeviceId}}", "GalraNoClient.BaseUrl": "{{PlatformUrl.TrimEnd('/')}}" }""");
+        File.WriteAllText(settingsPath, $$"""{ "Application.OnlineMode": {{(OnlineMode ? "true" : "false")}}, "Application.DeviceId": "{{DeviceId}}", "GalraNoClient.BaseUrl": "{{PlatformUrl.TrimEnd('/')}}" }""");
         var settings = new AppSettingsProvider(settingsPath);
         settings.SetValue(DeviceManager.CheckDevicesIntervalMSec, 0);
         FilesHelper.RendererFolderPath = Folder("Renderer");
@@ -142,10 +148,20 @@ public sealed class AgentHost : IAsyncLifetime
         c.RegisterType<IEmbeddedBrowsersHost, EmbeddedBrowsersHost>();
         S<IKeyboardCallerCheckService, KeyboardCallerCheckService>();
         S<IVirtualKeyboardService, VirtualKeyboardService>();
-        c.RegisterInstance<IHeartBeatService>(null);
-        c.RegisterInstance<SendLogsService>(null);
-        S<IDeviceLogsExporter, DeviceLogsExporter>(); // online-mode services of the platform push channel (job 8)
-        S<IScreenShotService, ScreenShotService>();
+        c.RegisterType<IActivationService, ActivationService>();
+        if (OnlineMode)
+        {
+            S<SendLogsService, SendLogsService>();
+            S<IDeviceLogsExporter, DeviceLogsExporter>();
+            S<IHeartBeatService, HeartBeatService>();
+            S<IScreenShotService, ScreenShotService>();
+        }
+        else
+        {
+            c.RegisterInstance<SendLogsService>(null);
+            c.RegisterInstance<IHeartBeatService>(null);
+        }
+
         S<IScreenLockService, ScreenLockService>();
         S<IDownloadQueue, DownloadQueue>();
         S<IDownloadService, DownloadService>();
@@ -179,14 +195,25 @@ public sealed class AgentHost : IAsyncLifetime
         }
         c.RegisterFactory<IPlatformProxyClient>(u => new PlatformProxyClient(settings, u.Resolve<ICommunicationDataProvider>(),
             () => Base(u, h => h.GetBaseUrl())), new ContainerControlledLifetimeManager());
-        c.RegisterFactory<GalraNo.FileStorage.Abstractions.Clients.IFilesClient>(u => new GalraNo.FileStorage.Client.FilesClient(
-            Base(u, h => h.GetFileStorageUrl()).GalraNoClient.HttpClient, u.Resolve<ILogger<GalraNo.FileStorage.Client.FilesClient>>()), new ContainerControlledLifetimeManager());
-        c.RegisterFactory<IDeviceClient>(u => new GalraNo.DeviceManagement.Client.DeviceClient(
-            Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
-        c.RegisterFactory<ICallLogsClient>(u => new GalraNo.UserManagement.Client.CallLogsClient(
-            Base(u, h => h.GetUserManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
-        c.RegisterFactory<IPrintDocumentsClient>(u => new GalraNo.DeviceManagement.Client.PrintDocumentsClient(
-            Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+        if (OnlineMode)
+        {
+            c.RegisterFactory<GalraNo.FileStorage.Abstractions.Clients.IFilesClient>(u => new GalraNo.FileStorage.Client.FilesClient(
+                Base(u, h => h.GetFileStorageUrl()).GalraNoClient.HttpClient, u.Resolve<ILogger<GalraNo.FileStorage.Client.FilesClient>>()), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<ICompaniesClient>(u => new GalraNo.UserManagement.Clients.CompaniesClient(
+                Base(u, h => h.GetUserManagementUrl()).GalraNoClient.HttpClient, u.Resolve<ICustomMemoryCache>()), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<IDeviceClient>(u => new GalraNo.DeviceManagement.Client.DeviceClient(
+                Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<IPrintDocumentsClient>(u => new GalraNo.DeviceManagement.Client.PrintDocumentsClient(
+                Base(u, h => h.GetDeviceManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<IVisitorsQueuesClient>(u => new GalraNo.EventsManagement.Client.VisitorsQueuesClient(
+                Base(u, h => h.GetEventsManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<IEventsClient>(u => new GalraNo.EventsManagement.Client.EventsClient(
+                Base(u, h => h.GetEventsManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+            c.RegisterFactory<ICallLogsClient>(u => new GalraNo.UserManagement.Client.CallLogsClient(
+                Base(u, h => h.GetUserManagementUrl()).GalraNoClient.HttpClient), new ContainerControlledLifetimeManager());
+            c.RegisterSingleton<GalraNo.UserManagement.Models.Clients.CompanySettingsManager>();
+        }
+
         S<ICustomMemoryCache, CustomMemoryCache>();
         c.RegisterType<IPluginSyncService, PluginSyncService>();
         S<IPluginLicenseService, PluginLicenseService>();
@@ -208,6 +235,12 @@ public sealed class AgentHost : IAsyncLifetime
         devicesXml.Save(DeviceManager.GetDevicesFilePath());
 
         // Bootstrapper.Run's start-up steps before the web app.
+        if (OnlineMode)
+        {
+            typeof(Startup).Assembly.GetType("RALDATIA.Agent.Services.CleanupService")!.GetMethod("CleanupRuntimeDataIfNecessary")!
+                .Invoke(null, [DeviceId, c.Resolve<GalraNoUrlHelper>().GetBaseUrl()]);
+        }
+
         ((DeviceInfoProvider)c.Resolve<IDeviceInfoProvider>()).Initialize();
         ((FailedRequestsService)c.Resolve<IFailedRequestsService>()).ReadStoredData();
         c.Resolve<IFilesRepository>().Initialize();
@@ -215,6 +248,19 @@ public sealed class AgentHost : IAsyncLifetime
         c.Resolve<IWayFindingRepository>().Initialize();
         c.Resolve<IFoldersRepository>().Initialize();
         await Devices.LoadDevices();
+        if (OnlineMode)
+        {
+            // GetOnlineConfiguration; of DeviceInfoManager.Init only its configuration read, since its hardware step
+            // would replace devices.xml by the platform's (empty) hardware list. The platform holds one variable.
+            using var platform = new HttpClient { BaseAddress = new Uri(PlatformUrl) };
+            await platform.PostAsJsonAsync("device-management/deviceVariables", new { deviceId = DeviceId, name = "greeting", type = 1, values = new { en = "Welcome" } });
+            var communication = c.Resolve<ICommunicationDataManager>();
+            await communication.RequestTokensIfNecessary(DeviceId);
+            await communication.Init(CancellationToken.None);
+            communication.IsApplicationOnlineMode = true;
+            await c.Resolve<IDeviceInfoProvider>().GetInitialDeviceInfo();
+        }
+
         plugins.LoadPlugins();
 
         var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ApplicationName = typeof(Startup).Assembly.GetName().Name });
@@ -229,6 +275,8 @@ public sealed class AgentHost : IAsyncLifetime
         builder.Services.AddSingleton(parts);
         var startup = new Startup(builder.Configuration, settings, plugins);
         startup.ConfigureServices(builder.Services);
+        // Online, the screenshot hosted service's screenshots are WPF (left out as the windows are).
+        builder.Services.Remove(builder.Services.SingleOrDefault(d => d.ImplementationType == typeof(ScreenShotHostedService))!);
         App = builder.Build();
         startup.Configure(App, App.Environment);
         await App.StartAsync();
@@ -316,3 +364,12 @@ public static class AgentHostExtensions
 
 [CollectionDefinition(nameof(AgentHost))]
 public class AgentHostCollection : ICollectionFixture<AgentHost>;
+
+/// <summary>The agent in online mode, as activated: its token from the platform, its configuration read.</summary>
+public sealed class OnlineAgentHost : AgentHost
+{
+    protected override bool OnlineMode => true;
+}
+
+[CollectionDefinition(nameof(OnlineAgentHost))]
+public class OnlineAgentHostCollection : ICollectionFixture<OnlineAgentHost>;

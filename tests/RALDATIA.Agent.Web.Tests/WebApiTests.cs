@@ -26,4 +26,13 @@ public class WebApiTests(AgentHost agent)
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
         Assert.Equal("Device not found. Class: DocumentScanner. Instance name: nowhere", await response.Content.ReadAsStringAsync());
     }
+
+    [Fact]
+    public async Task Issue16_OfflineStart_AnswersThePlatformsCallLogsAsUnavailable()
+    {
+        var (status, body) = await agent.Call("POST api/call-logs {\"status\":0,\"callerDisplayName\":\"Visitor\"}");
+
+        Assert.True(status == 503, $"{status} {body}");
+        Assert.Contains("offline mode", body);
+    }
 }

@@ -78,6 +78,8 @@ public class DeviceManagementClientSignalRHostedService : SignalRHostedService
         {
             Logger.LogInformation("Variables on the Platform were updated.");
 
+            // The device's variables come with its configuration read.
+            await _deviceInfoProvider.UpdateDeviceInfo();
             await _deviceInfoManager.UpdateDeviceVariablesAndLoadFiles(true);
         });
 
@@ -233,9 +235,9 @@ public class DeviceManagementClientSignalRHostedService : SignalRHostedService
                     _downloadQueue.AddWayFindingToDownloadQueue(contentId);
                     break;
                 case ContentType.EventSolution:
-                    // Event-solution content is queued as a single file id, not through a
-                    // type-specific queue method.
-                    _downloadQueue.AddFilesToDownloadQueue([contentId]);
+                    // Event-solution content is a single file id, recorded as downloaded (as
+                    // api/Files/load does) so the clean-up after the download keeps it.
+                    _downloadQueue.CheckAndAddFileToDownloadQueue(contentId);
                     break;
             }
         });

@@ -16,7 +16,7 @@ public partial class DeviceInfoProvider : IRefreshTokenStorage
     /// Reads the device's configuration from the platform and keeps the agent's part of it: the
     /// device id, name, group, settings, working times, plug-in packages, unlock PIN, the licence
     /// (name, expiry and signature, checked later by <see cref="DeviceLicenseStatus"/>) and the
-    /// AutoMapper licence. False when the platform gave no configuration.
+    /// AutoMapper licence; then the device's platform variables. False when the platform gave no configuration.
     /// </summary>
     private async Task<bool> UpdateDeviceInfoImplementation()
     {
@@ -69,6 +69,13 @@ public partial class DeviceInfoProvider : IRefreshTokenStorage
         SetDeviceLicenseInfo(configuration.LicenseName, configuration.LicenseExpirationDate, configuration.Sign);
         WriteStoredData();
         SetLuckyPennyLicense(configuration.LuckyPennyLicense);
+
+        var variables = await _healthService.CallPlatformApi(
+            () => _deviceManagementClient.Value.GetDeviceVariables(), "Get device variables");
+        if (variables != null)
+        {
+            UpdateDeviceVariables(variables, true);
+        }
 
         return true;
     }
