@@ -24,6 +24,8 @@ public static class GalraNoServerHost
         UserManagementArea.Prefix + "/",
         EventsManagementArea.Prefix + "/",
         ScheduleManagementArea.Prefix + "/",
+        ProjectManagementArea.Prefix + "/",
+        WayFindingArea.Prefix + "/",
     };
 
     /// <summary>
@@ -47,6 +49,8 @@ public static class GalraNoServerHost
         RoomBookingArea.Map(app.MapGroup(RoomBookingArea.Prefix));
         OrderManagementArea.Map(app.MapGroup(OrderManagementArea.Prefix));
         ScheduleManagementArea.Map(app.MapGroup(ScheduleManagementArea.Prefix));
+        ProjectManagementArea.Map(app.MapGroup(ProjectManagementArea.Prefix));
+        WayFindingArea.Map(app.MapGroup(WayFindingArea.Prefix));
         AgentArea.Map(app);
         AgentServicesArea.Map(app);
         ThirdPartyAreas.Map(app);
