@@ -220,7 +220,16 @@ public class AgentHost : IAsyncLifetime
         S<IWindowsLockService, WindowsLockService>();
         S<ILivenessService, LivenessService>();
         c.RegisterFactory<IMemoryCache>(_ => new MemoryCache(new MemoryCacheOptions()), FactoryLifetime.Singleton);
-        c.RegisterInstance(new MapperConfiguration(m => { m.AllowNullCollections = true; m.AddProfile<EmbeddedBrowsersProfile>(); }).CreateMapper());
+        c.RegisterInstance(new MapperConfiguration(m => // Bootstrapper.CreateContainer's maps
+        {
+            m.AllowNullCollections = true;
+            m.CreateMap<PriorityContentForDeviceDto, PriorityContent>();
+            m.CreateMap<PlaylistItemDto, PublishedPlaylistItemDto>();
+            m.CreateMap<PlaylistDto, PublishedPlaylistDto>();
+            m.CreateMap<ShowBoardDto, PublishedShowBoardDto>();
+            m.CreateMap<PublishedScheduleItemDto, ScheduleItem>();
+            m.AddProfile<EmbeddedBrowsersProfile>();
+        }).CreateMapper());
         var plugins = c.Resolve<PluginsRunner>();
         c.RegisterInstance<IPluginsSearcher>(plugins);
         c.RegisterInstance(plugins);
