@@ -81,9 +81,9 @@ namespace RALDATIA.Agent.Controllers
                 State = scanner.State.GetMemberName(),
                 StateMessage = scanner.StateMessage,
                 PaperPresent = scanner.PaperPresent,
-                LedColor = scanner.Led.Color.ToString(),
-                LedMode = scanner.Led.Mode.ToString(),
-                LedArea = scanner.Led.Area.ToString(),
+                LedColor = scanner.Led.Color.GetMemberName(),
+                LedMode = scanner.Led.Mode.GetMemberName(),
+                LedArea = scanner.Led.Area.GetMemberName(),
                 LedAuto = scanner.Led.Auto
             };
         }
