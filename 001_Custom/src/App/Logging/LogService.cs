@@ -658,6 +658,8 @@ namespace App.Logging
                 // with the current time, and a new log is started below.
                 if (file.Length >= MaxLogFileSize)
                 {
+                    try
+                    {
                     DeleteOldLogFiles();
 
                     string archivePath = Pp54Printer.FormatText<object, object, string, object>
@@ -673,6 +675,10 @@ namespace App.Logging
                     // Moving rather than copying leaves no log file, which makes the next check
                     // create a fresh one with a header.
                     File.Move(LogFilePath, archivePath);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
 
