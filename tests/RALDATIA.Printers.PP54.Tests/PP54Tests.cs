@@ -69,4 +69,47 @@ public class PP54Tests : IAsyncLifetime
         Assert.Equal("Unable to initialize ticket (RALDATIA.Printers.PP54.PP54): CybeNixException: ERR_PRNNOTFOUND - Printer not available",
             device.StateMessage);
     }
+
+    /// <summary>
+    /// A printer that answers the init command with 255 and the status command with a single
+    /// byte: the start-up exchange ends with printer not found, and the SDK's shared port lock is
+    /// free again. The replies are paced by time because the SDK's commands are empty here.
+    /// </summary>
+    [Fact]
+    public async Task StartUp_WithAOneByteStatusReply_ReportsPrinterNotFound()
+    {
+        var port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+        File.WriteAllText(DeviceManager.GetDevicesFilePath(), $"""
+            <Configuration>
+              <Device Id="{Guid.NewGuid()}" InstanceName="ticket" Type="RALDATIA.Printers.PP54.PP54">
+                <Options IpAddress="127.0.0.1" IpPort="{port}" />
+              </Device>
+            </Configuration>
+            """);
+        var services = new ServiceCollection()
+            .AddSingleton<ISubscriber>(new Subscriber(_hub))
+            .AddSingleton<IPublisher>(new Publisher(_hub))
+            .BuildServiceProvider();
+        _factory = new DeviceFactory(new NetCoreClassFactory(services));
+        var settingsFile = Path.Combine(Path.GetTempPath(), $"pp54-tests-{Guid.NewGuid()}.json");
+        File.WriteAllText(settingsFile, "{}");
+        _manager = new DeviceManager(_factory, new AppSettingsProvider(settingsFile), new Publisher(_hub));
+        var printer = Task.Run(async () =>
+        {
+            var client = await _listener.AcceptTcpClientAsync();
+            var stream = client.GetStream();
+            await Task.Delay(500);
+            await stream.WriteAsync(new byte[] { 255 });
+            await Task.Delay(500);
+            await stream.WriteAsync(new byte[] { 2 });
+            return client;
+        });
+
+        await _manager.LoadDevices().WaitAsync(TimeSpan.FromSeconds(30));
+
+        using var client = await printer;
+        var device = Assert.Single(_manager.Devices);
+        Assert.Equal("Unable to initialize ticket (RALDATIA.Printers.PP54.PP54): CybeNixException: ERR_PRNNOTFOUND - Printer not available",
+            device.StateMessage);
+    }
 }

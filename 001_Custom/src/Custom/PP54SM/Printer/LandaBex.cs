@@ -3,6 +3,7 @@ using static Custom.PP54SM.Events.GenericEventArgs;
 using Custom.PP54SM.Communication;
 using Custom.PP54SM.CommunicationPorts;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -461,11 +462,17 @@ namespace Custom.PP54SM.Printer
                     // shared lock for the whole init, and the init methods below throw if it is
                     // not held.
                     SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref usingResourceComm, LOCK, UNLOCK) == UNLOCK);
-                    InitResult = PrnCom_InitSER(ccomLayer, ref printerData, ref commPortSettings);
-                    // The lock is released before the result is examined, so both the failure and
-                    // success paths leave it at UNLOCK. If the init throws, this line is never
-                    // reached and the lock stays held.
-                    Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    try
+                    {
+                        InitResult = PrnCom_InitSER(ccomLayer, ref printerData, ref commPortSettings);
+                    }
+                    finally
+                    {
+                        // The lock is released before the result is examined, so both the failure and
+                        // success paths leave it at UNLOCK. If the init throws, the lock is still
+                        // released here.
+                        Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    }
                     
                     if (!InitResult.Item1)
                         return InitResult;
@@ -474,8 +481,14 @@ namespace Custom.PP54SM.Printer
                 case ComPort.COMMPORTTYPE.USB:
                     LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, ComPortUsb.Create(800649589, null, 6));
                     SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref usingResourceComm, LOCK, UNLOCK) == UNLOCK);
-                    InitResult = PrnCom_InitUSB(ccomLayer, ref printerData, ref commPortSettings);
-                    Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    try
+                    {
+                        InitResult = PrnCom_InitUSB(ccomLayer, ref printerData, ref commPortSettings);
+                    }
+                    finally
+                    {
+                        Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    }
                     if (!InitResult.Item1)
                         return InitResult;
                     break;
@@ -483,8 +496,14 @@ namespace Custom.PP54SM.Printer
                 case ComPort.COMMPORTTYPE.ETHERNET:
                     LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('[', typeof(LandaBex), 1, 2074027062));
                     SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref usingResourceComm, LOCK, UNLOCK) == UNLOCK);
-                    InitResult = PrnCom_InitETH(ccomLayer, ref printerData, ref commPortSettings);
-                    Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    try
+                    {
+                        InitResult = PrnCom_InitETH(ccomLayer, ref printerData, ref commPortSettings);
+                    }
+                    finally
+                    {
+                        Interlocked.Exchange(ref usingResourceComm, UNLOCK);
+                    }
                     if (!InitResult.Item1)
                         return InitResult;
 
@@ -605,7 +624,7 @@ namespace Custom.PP54SM.Printer
 
                     data = ccomLayer.Read();
 
-                    if (data == null)
+                    if (data == null || data.Length < 2)
                     {
                         LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, ComPortUsb.Create(800649939, null, 5));
                         ccomLayer.Close();
@@ -752,7 +771,7 @@ namespace Custom.PP54SM.Printer
 
                 data = ccomLayer.Read();
 
-                if (data == null)
+                if (data == null || data.Length < 2)
                 {
                     LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, String.Format(GalriToStatus.LookupCachedLabel(1664755178, 7, 11L), CybeNixException.CybeNixError.ERR_PRNNOTFOUND));
                     ccomLayer.Close();
@@ -887,7 +906,7 @@ namespace Custom.PP54SM.Printer
 
                 data = ccomLayer.Read();
 
-                if (data == null)
+                if (data == null || data.Length < 2)
                 {
                     LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, String.Format(GalriToStatus.LookupCachedLabel(1664755176, 5, 2L), CybeNixException.CybeNixError.ERR_PRNNOTFOUND));
                     ccomLayer.Close();
@@ -1053,10 +1072,10 @@ namespace Custom.PP54SM.Printer
 
                 if (iprinterID == tTemp.Item1)
                 {
-                    strprinterREL = strprinterREL.Replace(".", ",");
-                    CompatibleVersion = Convert.ToDouble(strprinterREL);
+                    strprinterREL = strprinterREL.Replace(",", ".");
 
-                    if (CompatibleVersion >= tTemp.Item2)
+                    if (Double.TryParse(strprinterREL, NumberStyles.Float, CultureInfo.InvariantCulture, out CompatibleVersion)
+                        && CompatibleVersion >= tTemp.Item2)
                         return true;
                 }
 
