@@ -770,17 +770,17 @@ namespace DemoCybeNix
         /// <summary>
         /// Renders a barcode payload as one line of text. Printable ASCII from 32 to 126 is copied
         /// as characters, and every other byte becomes a 0x hex token after a comma. The LastChar
-        /// state inserts an apostrophe when text resumes after hex. For bytes 'A','B',0x0D,'C' the
-        /// result is AB,0x0D'C.
+        /// state wraps each run of text in apostrophes. For bytes 'A','B',0x0D,'C' the
+        /// result is 'AB',0x0D'C'.
         /// </summary>
         static String GetStringFromBarcodeBuffer(Byte[] bBuffer)
         {
-            // Starting in HEX means a leading printable byte gets no apostrophe in front. A
-            // leading non-printable byte gets "'," in front instead, so 0x00,'A' becomes ',0x00'A.
+            // Starting in HEX means a leading printable byte gets an apostrophe in front. A
+            // leading non-printable byte gets "," in front instead, so 0x00,'A' becomes ,0x00'A'.
             LastChar LastBytePrinted = LastChar.HEX;
             String text = "";
 
-            // An empty buffer skips the loop and returns a single apostrophe, because the state is
+            // An empty buffer skips the loop and returns an empty string, because the state is
             // still HEX at the end.
             for (int i = 0; i < bBuffer.Length; i++)
             {
@@ -791,7 +791,7 @@ namespace DemoCybeNix
                 // ambiguous.
                 if ((ch >= 32 && ch <= 126) && ch != 44 && ch != 39)
                 {
-                    if (LastBytePrinted == LastChar.HEX)
+                    if (LastBytePrinted == LastChar.ASCII)
                     {
                         text += (char)ch;
                     }
@@ -803,11 +803,10 @@ namespace DemoCybeNix
                 }
                 else
                 {
-                    if (LastBytePrinted == LastChar.HEX)
+                    if (LastBytePrinted == LastChar.ASCII)
                     {
-                        // Switching to hex when the state is already HEX emits "'," rather than
-                        // ",". This only happens for the first byte, because later hex bytes
-                        // follow either ASCII or hex written by this branch.
+                        // Switching to hex after text emits "'," rather than ",", so the
+                        // apostrophe closes the text run before the hex token.
                         text += "'," + string.Format("0x{0:X2}", ch);
                     }
                     else
@@ -817,9 +816,9 @@ namespace DemoCybeNix
                 }
             }
 
-            // A trailing apostrophe is added only when the buffer ends on a hex byte. A buffer
-            // ending in text has none, so AB,0x0D'C is left as it is.
-            if (LastBytePrinted == LastChar.HEX)
+            // A trailing apostrophe is added only when the buffer ends on text, closing the last
+            // run. A buffer ending on a hex byte has none.
+            if (LastBytePrinted == LastChar.ASCII)
                 text += "'";
 
             return text;
