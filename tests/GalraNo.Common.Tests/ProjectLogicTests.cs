@@ -36,7 +36,7 @@ public class ProjectLogicTests
         public TimeSpan? ValidFromTime { get; init; }
         public TimeSpan? ValidToTime { get; init; }
         public DateTime? ValidFromDate => null;
-        public DateTime? ValidToDate => null;
+        public DateTime? ValidToDate { get; init; }
     }
 
     [Fact]
@@ -90,6 +90,10 @@ public class ProjectLogicTests
         // The window wraps past midnight.
         var lateNight = new DateTime(2024, 1, 1, 23, 0, 0);
         Assert.NotNull(calculator.GetNextItem(ref lateNight, lateNight.AddHours(1), Array.Empty<IPlaylistItemPlayed>(), () => new PlaylistSequencePreviewItemDto()));
+
+        // A night item whose last date has passed no longer fits.
+        calculator.Init(new Playlist(0, 0), new IPlaylistItem[] { night with { ValidToDate = new DateTime(2023, 12, 31) } });
+        Assert.Null(calculator.GetNextItem(ref lateNight, lateNight.AddHours(1), Array.Empty<IPlaylistItemPlayed>(), () => new PlaylistSequencePreviewItemDto()));
     }
 
     [Fact]

@@ -110,10 +110,12 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Logic
         private bool ItemValidByTime(IPlaylistItem item, DateTime dateTime)
         {
             // A From time later than the To time marks a window that wraps past midnight, for
-            // example 22:00 to 06:00. In that case the date limits are not checked.
+            // example 22:00 to 06:00. In that case the date limits are still checked.
             if (item.ValidFromTime is not null && item.ValidToTime is not null && item.ValidFromTime > item.ValidToTime)
             {
-                return (item.ValidFromTime <= dateTime.TimeOfDay) || (item.ValidToTime >= dateTime.TimeOfDay);
+                return ((item.ValidFromTime <= dateTime.TimeOfDay) || (item.ValidToTime >= dateTime.TimeOfDay))
+                    && (item.ValidFromDate is null || item.ValidFromDate <= dateTime.Date)
+                    && (item.ValidToDate is null || item.ValidToDate >= dateTime.Date);
             }
 
             if ((item.ValidFromTime is not null && item.ValidFromTime > dateTime.TimeOfDay)
