@@ -21,10 +21,9 @@ namespace GalraNo.ProjectManagement.Domain.Shared
                 int pwidth = into.Width;
                 double pheight = pwidth / ar;
                 // The step direction is chosen once, shrinking when the height overflows and
-                // growing otherwise, and the loop runs until the sign of the gap matches that
-                // direction.
+                // growing otherwise, and the loop only shrinks while the height still overflows.
                 signToDelta = (pheight >= into.Height) ? -1 : 1;
-                while (Math.Sign(into.Height - pheight) != signToDelta)
+                while (signToDelta < 0 && pheight > into.Height)
                 {
                     pwidth += signToDelta;
                     pheight = pwidth / ar;
@@ -44,9 +43,9 @@ namespace GalraNo.ProjectManagement.Domain.Shared
             int pheightP = into.Height;
             double pwidthR = pheightP * arP;
             signToDelta = (pwidthR >= into.Width) ? -1 : 1;
-            // The loop also needs pheightP > into.Height, which is false at the start, so the size
-            // stays at the full target height.
-            while (Math.Sign(pwidthR - into.Width) != signToDelta && pheightP > into.Height)
+            // The loop also needs pwidthR > into.Width, so a shape that already fits stays at the
+            // full target height.
+            while (Math.Sign(pwidthR - into.Width) != signToDelta && pwidthR > into.Width)
             {
                 pheightP += signToDelta;
                 pwidthR = pheightP * arP;

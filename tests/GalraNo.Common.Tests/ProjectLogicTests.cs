@@ -112,4 +112,11 @@ public class ProjectLogicTests
         Assert.Equal(1.7777777910232544, AspectRatio.Ratio16X9.Aspect(Orientation.Landscape));
         Assert.Equal(0.75, AspectRatio.Ratio4X3.Aspect(Orientation.Portrait));
     }
+
+    [Fact]
+    public void ScaleAdjust_ShapeTooLargeForTheTarget_IsShrunkToFit()
+    {
+        Assert.Equal(new Rectangle(56, 0, 888, 499), new Rectangle(0, 0, 1600, 900).ScaleAdjust(new Rectangle(0, 0, 1000, 500)));
+        Assert.Equal(new Rectangle(0, 56, 499, 888), new Rectangle(0, 0, 900, 1600).ScaleAdjust(new Rectangle(0, 0, 500, 1000)));
+    }
 }
