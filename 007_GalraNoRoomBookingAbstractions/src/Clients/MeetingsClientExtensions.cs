@@ -39,11 +39,11 @@ namespace GalraNo.RoomBooking.Abstractions.Clients
             if (companiesIds != null && companiesIds.Any())
                 filterStrings.Add($"{nameof(MeetingInListDto.CompanyId)} in {string.Join<Guid>("|", companiesIds)}");
             
-            // Dates are formatted with the current culture's default DateTime format.
-            if (startDateTimeFrom.HasValue) filterStrings.Add($"{nameof(MeetingInListDto.StartDateTime)} ge {startDateTimeFrom}");
-            if (startDateTimeTo.HasValue) filterStrings.Add($"{nameof(MeetingInListDto.StartDateTime)} le {startDateTimeTo}");
-            if (endDateTimeFrom.HasValue) filterStrings.Add($"{nameof(MeetingInListDto.EndDateTime)} ge {endDateTimeFrom}");
-            if (endDateTimeTo.HasValue) filterStrings.Add($"{nameof(MeetingInListDto.EndDateTime)} le {endDateTimeTo}");
+            // Dates are formatted with the invariant culture's default DateTime format.
+            if (startDateTimeFrom.HasValue) filterStrings.Add(FormattableString.Invariant($"{nameof(MeetingInListDto.StartDateTime)} ge {startDateTimeFrom}"));
+            if (startDateTimeTo.HasValue) filterStrings.Add(FormattableString.Invariant($"{nameof(MeetingInListDto.StartDateTime)} le {startDateTimeTo}"));
+            if (endDateTimeFrom.HasValue) filterStrings.Add(FormattableString.Invariant($"{nameof(MeetingInListDto.EndDateTime)} ge {endDateTimeFrom}"));
+            if (endDateTimeTo.HasValue) filterStrings.Add(FormattableString.Invariant($"{nameof(MeetingInListDto.EndDateTime)} le {endDateTimeTo}"));
             // The status goes in by enum name, e.g. "Status eq X".
             if (status.HasValue) filterStrings.Add($"{nameof(MeetingInListDto.Status)} eq {status}");
 
