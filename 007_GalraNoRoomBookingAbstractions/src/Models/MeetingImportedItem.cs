@@ -35,16 +35,16 @@ namespace GalraNo.RoomBooking.Abstractions.Models
             // Overflow is expected here and wraps instead of throwing.
             unchecked
             {
-                var hashCode = (ExternalId != null ? ExternalId.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (Name != null ? Name.GetHashCode() : 0);
+                var hashCode = (ExternalId != null ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(ExternalId) : 0);
+                hashCode = (hashCode * 397) ^ (Name != null ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(Name) : 0);
                 hashCode = (hashCode * 397) ^ (StartDateTime.HasValue ? StartDateTime.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (EndDateTime.HasValue ? EndDateTime.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (RoomExternalId != null ? RoomExternalId.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (RoomExternalId != null ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(RoomExternalId) : 0);
                 hashCode = (hashCode * 397) ^ ((int) Status);
                 hashCode = (hashCode * 397) ^ Hidden.GetHashCode();
-                // Room ids are hashed in array order. A null array adds nothing.
+                // Room ids are hashed in sorted order. A null array adds nothing.
                 if (RoomsIds != null)
-                    foreach (var r in RoomsIds)
+                    foreach (var r in RoomsIds.OrderBy(x => x))
                     {
                         hashCode = (hashCode * 397) ^ r.GetHashCode();
                     }
