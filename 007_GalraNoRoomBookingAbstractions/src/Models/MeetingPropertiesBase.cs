@@ -13,7 +13,7 @@ namespace GalraNo.RoomBooking.Abstractions.Models
         {
         }
         /// <summary>
-        /// source must not be null. SeatingArrangement is not copied, so a copy always has it null.
+        /// source must not be null.
         /// </summary>
         public MeetingPropertiesBase(MeetingPropertiesBase source)
         {
@@ -25,6 +25,7 @@ namespace GalraNo.RoomBooking.Abstractions.Models
             ExtendedRoom = source.ExtendedRoom;
             CategoryId = source.CategoryId;
             AdditionalInfo = source.AdditionalInfo;
+            SeatingArrangement = source.SeatingArrangement;
         }
 
         public string ExternalId { get; set; }
