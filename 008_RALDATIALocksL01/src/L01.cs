@@ -185,6 +185,7 @@ namespace RALDATIA.Locks.L01
                             {
                                 try
                                 {
+                                    var deadline = _lockDateTime[i];
                                     var res = await Lock(i + 1);
                                     if (!res.IsSuccessful)
                                     {
@@ -192,7 +193,10 @@ namespace RALDATIA.Locks.L01
                                     }
                                     // The deadline is cleared even when Lock reports failure, so a
                                     // failed re-lock is logged once and not retried.
-                                    _lockDateTime[i] = DateTime.MaxValue;
+                                    if (_lockDateTime[i] == deadline)
+                                    {
+                                        _lockDateTime[i] = DateTime.MaxValue;
+                                    }
                                 }
                                 catch (Exception ex)
                                 {
