@@ -279,12 +279,13 @@ public class SharpIR : ProximitySensor<Options>
         // Leaves only the payload after the echoed command.
         receivedData = receivedData.Substring(commandWithSpace.Length);
 
-        // A non-OK reply sets the Failed state but still returns success carrying the payload.
+        // A non-OK reply sets the Failed state and returns failure.
         if (expectOkResponse && receivedData != "OK")
         {
             string message = $"Error set sensor version, response: {receivedData}";
             SetState(DeviceState.Failed, message);
             _logger.Error(message);
+            return new DeviceOperationResult(false, message);
         }
 
         return new DeviceOperationResult(true, receivedData);
