@@ -23,8 +23,7 @@ public class SaltoManager : ISaltoManager
     private readonly IOptionsProvider _optionsProvider;
     private readonly ITokenServiceSalto _tokenService;
     /// <summary>
-    /// The access level catalog is fetched once and kept for the life of this singleton; credential
-    /// resets do not clear it.
+    /// The access level catalog is fetched once and kept until the credentials change.
     /// </summary>
     private readonly AsyncLazyWithCancellation<UserAccessLevelSummary[]> _levelsFactory;
 
@@ -115,12 +114,14 @@ public class SaltoManager : ISaltoManager
     {
         _optionsProvider.Reset();
         _tokenService.ResetToken();
+        _levelsFactory.Reset();
     }
 
     private void OnCredentialsUpdatedMessage(CredentialsUpdatedMessage message)
     {
         _optionsProvider.Reset();
         _tokenService.ResetToken();
+        _levelsFactory.Reset();
     }
 
     public static void RegisterTypes(IServiceCollection services)
