@@ -314,8 +314,8 @@ namespace RALDATIA.PageScanners.Custom.Generic
 
                 var sw = Stopwatch.StartNew();
                 var status = _scanner!.GetStatus();
-                // If the timeout runs out, the loop simply stops. Only an eject is then checked
-                // for failure; a retract that did not complete is still reported as success.
+                // If the timeout runs out, the loop simply stops. The result is then checked
+                // for failure below.
                 while (!IsMoved(status, action) && sw.ElapsedMilliseconds < PaperMoveTimeoutMs)
                 {
                     Thread.Sleep(50);
@@ -330,6 +330,16 @@ namespace RALDATIA.PageScanners.Custom.Generic
                     UpdateStatus(status);
 
                     return new DeviceOperationResult(ErrorConstants.PageScanner.PaperJam, "The sheet did not leave the scanner.");
+                }
+
+                if (action != PageScanAfterAction.Eject && !IsMoved(status, action))
+                {
+                    // the sheet is still at the input.
+                    _logger.Warn($"The sheet did not leave the input after retract. Status: {status}");
+
+                    UpdateStatus(status);
+
+                    return new DeviceOperationResult(success: false, message: "The sheet did not leave the input after retract.");
                 }
 
                 // This is reached only when the move was not found to fail, and only here is the
