@@ -178,7 +178,7 @@ public sealed class CompanyModuleSettingsClientAgent : ICompanySettingsClientAge
     {
         // A null company id is dropped. Example: company c, module "m", keys ["a","b"] gives
         // "c-m-a-b"; without a company it is "m-a-b".
-        var keys = new[] { companyId.HasValue ? companyId.ToString() : null, moduleKey, string.Join("-", settingsKeys) };
+        var keys = new[] { companyId.HasValue ? companyId.ToString() : null, moduleKey, settingsKeys == null ? null : string.Join("-", settingsKeys) };
         var key = string.Join("-", keys.Where(x => x != null));
         return key;
     }
