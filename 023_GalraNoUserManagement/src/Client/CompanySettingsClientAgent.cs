@@ -104,7 +104,7 @@ public class CompanySettingsClientAgent : ICompanySettingsClientAgent
         // A null company id is dropped from the key, so a call without a company and one whose
         // module key happens to equal a company id text can share an entry; settings keys keep
         // their given order, so reordered keys get separate entries.
-        var parts = new[] { companyId?.ToString(), moduleKey, string.Join("-", settingsKeys) };
+        var parts = new[] { companyId?.ToString(), moduleKey, settingsKeys != null ? string.Join("-", settingsKeys) : null };
         return string.Join("-", parts.Where(x => x != null));
     }
 }
