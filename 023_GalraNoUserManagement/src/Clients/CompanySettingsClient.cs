@@ -21,7 +21,7 @@ public class CompanySettingsClient : ICompanySettingsClient
     {
         var url = $"{CompaniesControllerUrl}/modules/{moduleKey}/settings/";
         
-        url.AddParameter("{keys}", keys);
+        url = url.AddParameter("{keys}", keys);
         return _httpClient.Get<CompanyModuleSettingDto[]>(url, cancellationToken);
     }
 
