@@ -68,7 +68,7 @@ public sealed class MigraClient : IAsyncDisposable
     public async Task<string?> ReadString(int address)
     {
         string cmd = $"@{address}S,";
-        string? read = await SendRaw(cmd, false);
+        string? read = await SendRaw(cmd, true);
         return read;
     }
 
