@@ -12,7 +12,7 @@ public class Options : LedDisplayOptions
     public int IpPort { get; set; } = 10001;
 
     [XmlIgnore]
-    public int[] LinesAddresses { get; set; } = null!;
+    public int[] LinesAddresses { get; set; } = [];
 
     /// <summary>
     /// XML stores the addresses as one comma-separated attribute, so "1,2,3" becomes [1, 2, 3]. A
