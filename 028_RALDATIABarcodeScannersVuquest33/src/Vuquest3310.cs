@@ -393,23 +393,30 @@ public class Vuquest3310 : BarcodeScanner<Options>
 
     private async Task HandleReceivedData(string receivedData)
     {
-        _receiveBuffer.Append(receivedData);
-        // Command acknowledgements are removed from the whole buffer before it is split at
-        // carriage returns, so an ack is never reported as a barcode. An ack cut across two reads
-        // stays in the buffer until the rest of it arrives.
-        ProcessCommandAcks(_receiveBuffer);
+        lock (_receiveBuffer)
+        {
+            _receiveBuffer.Append(receivedData);
+            // Command acknowledgements are removed from the whole buffer before it is split at
+            // carriage returns, so an ack is never reported as a barcode. An ack cut across two
+            // reads stays in the buffer until the rest of it arrives.
+            ProcessCommandAcks(_receiveBuffer);
+        }
 
         while (true)
         {
-            var buffer = _receiveBuffer.ToString();
-            var endOfCommandPos = buffer.IndexOf(Commands.ResponseSplitter, 0, StringComparison.Ordinal);
-            if (endOfCommandPos == -1)
+            string barcode;
+            lock (_receiveBuffer)
             {
-                break;
-            }
+                var buffer = _receiveBuffer.ToString();
+                var endOfCommandPos = buffer.IndexOf(Commands.ResponseSplitter, 0, StringComparison.Ordinal);
+                if (endOfCommandPos == -1)
+                {
+                    break;
+                }
 
-            var barcode = _receiveBuffer.ToString(0, endOfCommandPos);
-            _receiveBuffer.Remove(0, endOfCommandPos + Commands.ResponseSplitter.Length);
+                barcode = _receiveBuffer.ToString(0, endOfCommandPos);
+                _receiveBuffer.Remove(0, endOfCommandPos + Commands.ResponseSplitter.Length);
+            }
 
             // Each complete reply ends the active trigger cycle: the scanner is first put back
             // into manual trigger, then re-armed below only while still enabled, so one reply is
