@@ -181,6 +181,7 @@ public class HealthCheckService
             {
                 _logger.Trace("Restart agent after max offline time.");
                 await RestartAgentAction();
+                _lastHealthyState = DateTime.Now;
             }
 
             // Ждём checkInterval перед следующим тиком проверки
