@@ -49,9 +49,10 @@ public partial class MainWindow
             Hide();
         }
 
-        // Runs on every close, hidden or real, and writes Starting with a zero interval to the
+        // Runs only on a real close, and writes Starting with a zero interval to the
         // watchdog state.
-        WatchdogStateInRegistryHelper.SetState(AgentState.Starting, TimeSpan.Zero);
+        if (ViewModel.IsShutdown)
+            WatchdogStateInRegistryHelper.SetState(AgentState.Starting, TimeSpan.Zero);
 
         base.OnClosing(e);
     }
