@@ -81,16 +81,19 @@ namespace RALDATIA.Agent.Behaviours
 
         private void AssociatedObject_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
+            _inactivityTimer.Stop();
             _inactivityTimer.Start();
         }
 
         private void AssociatedObject_GotMouseCapture(object sender, MouseEventArgs e)
         {
+            _inactivityTimer.Stop();
             _inactivityTimer.Start();
         }
 
         private void AssociatedObject_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            _inactivityTimer.Stop();
             _inactivityTimer.Start();
             
         }
