@@ -140,7 +140,12 @@ namespace RALDATIA.Agent.HostedServices
         {
             if (e.PropertyName == nameof(DeviceInfoProvider.DeviceId))
             {
+                var wasDisconnected = HubConnection.State == HubConnectionState.Disconnected;
                 await HubConnection.StopAsync();
+                if (wasDisconnected && !_isReconnecting && !await Subscribe())
+                {
+                    await ConnectionClosed(null);
+                }
             }
         }
     }
