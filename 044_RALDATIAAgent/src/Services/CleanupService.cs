@@ -64,17 +64,17 @@ namespace RALDATIA.Agent.Services
 
         public static void DeleteContentFolders()
         {
-            // Each delete throws if its folder is missing, and the catch stops the sequence, so
-            // folders listed after a missing one are left in place.
+            // Missing folders are skipped; any other error stops the sequence, so folders listed
+            // after the failing one are left in place.
             try
             {
-                Directory.Delete(FilesHelper.ProjectsFolderPath, true);
-                Directory.Delete(FilesHelper.PlaylistsFolderPath, true);
-                Directory.Delete(FilesHelper.ShowBoardsFolderPath, true);
-                Directory.Delete(FilesHelper.WayFindingsFolderPath, true);
-                Directory.Delete(FilesHelper.FilesFolderPath, true);
-                Directory.Delete(FilesHelper.FoldersFolderPath, true);
-                Directory.Delete(FilesHelper.CookiesPath, true);
+                if (Directory.Exists(FilesHelper.ProjectsFolderPath)) Directory.Delete(FilesHelper.ProjectsFolderPath, true);
+                if (Directory.Exists(FilesHelper.PlaylistsFolderPath)) Directory.Delete(FilesHelper.PlaylistsFolderPath, true);
+                if (Directory.Exists(FilesHelper.ShowBoardsFolderPath)) Directory.Delete(FilesHelper.ShowBoardsFolderPath, true);
+                if (Directory.Exists(FilesHelper.WayFindingsFolderPath)) Directory.Delete(FilesHelper.WayFindingsFolderPath, true);
+                if (Directory.Exists(FilesHelper.FilesFolderPath)) Directory.Delete(FilesHelper.FilesFolderPath, true);
+                if (Directory.Exists(FilesHelper.FoldersFolderPath)) Directory.Delete(FilesHelper.FoldersFolderPath, true);
+                if (Directory.Exists(FilesHelper.CookiesPath)) Directory.Delete(FilesHelper.CookiesPath, true);
             }
             catch (Exception)
             {
