@@ -127,4 +127,33 @@ public class DeviceInfoTests : IDisposable
             provider.Shutdown();
         }
     }
+
+    [Fact]
+    public async Task WayFindingVariable_WithNoValueForOneLanguage_StillGivesItsWayFinding()
+    {
+        var deviceId = Guid.NewGuid();
+        var wayFindingId = Guid.NewGuid();
+        using (var http = new HttpClient { BaseAddress = new Uri(_baseUrl) })
+        {
+            (await http.PostAsJsonAsync("device-management/deviceVariables", new
+            {
+                deviceId,
+                name = "map",
+                type = 6,
+                values = new Dictionary<string, object> { ["en"] = wayFindingId, ["de"] = null },
+            })).EnsureSuccessStatusCode();
+        }
+
+        var provider = await Device(deviceId);
+        try
+        {
+            Assert.True(await provider.UpdateDeviceInfo());
+
+            Assert.Equal([wayFindingId], provider.GetVariablesWayFindingsIds());
+        }
+        finally
+        {
+            provider.Shutdown();
+        }
+    }
 }

@@ -820,7 +820,7 @@ public partial class DeviceInfoProvider : ObservableObject, IDeviceInfoProvider
         IEnumerable<DeviceVariable> resources =
             DeviceVariables.Where(v => v.Type.In(types));
 
-        foreach (object value in resources.SelectMany(v => v.Values.Values))
+        foreach (object value in resources.SelectMany(v => v.Values.Values).Where(x => x != null))
         {
             if (Guid.TryParse(value.ToString(), out Guid g))
             {
