@@ -57,7 +57,7 @@ public class Scheduler : RALDATIA.Common.ObservableObject, IScheduler, IDeviceSt
     {
         get
         {
-            EvaluateContentToPlay();
+            if (Schedule != null) EvaluateContentToPlay();
             return _currentScheduleItem;
         }
         protected set => SetProperty(ref _currentScheduleItem, value);
