@@ -94,9 +94,10 @@ public class UiResponsivenessMonitor
                 var now = DateTime.UtcNow;
 
                 // The system was suspended: the outstanding ping was queued during the suspension.
+                var outstandingPingTicks = Volatile.Read(ref _pingPostedAtTicks);
                 if (now - lastIteration > PingInterval + SuspendDetectionGap
-                    && Volatile.Read(ref _pingPostedAtTicks) != 0)
-                    Volatile.Write(ref _pingPostedAtTicks, now.Ticks);
+                    && outstandingPingTicks != 0)
+                    Interlocked.CompareExchange(ref _pingPostedAtTicks, now.Ticks, outstandingPingTicks);
 
                 lastIteration = now;
 
