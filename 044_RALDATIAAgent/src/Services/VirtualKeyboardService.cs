@@ -106,6 +106,7 @@ namespace RALDATIA.Agent.Services
             {
                 // A 10 ms timer polls the adjust flag, so bursts of window move or size events
                 // collapse into one AdjustPosition command per tick.
+                _adjustEventsTimer?.Stop();
                 _adjustEventsTimer = new DispatcherTimer
                 {
                     Interval = TimeSpan.FromMilliseconds(10)
