@@ -205,12 +205,19 @@ public class NotificationManager : INotificationManager
     }
 
     /// <summary>
-    /// No try/catch here, unlike the page scanner handlers, so a failed send escapes this async
+    /// Like the page scanner handlers, a failed send is logged rather than escaping this async
     /// void handler.
     /// </summary>
     private async void OnCardCollectorCardInserted(ICardCollector sender, string cardNumber)
     {
-        await _cardCollectorHubContext.Clients.All.CardInserted(sender.InstanceName, cardNumber);
+        try
+        {
+            await _cardCollectorHubContext.Clients.All.CardInserted(sender.InstanceName, cardNumber);
+        }
+        catch (Exception e)
+        {
+            _logger.Error(e, $"Error send CardInserted notification. Message: {e.Message}");
+        }
     }
 
     private async void OnPageScannerPaperInserted(IPageScanner sender)
