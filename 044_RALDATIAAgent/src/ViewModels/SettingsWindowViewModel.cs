@@ -411,9 +411,10 @@ namespace RALDATIA.Agent.ViewModels
 
         private bool ShouldUpdateKioskMode()
         {
-            // if kiosk mode was enabled or changed, or if switched on with user name changed
+            // if kiosk mode was enabled or changed, or if switched on with user or domain name changed
             return KioskMode != _initKioskMode ||
-                   (KioskMode == true && !string.IsNullOrEmpty(AutoLogonUserName) && AutoLogonUserName != _initAutoLogonUserName);
+                   (KioskMode == true && !string.IsNullOrEmpty(AutoLogonUserName) &&
+                    (AutoLogonUserName != _initAutoLogonUserName || AutoLogonDomainName != _initAutoLogonDomainName));
         }
 
         /// <summary>
