@@ -112,10 +112,10 @@ public class WindowsPrinter : Printer<Options>
                 return Task.FromResult(PaperStatus.PaperLackInPrinter);
 
             case 4:
-                return Task.FromResult(PaperStatus.PaperJamming);
+                return Task.FromResult(PaperStatus.PaperLackInPrinter);
 
             case 8:
-                return Task.FromResult(PaperStatus.PaperLackInEscrow);
+                return Task.FromResult(PaperStatus.PaperJamming);
         }
 
         return Task.FromResult(PaperStatus.Normal);
