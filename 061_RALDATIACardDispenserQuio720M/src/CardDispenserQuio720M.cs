@@ -206,10 +206,11 @@ public class Quio720M : CardDispenserDevice<Options>
 
 				if (_readData is not null)
 				{
-					if (_taskCompletionSource?.Task is { IsCompleted: false })
+					var tcs = _taskCompletionSource;
+					if (tcs?.Task is { IsCompleted: false })
 					{
 						_logger.Trace("Handle: " + _readData);
-						_taskCompletionSource.SetResult(_readData);
+						tcs.TrySetResult(_readData);
 					}
 
 					_readData = null;
