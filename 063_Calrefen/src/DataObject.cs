@@ -206,6 +206,7 @@ namespace Calrefen {
             if (_checkTypeAndSetDefault(DataObjectType.Array))
             {
                 // Duplicates are not possible here because _Index only grows.
+                if (_Map.Count < _Index - 10000) _Map = _Map.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
                 _Map.Add(_Index.ToString(), jval);
                 _Index++;
             }
