@@ -12,8 +12,8 @@ namespace Calrefen.ID
     public class Document : Map
     {
         /// <summary>
-        /// Milliseconds Dispose and unsubscribe wait for the event thread; after that it is left
-        /// running and abandoned.
+        /// Milliseconds unsubscribe waits for the event thread; after that it is left running and
+        /// abandoned. Dispose waits until the thread has exited.
         /// </summary>
         internal static readonly int TIMEOUT_THREAD_JOIN = 5000;
         /// <summary>
@@ -83,7 +83,12 @@ namespace Calrefen.ID
         /// </summary>
         public override void Dispose()
         {
+            Thread eventThread = this._eventThread;
             this._WaitForEventThread();
+            if (eventThread != null && eventThread != Thread.CurrentThread)
+            {
+                eventThread.Join();
+            }
             if (!this._Unmanaged)
             {
                 if (this.Handle != System.IntPtr.Zero)
@@ -106,14 +111,17 @@ namespace Calrefen.ID
 
         private void _WaitForEventThread()
         {
-            // shutdown is never reset to false here, so a thread started after this exits at its
-            // first empty poll.
+            // shutdown is reset to false only once the thread has exited, so an abandoned thread
+            // still stops at its next empty poll.
             if (_eventThread != null && _eventThread.IsAlive)
             {
                 this.shutdown = true;
 
                 // The reference is dropped even when Join times out.
-                _eventThread.Join(TIMEOUT_THREAD_JOIN);
+                if (_eventThread.Join(TIMEOUT_THREAD_JOIN))
+                {
+                    this.shutdown = false;
+                }
                 _eventThread = null;
             }
         }
@@ -187,9 +195,13 @@ namespace Calrefen.ID
             }
             remove
             {
+                NewFieldHandler before = this._NewFieldEvent;
                 this._NewFieldEvent -= value;
-                _NewFieldEventCount--;
-                // Removing a handler that was never added still decrements the counter.
+                // Only a handler that was actually removed decrements the counter.
+                if (before != this._NewFieldEvent)
+                {
+                    _NewFieldEventCount--;
+                }
                 if (_NewFieldEventCount == 0 && _NewValidationEventCount == 0)
                 {
                     _WaitForEventThread();
