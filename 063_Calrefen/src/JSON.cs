@@ -3,6 +3,7 @@ namespace Calrefen {
     using System.Text;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Globalization;
 
     // http://www.json.org/
 
@@ -79,7 +80,7 @@ namespace Calrefen {
                 }
                 if (strJson[Pos] == '\\')
                 {
-                    // Each recognised escape consumes two characters. An unrecognised one keeps
+                    // Each recognised escape consumes two characters, or six for "\u". An unrecognised one keeps
                     // the backslash and moves one character, so "\x" yields both characters
                     // unchanged.
                     if (strJson[Pos + 1] == 'n') { Pos += 2; strBuilder.Append('\n'); }
@@ -87,7 +88,7 @@ namespace Calrefen {
                     else if (strJson[Pos + 1] == 't') { Pos += 2; strBuilder.Append('\t'); }
                     else if (strJson[Pos + 1] == 'b') { Pos += 2; strBuilder.Append('\b'); }
                     else if (strJson[Pos + 1] == 'f') { Pos += 2; strBuilder.Append('\f'); }
-                    else if (strJson[Pos + 1] == 'u') { Pos += 2; strBuilder.Append('X'); }
+                    else if (strJson[Pos + 1] == 'u') { strBuilder.Append((char)Convert.ToInt32(strJson.Substring(Pos + 2, 4), 16)); Pos += 6; }
                     else if (strJson[Pos + 1] == '\\') { Pos += 2; strBuilder.Append('\\'); }
                     else if (strJson[Pos + 1] == '\"') { Pos += 2; strBuilder.Append('\"'); }
                     else strBuilder.Append(strJson[Pos++]);
@@ -98,15 +99,15 @@ namespace Calrefen {
         }
 
         /// <summary>
-        /// Reads a bare word up to ',', ']', '}' or a newline, and the terminator stays unread.
+        /// Reads a bare word up to ',', ']', '}', a newline or the end of input, and the terminator stays unread.
         /// Trailing spaces and '\r' before it remain part of the word.
         /// </summary>
         private static DataObject _ParseValue()
         {
             StringBuilder strBuilder = new StringBuilder();
-            while (Pos < strJson.Length)
+            while (Pos <= strJson.Length)
             {
-                if (strJson[Pos] == ',' || strJson[Pos] == ']' || strJson[Pos] == '}' || strJson[Pos] == '\n')
+                if (Pos == strJson.Length || strJson[Pos] == ',' || strJson[Pos] == ']' || strJson[Pos] == '}' || strJson[Pos] == '\n')
                 {
                     string word = strBuilder.ToString();
                     DataObject jval = new DataObject();
@@ -123,12 +124,12 @@ namespace Calrefen {
                     else
                     {
                         // An int is tried first so "42" is stored as an integer; "4.2" or anything
-                        // outside Int32 falls through to double. Both conversions use the current
+                        // outside Int32 falls through to double. Both conversions use the invariant
                         // culture.
-                        try { jval = new DataObject(Convert.ToInt32(word)); }
+                        try { jval = new DataObject(Convert.ToInt32(word, CultureInfo.InvariantCulture)); }
                         catch
                         {
-                            try { jval = new DataObject(Convert.ToDouble(word)); }
+                            try { jval = new DataObject(Convert.ToDouble(word, CultureInfo.InvariantCulture)); }
                             catch { }
                         }
                     }
@@ -342,20 +343,22 @@ namespace Calrefen {
             int quotecount = 0;
             var result = new StringBuilder();
 
+            bool escape = false;
             foreach (var ch in json)
             {
+                bool escaped = escape;
+                escape = ch == '\\' && !escaped;
 
                 switch (ch)
                 {
                     case '\"':
-                        quotecount++;
+                        if (!escaped) quotecount++;
                         result.Append(ch);
                         break;
 
                     case ':':
-                        result
-                            .Append(ch)
-                            .Append(' ');
+                        result.Append(ch);
+                        if (quotecount % 2 == 0) result.Append(' ');
                         break;
 
                     case ',':
@@ -372,6 +375,7 @@ namespace Calrefen {
 
                     case '[':
                     case '{':
+                        if (quotecount % 2 == 1) { result.Append(ch); break; }
                         result
                             .Append(ch)
                             .Append(Environment.NewLine)
@@ -382,6 +386,7 @@ namespace Calrefen {
                     // and new string throws ArgumentOutOfRangeException.
                     case ']':
                     case '}':
+                        if (quotecount % 2 == 1) { result.Append(ch); break; }
                         result
                             .Append(Environment.NewLine)
                             .Append(new string(' ', --identation * 2))
