@@ -557,6 +557,9 @@ namespace Calrefen {
 					sb.Append("- ");
 					if (item.Type == DataObjectType.Value) {
 						sb.Append(item.Value);
+					} else if (item.Type == DataObjectType.Array) {
+						sb.Append(Environment.NewLine);
+						sb.Append(_Stringify(item, depth + 2));
 					} else {
 						sb.Append(_Stringify(item, depth + 1, true));
 					}
