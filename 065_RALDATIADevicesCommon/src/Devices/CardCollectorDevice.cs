@@ -444,6 +444,12 @@ public abstract class CardCollectorDevice<T> : DeviceBase<T>, ICardCollector whe
 
 			return string.Empty;
 		}
+		catch (Exception e)
+		{
+			_logger.Error(e, "Error read card.");
+
+			return string.Empty;
+		}
 	}
 
 	private async Task RepositionCardTask(CancellationToken cancellationToken)
