@@ -119,13 +119,16 @@ namespace RALDATIA.Devices.Common.Devices
             var checkDeviceStateRes = await CheckDeviceState();
             if (!checkDeviceStateRes.IsSuccessful)
             {
+                SetState(DeviceState.Working, null, null);
                 return new DeviceOperationResult<string>(false, checkDeviceStateRes.Message);
             }
             else if (checkDeviceStateRes.Data.Item2 == CardDispenserCardStatus.ReadyToTakeOut)
             {
                 SetState(DeviceState.Busy, "Take card out before new card procedure...",
                     DeviceOperationState.CardGiveOut);
+                _printImage = null;
                 var takeCardOutRes = await TakeCardOut();
+                _printImage = printImage;
                 if (!takeCardOutRes.IsSuccessful)
                 {
                     return new DeviceOperationResult<string>(false, takeCardOutRes.Message);
@@ -146,6 +149,7 @@ namespace RALDATIA.Devices.Common.Devices
             if (!dispenseRes.IsSuccessful)
             {
                 SetState(DeviceState.Busy, "Dispense error. Take card in...", DeviceOperationState.CardGiveOut);
+                await TryTakeCardIn();
 
                 return new DeviceOperationResult<string>(false, "Dispense error. Message: " + dispenseRes.Message);
             }
