@@ -134,6 +134,24 @@ public class DeviceManagerTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task ErrorDevice_StaysFailedThroughCheckAndReinitialization()
+    {
+        var manager = CreateManager($"""
+            <Configuration>
+              <Device Id="{Guid.NewGuid()}" InstanceName="ghost" Type="RALDATIA.Nothing.Ghost,RALDATIA.Nothing" />
+            </Configuration>
+            """);
+        await manager.LoadDevices();
+        var ghost = manager.FindDevice(DeviceFunctionalClass.ErrorDevice, "ghost")!;
+
+        // The check loop and then the reset loop call these on a device whose check failed.
+        Assert.False((await ghost.Check()).IsSuccessful);
+        Assert.Equal(DeviceState.Error, ghost.State);
+        Assert.False((await ghost.TryInitialize()).IsSuccessful);
+        Assert.Equal(DeviceState.Error, ghost.State);
+    }
+
+    [Fact]
     public void DeviceFactory_MapsHardwareIdAndDeviceTypeBothWays()
     {
         CreateManager("<Configuration />");

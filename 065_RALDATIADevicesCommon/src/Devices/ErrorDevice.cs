@@ -10,10 +10,13 @@ namespace RALDATIA.Devices.Common.Devices;
 /// </summary>
 public class ErrorDevice : DeviceBase
 {
+    private readonly string _message;
+
     public ErrorDevice(string modelName, string manufacturerName, string message)
     {
         ModelName = modelName;
         ManufacturerName = manufacturerName;
+        _message = message;
         SetState(DeviceState.Degraded, message);
     }
 
@@ -24,7 +27,13 @@ public class ErrorDevice : DeviceBase
     public override string ManufacturerName { get; }
 
     /// <summary>
-    /// Checks always succeed, so a Check call moves this device to Operational.
+    /// Checks always fail, so a Check call never moves this device to Operational.
     /// </summary>
-    protected override Task<DeviceOperationResult> CheckInt() => Task.FromResult(new DeviceOperationResult(true));
+    protected override Task<DeviceOperationResult> CheckInt() => Task.FromResult(new DeviceOperationResult(false));
+
+    /// <summary>
+    /// Initialization always fails with the creation error, so the reset loop that a failed check
+    /// starts never moves this device to Operational either.
+    /// </summary>
+    protected override Task<DeviceOperationResult> InitializeImplementation() => Task.FromResult(new DeviceOperationResult(false, _message));
 }
