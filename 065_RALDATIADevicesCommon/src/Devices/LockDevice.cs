@@ -178,8 +178,15 @@ public abstract class LockDevice<T> : DeviceBase<T>, ILock where T : LockOptions
         // be lower case to match.
         if (command.ToLower() == CommandUnlockDto.CommandName)
         {
-            var commandData = JsonSerializer.Deserialize<CommandUnlockDto>(data);
-            await UnLock(commandData.Number, commandData.AutoLockTime);
+            try
+            {
+                var commandData = JsonSerializer.Deserialize<CommandUnlockDto>(data);
+                await UnLock(commandData.Number, commandData.AutoLockTime);
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(ex, $"Unlock command failed: {data}");
+            }
         }
     }
 }
