@@ -75,6 +75,17 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
+    public async Task Job05_RfidReaderEmulator_ACancelledReadLeavesTheReaderDisabled()
+    {
+        var reader = _manager.GetRfidReader("rfid");
+        Assert.False(reader.IsEnabled);
+
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => reader.Read(5000, new CancellationToken(true)));
+
+        Assert.False(reader.IsEnabled);
+    }
+
+    [Fact]
     public async Task Job06_PaymentTerminalEmulator_PaysReversesRefundsClosesDayAndAborts()
     {
         var terminal = _manager.GetPaymentTerminal("payment");

@@ -111,22 +111,27 @@ public abstract class RfidReader<T> : DeviceBase<T>, IRfidReader where T : RfidR
             string code = string.Empty;
             _readBarcodeEvent = new ManualResetEventSlim(false);
             _logger.Trace("Wait for code");
-            if (
-                _readBarcodeEvent.Wait(TimeSpan.FromMilliseconds(timeoutMSec > 0 ? timeoutMSec : ReadTimeoutMsec), cancellationToken)
-            )
+            try
             {
-                // Also reached through CancelReading, in which case LastCode may still be empty.
-                code = LastCode;
-                _logger.Trace("Result read: " + code);
+                if (
+                    _readBarcodeEvent.Wait(TimeSpan.FromMilliseconds(timeoutMSec > 0 ? timeoutMSec : ReadTimeoutMsec), cancellationToken)
+                )
+                {
+                    // Also reached through CancelReading, in which case LastCode may still be empty.
+                    code = LastCode;
+                    _logger.Trace("Result read: " + code);
+                }
             }
-
-            _logger.Trace("Wait for code done");
-            _readBarcodeEvent = null;
-            ReadComplete -= OnScanComplete;
-
-            if (!isEnabled)
+            finally
             {
-                await Disable();
+                _logger.Trace("Wait for code done");
+                _readBarcodeEvent = null;
+                ReadComplete -= OnScanComplete;
+
+                if (!isEnabled)
+                {
+                    await Disable();
+                }
             }
 
             return new DeviceOperationResult<string>(code);
