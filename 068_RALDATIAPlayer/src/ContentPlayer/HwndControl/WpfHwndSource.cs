@@ -129,8 +129,8 @@ namespace RALDATIA.Player.ContentPlayer.HwndControl
             {
                 User32.ShowWindow(this._hostWnd, ShowWindowFlags.SW_SHOW);
                 User32.ShowWindow(this._handleToAttach, ShowWindowFlags.SW_SHOW);
-                this.ProcSizeChanged((int)this.Width, (int)this.Height);
-                User32.MoveWindow(this._handleToAttach, 0, 0, (int)this.Width, (int)this.Height, true);
+                this.ProcSizeChanged((int)this.ActualWidth, (int)this.ActualHeight);
+                User32.MoveWindow(this._handleToAttach, 0, 0, (int)this.ActualWidth, (int)this.ActualHeight, true);
             }
         }
 
