@@ -17,7 +17,7 @@ namespace RALDATIA.Player.ContentPlayer
             if (item is BasePlayer contentPlayer && container is FrameworkElement framework)
             {
                // as yields null if the resource under that key is not a DataTemplate.
-               return framework.FindResource(contentPlayer.TemplateKey) as DataTemplate;
+               return framework.TryFindResource(contentPlayer.TemplateKey) as DataTemplate;
             }
 
             return null;
