@@ -191,7 +191,8 @@ namespace RALDATIA.Player.ContentPlayer.PlaylistType
 
             // The copied area is sized by the host's ActualWidth and ActualHeight, while the guard
             // above checks Width and Height.
-            Rect boundInScreen = new Rect(screenPos, new System.Windows.Size(winHost.ActualWidth, winHost.ActualHeight));
+            var dpi = VisualTreeHelper.GetDpi(winHost);
+            Rect boundInScreen = new Rect(screenPos, new System.Windows.Size(winHost.ActualWidth * dpi.DpiScaleX, winHost.ActualHeight * dpi.DpiScaleY));
 
             var xSreenLoc = (int)screenPos.X;
             var ySreenLoc = (int)screenPos.Y;
