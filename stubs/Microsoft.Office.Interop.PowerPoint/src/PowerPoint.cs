@@ -63,6 +63,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         PpAlertLevel DisplayAlerts { get; set; }
         MsoTriState ShowWindowsInTaskbar { get; set; }
         Assistant Assistant { get; }
+        void Quit();
     }
 
     public class ApplicationClass : Application
@@ -76,10 +77,12 @@ namespace Microsoft.Office.Interop.PowerPoint
         public PpAlertLevel DisplayAlerts { get; set; }
         public MsoTriState ShowWindowsInTaskbar { get; set; }
         public Assistant Assistant => null;
+        public void Quit() { }
     }
 
     public interface Presentations
     {
+        int Count { get; }
         Presentation Open(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow);
         Presentation OpenOld(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow);
     }
@@ -89,6 +92,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         Slides Slides { get; }
         Master SlideMaster { get; }
         SlideShowSettings SlideShowSettings { get; }
+        void Close();
     }
 
     public interface Slides

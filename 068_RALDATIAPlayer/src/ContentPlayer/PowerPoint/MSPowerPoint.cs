@@ -96,6 +96,7 @@ public class MSPowerPoint : IPowerPoint, IDisposable
 		{
 			if (_mPresentation != null)
 			{
+				_mPresentation.Close();
 				Marshal.ReleaseComObject(_mPresentation);
 			}
 		}
@@ -112,6 +113,8 @@ public class MSPowerPoint : IPowerPoint, IDisposable
 		{
 			if (_mPPointApp != null)
 			{
+				if (_mPPointApp.Presentations.Count == 0)
+					_mPPointApp.Quit();
 				Marshal.ReleaseComObject(_mPPointApp);
 			}
 		}
