@@ -26,8 +26,10 @@ namespace RALDATIA.Player.ExternalApplicationsTaskBar
 
             ActivateCommand = new DelegateCommand<ExternalApplication>(OnActivateCommand);
 
-            // Items present before this subscription get no PropertyChanged handler, so only
-            // applications added later refresh the filter when they change.
+            // Items already present get the PropertyChanged handler here; applications added later
+            // get it when the collection changes.
+            foreach (object item in _externalApplicationsManager.ExternalApplications)
+                ((ObservableObject)(ExternalApplication)item).PropertyChanged += OnExternalApplicationPropertyChanged;
             _externalApplicationsManager.ExternalApplications.CollectionChanged += OnExternalApplicationsCollectionChanged;
 
             // The default view is shared for the same source collection, so this filter applies to
