@@ -278,7 +278,7 @@ namespace RALDATIA.Player
                     _externalApplicationsTaskBar.Left = 0;
                     _externalApplicationsTaskBar.Top = _playerWindow.Height - _externalApplicationsTaskBar.Height;
                     _externalApplicationsTaskBar.Width = _playerWindow.Width;
-                    if (_externalApplicationsHideTaskbar)
+                    if (_externalApplicationsHideTaskbar && !_shellMode)
                     {
                         TaskbarManager.HideTaskbar();
                         _taskBarHidden = true;
@@ -477,9 +477,12 @@ namespace RALDATIA.Player
                 if (e.ContentId.In(PlayItemEventArgs.NoItemContentIdValue, PlayItemEventArgs.OutOfWorkingHoursContentIdValue))
                 {
                     StopPlayer();
-                    var blankPlayer = _container.Resolve<BlankTypePlayer>();
-                    blankPlayer.Text = e.ContentId == PlayItemEventArgs.NoItemContentIdValue ? Localization.BlankPageText : Localization.NonWorkingHoursPlayerText;
-                    ContentPlayer = blankPlayer;
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        var blankPlayer = _container.Resolve<BlankTypePlayer>();
+                        blankPlayer.Text = e.ContentId == PlayItemEventArgs.NoItemContentIdValue ? Localization.BlankPageText : Localization.NonWorkingHoursPlayerText;
+                        ContentPlayer = blankPlayer;
+                    });
                     return;
                 }
 
@@ -762,12 +765,12 @@ namespace RALDATIA.Player
 
             // While the main window is maximized it is asked to minimise during the first five
             // minutes of uptime or once the user is idle longer than the configured time.
-            // TickCount wraps after about 24.9 days, which shortens the uptime check.
+            // Uptime is read from the 64-bit tick count, which does not wrap.
             if (((PlayerWindow)_playerWindow).PlayerWindowState == WindowState.Maximized)
             {
                 var interaction = _userInteractionService.GetUserInteractionInfo();
                 //Need to wait until device was awaked more than 5 minutes ago due to system initialization delay
-                var deviceWorkingTime = TimeSpan.FromMilliseconds(Environment.TickCount);
+                var deviceWorkingTime = TimeSpan.FromMilliseconds(Environment.TickCount64);
                 if (deviceWorkingTime < TimeSpan.FromMinutes(5) || interaction.IdleTime > _minimizeMainWindowIdleTime)
                 {
                     _publisher.Publish(new MinimizeMainWindow());
