@@ -33,7 +33,7 @@ namespace RALDATIA.Player.WebBrowser
         /// <summary>
         /// Initialize browser control.
         /// </summary>
-        private readonly TaskCompletionSource<bool> _browserInitialized = new TaskCompletionSource<bool>();
+        private TaskCompletionSource<bool> _browserInitialized = new TaskCompletionSource<bool>();
 
         /// <summary>Current browser instance.</summary>
         private FWChromiumWebBrowser _browser;
@@ -219,6 +219,16 @@ namespace RALDATIA.Player.WebBrowser
                     CachePath = _viewModel.BrowserOptions.CookiesPath,
                     PersistSessionCookies = true
                 };
+
+                if (_browser != null)
+                {
+                    _browser.GotFocus -= OnBrowserGotFocus;
+                    _browser.IsBrowserInitializedChanged -= OnIsBrowserInitializedChanged;
+                    _browser.Dispose();
+                    FWChromiumWebBrowser.RemoveEventSource(_browser.InstanceId);
+                }
+
+                _browserInitialized = new TaskCompletionSource<bool>();
 
                 _browser = new FWChromiumWebBrowser(_viewModel.Url, new RequestContext(context))
                 {
