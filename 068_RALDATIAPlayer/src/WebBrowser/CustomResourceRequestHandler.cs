@@ -66,9 +66,9 @@ namespace RALDATIA.Player.WebBrowser
 					if (_formData != null && _formData.Any())
 					{
 						var postData = new PostData();
-						// Keys and values are joined as given with no URL encoding, so values
-						// containing '&' or '=' change the field split; {a:1,b:2} gives "a=1&b=2".
-						var postBody = string.Join("&", _formData.Select(x => x.Key + "=" + x.Value));
+						// Keys and values are URL encoded and then joined; {a:1,b:2} gives "a=1&b=2".
+						var postBody = string.Join("&", _formData.Select(x =>
+							Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value ?? string.Empty)));
 						postData.AddData(postBody);
 						request.PostData = postData;
 						request.SetHeaderByName("Content-Type", "application/x-www-form-urlencoded", true);
