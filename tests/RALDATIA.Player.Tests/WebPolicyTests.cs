@@ -34,6 +34,24 @@ public class WebPolicyTests : IDisposable
         Assert.False(WhiteBlackListsChecker.IsUrlBanned(null, null, "https://another.net/"));
     }
 
+    private sealed class FormRequest : CefSharp.IRequest
+    {
+        public string Url { get; set; }
+        public string Method { get; set; } = "POST";
+        public CefSharp.TransitionType TransitionType => CefSharp.TransitionType.FormSubmit;
+        public CefSharp.IPostData PostData { get; set; }
+        public void SetHeaderByName(string name, string value, bool overwrite) { }
+    }
+
+    [Fact]
+    public void FormSubmissionToBlackListedUrl_IsBlocked()
+    {
+        var handler = new RequestHandler(RALDATIA.Agent.Shared.Enums.HttpMethod.Get, "https://example.org/", null, null,
+            null, ["another.net"], null, false);
+
+        Assert.True(handler.OnBeforeBrowse(null, null, null, new FormRequest { Url = "https://another.net/search" }, true, false));
+    }
+
     [Fact]
     public void CookieStore_MarkedForDeletion_MovesToNextFreeFolder()
     {

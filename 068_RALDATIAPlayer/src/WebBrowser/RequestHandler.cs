@@ -42,7 +42,7 @@ namespace RALDATIA.Player.WebBrowser
                 callback.Continue(authData.UserName, authData.Password);
             }
 
-            return true;
+            return authData != null;
         }
 
         public IResourceRequestHandler GetResourceRequestHandler(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame,
@@ -58,7 +58,7 @@ namespace RALDATIA.Player.WebBrowser
             
             if (request.TransitionType == TransitionType.FormSubmit)
             {
-                   return false; 
+                   return WhiteBlackListsChecker.IsUrlBanned(_urlWhiteList, _urlBlackList, request.Url); 
             }
             return WhiteBlackListsChecker.IsUrlBanned(_urlWhiteList, _urlBlackList, request.Url);
         }
@@ -67,7 +67,7 @@ namespace RALDATIA.Player.WebBrowser
             string requestUrl,
             ISslInfo sslInfo, IRequestCallback callback)
         {
-            return true;
+            return false;
         }
 
         public void OnDocumentAvailableInMainFrame(IWebBrowser chromiumWebBrowser, IBrowser browser)
