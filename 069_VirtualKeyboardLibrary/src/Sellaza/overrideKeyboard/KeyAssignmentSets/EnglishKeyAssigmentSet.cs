@@ -55,7 +55,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_OemMinus == null)
                 {                       
-                    vk_OemMinus = new KeyModelWithThreeGlyphs("VK_1", "-", "_", "", "١ ONE", "Exclamation Mark", "");
+                    vk_OemMinus = new KeyModelWithThreeGlyphs("VK_OemMinus", "-", "_", "", "Hyphen-minus", "Low line", "");
                 }
                 return vk_OemMinus;
             }
@@ -70,7 +70,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
                     // The shifted glyph is "+", and the unshifted glyph is "=". The spoken
                     // descriptions are listed separately from the glyphs, so they have to be
                     // reordered by hand whenever the glyphs move.
-                    vk_OemPlus = new KeyModelWithThreeGlyphs("VK_OemPlus", "=", "+", "", "Plus sign", "Equals sign", "");
+                    vk_OemPlus = new KeyModelWithThreeGlyphs("VK_OemPlus", "=", "+", "", "Equals sign", "Plus sign", "");
                 }
                 return vk_OemPlus;
             }
@@ -206,7 +206,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_Oem7 == null)
                 {
-                    vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem8", "‘", "\"", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem7", "'", "\"", "", "Apostrophe", "Quotation Mark", "");
                 }
                 return vk_Oem7;
             }
@@ -218,7 +218,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_Oem1 == null)
                 {
-                    vk_Oem1 = new KeyModelWithThreeGlyphs("VK_Oem1", ";", ":", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Oem1 = new KeyModelWithThreeGlyphs("VK_Oem1", ";", ":", "", "Semicolon", "Colon", "");
                 }
                 return vk_Oem1;
             }
@@ -230,7 +230,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_OemComma == null)
                 {
-                    vk_OemComma = new KeyModelWithThreeGlyphs("vk_OemComma", ",", "<", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_OemComma = new KeyModelWithThreeGlyphs("VK_OemComma", ",", "<", "", "Comma", "Less-than sign", "");
                 }
                 return vk_OemComma;
             }
@@ -242,7 +242,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_OemPeriod == null)
                 {
-                    vk_OemPeriod = new KeyModelWithThreeGlyphs("vk_OemPeriod", ".", ">", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_OemPeriod = new KeyModelWithThreeGlyphs("VK_OemPeriod", ".", ">", "", "Full Stop", "Greater-than sign", "");
                 }
                 return vk_OemPeriod;
             }
@@ -254,7 +254,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_OemQuestion == null)
                 {
-                    vk_OemQuestion = new KeyModelWithThreeGlyphs("vk_OemQuestion", "/", "?", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_OemQuestion = new KeyModelWithThreeGlyphs("VK_OemQuestion", "/", "?", "", "Slash", "Question Mark", "");
                 }
                 return vk_OemQuestion;
             }
@@ -273,7 +273,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
                 {
                     // The key id string is passed exactly as written. If anything looks keys up by
                     // this id, it has to use the same spelling and casing.
-                    vk_Z = new KeyModelWithThreeGlyphs("vk_Z", "z", "Z", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Z = new KeyModelWithThreeGlyphs("vk_Z", "z", "Z", "", "Latin Small Letter Z", "Latin Capital Letter Z", "");
                 }
                 return vk_Z;
             }
@@ -285,7 +285,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_Q == null)
                 {
-                    vk_Q = new KeyModelWithThreeGlyphs("VK_Q", "q", "Q", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Q = new KeyModelWithThreeGlyphs("VK_Q", "q", "Q", "", "Latin Small Letter Q", "Latin Capital Letter Q", "");
                 }
                 return vk_Q;
             }
@@ -297,7 +297,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_W == null)
                 {
-                    vk_W = new KeyModelWithThreeGlyphs("VK_W", "w", "W", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_W = new KeyModelWithThreeGlyphs("VK_W", "w", "W", "", "Latin Small Letter W", "Latin Capital Letter W", "");
                 }
                 return vk_W;
             }
@@ -309,7 +309,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_E == null)
                 {
-                    vk_E = new KeyModelWithThreeGlyphs("VK_E", "e", "E", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_E = new KeyModelWithThreeGlyphs("VK_E", "e", "E", "", "Latin Small Letter E", "Latin Capital Letter E", "");
                 }
                 return vk_E;
             }
@@ -321,7 +321,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_R == null)
                 {
-                    vk_R = new KeyModelWithThreeGlyphs("VK_R", "r", "R", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_R = new KeyModelWithThreeGlyphs("VK_R", "r", "R", "", "Latin Small Letter R", "Latin Capital Letter R", "");
                 }
                 return vk_R;
             }
@@ -333,7 +333,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_T == null)
                 {
-                    vk_T = new KeyModelWithThreeGlyphs("VK_T", "t", "T", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_T = new KeyModelWithThreeGlyphs("VK_T", "t", "T", "", "Latin Small Letter T", "Latin Capital Letter T", "");
                 }
                 return vk_T;
             }
@@ -345,7 +345,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_Y == null)
                 {
-                    vk_Y = new KeyModelWithThreeGlyphs("VK_Y", "y", "Y", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Y = new KeyModelWithThreeGlyphs("VK_Y", "y", "Y", "", "Latin Small Letter Y", "Latin Capital Letter Y", "");
                 }
                 return vk_Y;
             }
@@ -357,7 +357,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_U == null)
                 {
-                    vk_U = new KeyModelWithThreeGlyphs("VK_U", "u", "U", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_U = new KeyModelWithThreeGlyphs("VK_U", "u", "U", "", "Latin Small Letter U", "Latin Capital Letter U", "");
                 }
                 return vk_U;
             }
@@ -369,7 +369,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_I == null)
                 {
-                    vk_I = new KeyModelWithThreeGlyphs("VK_I", "i", "I", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_I = new KeyModelWithThreeGlyphs("VK_I", "i", "I", "", "Latin Small Letter I", "Latin Capital Letter I", "");
                 }
                 return vk_I;
             }
@@ -381,7 +381,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_O == null)
                 {
-                    vk_O = new KeyModelWithThreeGlyphs("VK_O", "o", "O", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_O = new KeyModelWithThreeGlyphs("VK_O", "o", "O", "", "Latin Small Letter O", "Latin Capital Letter O", "");
                 }
                 return vk_O;
             }
@@ -393,7 +393,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_P == null)
                 {
-                    vk_P = new KeyModelWithThreeGlyphs("VK_P", "p", "P", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_P = new KeyModelWithThreeGlyphs("VK_P", "p", "P", "", "Latin Small Letter P", "Latin Capital Letter P", "");
                 }
                 return vk_P;
             }
@@ -435,7 +435,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_A == null)
                 {
-                    vk_A = new KeyModelWithThreeGlyphs("VK_A", "a", "A", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_A = new KeyModelWithThreeGlyphs("VK_A", "a", "A", "", "Latin Small Letter A", "Latin Capital Letter A", "");
                 }
                 return vk_A;
             }
@@ -447,7 +447,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_S == null)
                 {
-                    vk_S = new KeyModelWithThreeGlyphs("VK_S", "s", "S", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_S = new KeyModelWithThreeGlyphs("VK_S", "s", "S", "", "Latin Small Letter S", "Latin Capital Letter S", "");
                 }
                 return vk_S;
             }
@@ -459,7 +459,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_D == null)
                 {
-                    vk_D = new KeyModelWithThreeGlyphs("VK_D", "d", "D", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_D = new KeyModelWithThreeGlyphs("VK_D", "d", "D", "", "Latin Small Letter D", "Latin Capital Letter D", "");
                 }
                 return vk_D;
             }
@@ -471,7 +471,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_F == null)
                 {
-                    vk_F = new KeyModelWithThreeGlyphs("VK_F", "f", "F", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_F = new KeyModelWithThreeGlyphs("VK_F", "f", "F", "", "Latin Small Letter F", "Latin Capital Letter F", "");
                 }
                 return vk_F;
             }
@@ -483,7 +483,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_G == null)
                 {
-                    vk_G = new KeyModelWithThreeGlyphs("VK_G", "g", "G", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_G = new KeyModelWithThreeGlyphs("VK_G", "g", "G", "", "Latin Small Letter G", "Latin Capital Letter G", "");
                 }
                 return vk_G;
             }
@@ -495,7 +495,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_H == null)
                 {
-                    vk_H = new KeyModelWithThreeGlyphs("VK_H", "h", "H", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_H = new KeyModelWithThreeGlyphs("VK_H", "h", "H", "", "Latin Small Letter H", "Latin Capital Letter H", "");
                 }
                 return vk_H;
             }
@@ -507,7 +507,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_J == null)
                 {
-                    vk_J = new KeyModelWithThreeGlyphs("VK_J", "j", "J", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_J = new KeyModelWithThreeGlyphs("VK_J", "j", "J", "", "Latin Small Letter J", "Latin Capital Letter J", "");
                 }
                 return vk_J;
             }
@@ -519,7 +519,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_K == null)
                 {
-                    vk_K = new KeyModelWithThreeGlyphs("VK_K", "k", "K", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_K = new KeyModelWithThreeGlyphs("VK_K", "k", "K", "", "Latin Small Letter K", "Latin Capital Letter K", "");
                 }
                 return vk_K;
             }
@@ -531,7 +531,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_L == null)
                 {
-                    vk_L = new KeyModelWithThreeGlyphs("VK_L", "l", "L", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_L = new KeyModelWithThreeGlyphs("VK_L", "l", "L", "", "Latin Small Letter L", "Latin Capital Letter L", "");
                 }
                 return vk_L;
             }
@@ -543,7 +543,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_M == null)
                 {
-                    vk_M = new KeyModelWithThreeGlyphs("VK_M", "m", "M", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_M = new KeyModelWithThreeGlyphs("VK_M", "m", "M", "", "Latin Small Letter M", "Latin Capital Letter M", "");
                 }
                 return vk_M;
             }
@@ -555,7 +555,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_X == null)
                 {
-                    vk_X = new KeyModelWithThreeGlyphs("VK_X", "x", "X", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_X = new KeyModelWithThreeGlyphs("VK_X", "x", "X", "", "Latin Small Letter X", "Latin Capital Letter X", "");
                 }
                 return vk_X;
             }
@@ -567,7 +567,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_C == null)
                 {
-                    vk_C = new KeyModelWithThreeGlyphs("VK_C", "c", "C", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_C = new KeyModelWithThreeGlyphs("VK_C", "c", "C", "", "Latin Small Letter C", "Latin Capital Letter C", "");
                 }
                 return vk_C;
             }
@@ -579,7 +579,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_V == null)
                 {
-                    vk_V = new KeyModelWithThreeGlyphs("VK_V", "v", "V", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_V = new KeyModelWithThreeGlyphs("VK_V", "v", "V", "", "Latin Small Letter V", "Latin Capital Letter V", "");
                 }
                 return vk_V;
             }
@@ -591,7 +591,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_B == null)
                 {
-                    vk_B = new KeyModelWithThreeGlyphs("VK_B", "b", "B", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_B = new KeyModelWithThreeGlyphs("VK_B", "b", "B", "", "Latin Small Letter B", "Latin Capital Letter B", "");
                 }
                 return vk_B;
             }
@@ -603,7 +603,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 if (vk_N == null)
                 {
-                    vk_N = new KeyModelWithThreeGlyphs("VK_N", "n", "N", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_N = new KeyModelWithThreeGlyphs("VK_N", "n", "N", "", "Latin Small Letter N", "Latin Capital Letter N", "");
                 }
                 return vk_N;
             }
