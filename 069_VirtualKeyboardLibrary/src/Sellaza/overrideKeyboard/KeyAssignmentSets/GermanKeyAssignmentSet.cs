@@ -74,7 +74,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             get
             {
                 if (vk_OemMinus is null)
-                    vk_OemMinus = new KeyModelWithThreeGlyphs("VK_1", "ß", "?", "\\", "١ ONE", "Exclamation Mark", "");
+                    vk_OemMinus = new KeyModelWithThreeGlyphs("VK_OemMinus", "ß", "?", "\\", "Sharp s", "Question Mark", "");
 
                 return vk_OemMinus;
             }
@@ -275,7 +275,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
                 {
                     // The Ä key. Its id string is passed exactly as it stands, so anything that
                     // looks keys up by id sees the text given here.
-                    vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem8",
+                    vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem7",
                                                                "ä", "Ä",
                                                            "", "Right Square Bracket",
                                                                              "Right Curly Bracket",
