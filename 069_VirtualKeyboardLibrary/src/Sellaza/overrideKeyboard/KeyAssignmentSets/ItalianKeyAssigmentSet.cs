@@ -275,7 +275,7 @@ public class ItalianKeyAssigmentSet : KeyAssignmentSet
         {
             if (vk_OemSlash == null)
             {
-                vk_OemSlash = new KeyModelWithThreeGlyphs("VK_OemSlash", "/", "_", "", "Right Square Bracket", "Right Curly Bracket");
+                vk_OemSlash = new KeyModelWithThreeGlyphs("VK_OemSlash", "-", "_", "", "Right Square Bracket", "Right Curly Bracket");
             }
 
             return vk_OemSlash;
@@ -450,7 +450,7 @@ public class ItalianKeyAssigmentSet : KeyAssignmentSet
         {
             if (vk_OemOpenBrackets == null)
             {
-                vk_OemOpenBrackets = new KeyModelWithThreeGlyphs("VK_OemOpenBracket", "è", "è", "", "Left Square Bracket", "Left Curly Bracket");
+                vk_OemOpenBrackets = new KeyModelWithThreeGlyphs("VK_OemOpenBracket", "è", "é", "", "Left Square Bracket", "Left Curly Bracket");
             }
 
             return vk_OemOpenBrackets;
