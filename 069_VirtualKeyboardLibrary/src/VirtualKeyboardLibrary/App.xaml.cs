@@ -103,6 +103,7 @@ namespace VirtualKeyboardLibrary
                                 // Simple start stops the player watchdog, so this keyboard keeps
                                 // running without the player.
                                 _stateControlTimer.Stop();
+                                _keyboard?.Close();
                                 _keyboard = new VirtualKeyboard();
                                 _keyboard.SetScaleValue(1);
                                 _keyboard.SetDocked(true);
