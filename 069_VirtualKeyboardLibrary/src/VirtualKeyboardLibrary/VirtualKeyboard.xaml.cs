@@ -110,7 +110,7 @@ public partial class VirtualKeyboard : Window
         ViewModel.ScaleValue = value;
         // Width scales linearly with the base width, e.g. scale 0.5 gives 482.5.
         Width = KeyboardWidth * ViewModel.ScaleValue;
-        MinHeight = KeyboardWidth * ViewModel.ScaleValue;
+        SetHeight(_isCollapsed ? GetCollapsedHeight() : GetExpandedHeight());
     }
 
     public void SetIsCollapsed(bool isCollapsed)
