@@ -48,7 +48,17 @@ namespace RALDATIA.Autorun
             if (string.IsNullOrEmpty(playerExePath))
                 log?.Invoke("No player executable given, skip task 'evberia.player_autorun'.");
             else
-                CreateTaskOrEnableTriggers(PlayerTaskName, playerExePath, true, false, enabled, log);
+            {
+                var oldPlayer = FindTask(PlayerTaskName) == null ? FindTask(PlayerTaskNameOld) : null;
+                if (oldPlayer != null && IsCustomTask(oldPlayer))
+                    CreateTaskOrEnableTriggers(PlayerTaskNameOld, playerExePath, true, false, enabled, log);
+                else
+                {
+                    if (oldPlayer != null)
+                        DeleteTask(PlayerTaskNameOld);
+                    CreateTaskOrEnableTriggers(PlayerTaskName, playerExePath, true, false, enabled, log);
+                }
+            }
 
             // Watchdog task
             if (string.IsNullOrEmpty(watchdogExePath))
