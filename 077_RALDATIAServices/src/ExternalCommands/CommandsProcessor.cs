@@ -77,12 +77,12 @@ namespace RALDATIA.Services.ExternalCommands
 			}
 			catch (Exception e)
 			{
-				// Only the message is logged; execution then falls through to the throw below.
-				_logger.Error($"Error processing command. Message: {e.Message}");
+				// The exception is logged and then rethrown with its original stack trace.
+				_logger.Error(e, $"Error processing command. Message: {e.Message}");
+				throw;
 			}
 
-			// Reached for unrecognised command types and also after any caught exception, so
-			// callers see InvalidOperationException in both cases.
+			// Reached for unrecognised command types, so callers see InvalidOperationException.
 			throw new InvalidOperationException($"Command is not supported");
 		}
 
