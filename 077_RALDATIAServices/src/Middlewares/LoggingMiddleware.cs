@@ -69,8 +69,11 @@ namespace RALDATIA.Services.Middlewares
 
             private readonly MemoryStream _buffer;
 
+            private readonly HttpContext _context;
+
             public CaptureResponseBody(HttpContext context)
             {
+                _context = context;
                 _stream = context.Response.Body;
                 _buffer = new MemoryStream();
                 context.Response.Body = _buffer;
@@ -87,6 +90,7 @@ namespace RALDATIA.Services.Middlewares
 
             public async ValueTask DisposeAsync()
             {
+                _context.Response.Body = _stream;
                 try
                 {
                     _buffer.Seek(0, SeekOrigin.Begin);
