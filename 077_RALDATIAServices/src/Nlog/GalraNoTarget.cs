@@ -82,7 +82,10 @@ namespace RALDATIA.Services.Nlog
             LogManager.Configuration.RemoveTarget("NGTarget");
             if (ruleToCopy is object)
             {
-                LogManager.Configuration.LoggingRules.Remove(ruleToCopy);
+                foreach (Target oldTarget in ruleToCopy.Targets.Where(t => t.Name == "NGTarget").ToList())
+                    ruleToCopy.Targets.Remove(oldTarget);
+                if (ruleToCopy.Targets.Count == 0)
+                    LogManager.Configuration.LoggingRules.Remove(ruleToCopy);
             }
 
             LogManager.Configuration.AddTarget(nLogTarget);
