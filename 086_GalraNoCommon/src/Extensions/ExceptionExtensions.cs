@@ -20,10 +20,10 @@ namespace GalraNo.Common.Extensions
             {
                 builder.Append($"{key}: ");
                 var value = exception!.Data[key];
-                // A null data value throws here.
-                var type = value!.GetType();
+                // A null data value has no type.
+                var type = value?.GetType();
                 // Only string arrays are comma-joined; other collections print their type name.
-                if (type.IsArray && value is IEnumerable<string> enumerable)
+                if (type?.IsArray == true && value is IEnumerable<string> enumerable)
                 {
                     var valueString = string.Join(",", enumerable);
                     builder.Append(valueString);
