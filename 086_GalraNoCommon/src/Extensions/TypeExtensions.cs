@@ -219,13 +219,13 @@ namespace GalraNo.Common.Extensions
                 // argument to the method, otherwise it will be the method object.
                 if (methodCall.Arguments.Any() == false)
                 {
-                    // A parameterless call counts as found with a null member, which ends path
-                    // extraction without adding a segment.
-                    memberExp = null;
-                    return true;
+                    // A parameterless call takes its member from the object the method is called on.
+                    memberExp = methodCall.Object as MemberExpression;
                 }
-
-                memberExp = methodCall.Arguments[0] as MemberExpression;
+                else
+                {
+                    memberExp = methodCall.Arguments[0] as MemberExpression;
+                }
             }
             else
             {
