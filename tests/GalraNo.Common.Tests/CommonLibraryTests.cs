@@ -36,6 +36,12 @@ public class CommonLibraryTests
     }
 
     [Fact]
+    public void FilterBuilder_KeepsANegatedConditionGrouped()
+    {
+        Assert.Equal("not (Age ge 18 and Active)", FilterBuilder<Entity>.Where(x => !(x.Age >= 18 && x.Active)));
+    }
+
+    [Fact]
     public void StringConverter_ParsesLeniently()
     {
         Assert.True("1".ConvertValue<bool>());

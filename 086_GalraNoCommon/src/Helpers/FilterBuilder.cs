@@ -424,7 +424,7 @@ namespace GalraNo.Common.Helpers
             if (unary.NodeType == ExpressionType.Not)
             {
                 var operand = ExpressionToString(unary.Operand);
-                return $"not {operand}";
+                return unary.Operand.NodeType == ExpressionType.AndAlso ? $"not ({operand})" : $"not {operand}";
             }
 
             throw new NotSupportedException($"Unary operator {unary.NodeType} is not supported");
