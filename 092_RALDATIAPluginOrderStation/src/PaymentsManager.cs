@@ -89,8 +89,8 @@ namespace RALDATIA.Plugin.OrderStation
 
                     string terminalId = GetTerminalId(responseText);
                     // GetTerminalId returns "Not found" rather than null or empty when no line
-                    // matches, so this check only catches a match whose captured group is empty.
-                    if (string.IsNullOrEmpty(terminalId))
+                    // matches, so that value is rejected here as well as an empty captured group.
+                    if (string.IsNullOrEmpty(terminalId) || terminalId == "Not found")
                     {
                         throw new DeviceOperationException(new DeviceOperationResult(ErrorConstants.PaymentTerminal.UnableToParseTerminalIdFromPrintDocumentText));
                     }
@@ -215,7 +215,7 @@ namespace RALDATIA.Plugin.OrderStation
         {
             // Checked before any command slot is taken, so a missing receipt never blocks other
             // commands.
-            if (_lastReceipt == null)
+            if (_lastReceipt == null || _lastReceipt.Length == 0)
             {
                 return new DeviceOperationResult(false, Localization.CommandPrint_Error_NoReceipt);
             }
@@ -266,6 +266,7 @@ namespace RALDATIA.Plugin.OrderStation
         /// <typeparam name="T">Type of expected data.</typeparam>
         private async Task<DeviceOperationResult<T>> CancellableAction<T>(CancellationToken cancellationToken, Func<CancellationToken, Task<DeviceOperationResult<T>>> action)
         {
+            bool slotTaken = false;
             try
             {
                 // A using block accepts a null resource, so the in-progress case reaches the null
@@ -276,6 +277,7 @@ namespace RALDATIA.Plugin.OrderStation
                     {
                         return new DeviceOperationResult<T>(false, Localization.Command_Error_CommandInProgress);
                     }
+                    slotTaken = true;
                     return await action(linkedCancellationTokenSource.Token);
                 }
             }
@@ -285,9 +287,12 @@ namespace RALDATIA.Plugin.OrderStation
             }
             finally
             {
-                // Clearing the field frees the slot for the next command on every exit path,
-                // including errors and cancellations.
-                _paymentCancellationTokenSource = null;
+                // Clearing the field frees the slot taken by this call for the next command on every
+                // exit path, including errors and cancellations.
+                if (slotTaken)
+                {
+                    _paymentCancellationTokenSource = null;
+                }
             }
         }
 

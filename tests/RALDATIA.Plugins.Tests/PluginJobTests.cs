@@ -8,6 +8,7 @@ using Quartz.Impl.Matchers;
 using RALDATIA.Agent.TeamsClient;
 using RALDATIA.BarcodeScanner.Emulator;
 using RALDATIA.Devices.Shared;
+using RALDATIA.Devices.Shared.Exceptions;
 using RALDATIA.Devices.Shared.Interfaces;
 using RALDATIA.LicensePlateRecognition.Emulator;
 using RALDATIA.Plugin.FenreMex;
@@ -123,6 +124,19 @@ public class PluginJobTests(Agent agent)
         Assert.Equal("56094997", report!["terminalId"]!.GetValue<string>());
         Assert.Contains("Kassenschnitt", report["text"]!.GetValue<string>());
         Assert.Equal(agent.Variables["device_location_ID"], report["locationId"]!.GetValue<string>());
+    }
+
+    [Fact]
+    public async Task Job4_OrderStation_ARefusedCommandLeavesTheRunningPaymentItsSlot()
+    {
+        var controller = agent.Container.Resolve<StationController>();
+        // The emulator waits on an amount of 3 until the payment is aborted.
+        var running = controller.Pay(new PayDto { Amount = 3 });
+
+        await Assert.ThrowsAsync<DeviceOperationException>(() => controller.Pay(new PayDto { Amount = 10 }));
+        await Assert.ThrowsAsync<DeviceOperationException>(() => controller.Pay(new PayDto { Amount = 10 }));
+        Assert.True(controller.Abort());
+        await Assert.ThrowsAsync<DeviceOperationException>(() => running);
     }
 
     [Fact]
