@@ -42,6 +42,8 @@ public class StationManager : IStationManager
     readonly INotificationManager _notificationManager;
     CancellationTokenSource _cancellationTokenSource;
     bool _initialized;
+    readonly SemaphoreSlim _semaphoreInit = new SemaphoreSlim(1, 1);
+    readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
     public StationManager(IGalraNoOrderStationClient galraNoClient,
         IHealthService healthService,
@@ -278,16 +280,24 @@ public class StationManager : IStationManager
 
     async Task InitIfNecessary()
     {
-        if(_initialized == false)
+        await _semaphoreInit.WaitAsync();
+        try
         {
-            // Set before loading so concurrent callers do not start a second load. Such a caller
-            // can still see _storages as null until the load completes.
-            _initialized = true;
-            await LoadConfiguration(CancellationToken.None);
-            _cancellationTokenSource = new CancellationTokenSource();
-            // CheckOpenLocksThread is async void, so this await returns at its first yield, not
-            // when the loop ends.
-            await Task.Run(() => CheckOpenLocksThread(_cancellationTokenSource.Token));
+            if(_initialized == false)
+            {
+                // Concurrent callers wait on the semaphore until the load completes. A failed load
+                // leaves the flag unset so the next call retries.
+                await LoadConfiguration(CancellationToken.None);
+                _initialized = true;
+                _cancellationTokenSource = new CancellationTokenSource();
+                // CheckOpenLocksThread is async void, so this await returns at its first yield, not
+                // when the loop ends.
+                await Task.Run(() => CheckOpenLocksThread(_cancellationTokenSource.Token));
+            }
+        }
+        finally
+        {
+            _semaphoreInit.Release();
         }
     }
 
@@ -370,6 +380,11 @@ public class StationManager : IStationManager
             catch(TaskCanceledException)
             {
                 break;
+            }
+            catch(Exception e)
+            {
+                _logger.Error(e, "Checking open locks failed");
+                await Task.Delay(100);
             }
         }
     }

@@ -5,6 +5,9 @@ using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Mvc;
 using Quartz;
 using Quartz.Impl.Matchers;
+using GalraNo.OrderManagement.Abstractions.Models;
+using RALDATIA.Agent.Libraries.Tests;
+using RALDATIA.Agent.Shared.Interfaces;
 using RALDATIA.Agent.TeamsClient;
 using RALDATIA.BarcodeScanner.Emulator;
 using RALDATIA.Devices.Shared;
@@ -14,6 +17,7 @@ using RALDATIA.LicensePlateRecognition.Emulator;
 using RALDATIA.Plugin.FenreMex;
 using RALDATIA.Plugin.OrderStation;
 using RALDATIA.Plugin.OrderStation.Controllers;
+using RALDATIA.Plugin.OrderStation.Interfaces;
 using RALDATIA.Plugin.OrderStation.Jobs;
 using RALDATIA.Plugin.Parking;
 using RALDATIA.Plugin.RoomBooking;
@@ -103,6 +107,18 @@ public class PluginJobTests(Agent agent)
 
         Assert.IsType<OkResult>(await controller.LockStorage(storageId));
         Assert.True(lck.IsLockedWriteLastState(5));
+    }
+
+    [Fact]
+    public async Task Job3_OrderStation_AFailedFirstConfigurationLoadIsRetried()
+    {
+        var calls = 0;
+        var platform = Fake<IGalraNoOrderStationClient>.Create(v => v["GetTerminalState"] = (Func<CancellationToken, Task<StationHardware>>)(_ =>
+            ++calls == 1 ? Task.FromException<StationHardware>(new HttpRequestException("The platform cannot be reached.")) : Task.FromResult(new StationHardware { Storages = [] })));
+        var manager = new StationManager(platform, agent.Container.Resolve<IHealthService>(), agent.Devices, agent.Container.Resolve<INotificationManager>());
+
+        await Assert.ThrowsAnyAsync<Exception>(manager.GetStoragesLocksState);
+        Assert.Empty(await manager.GetStoragesLocksState());
     }
 
     [Fact]
