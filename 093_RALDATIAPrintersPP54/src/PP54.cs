@@ -194,7 +194,7 @@ namespace RALDATIA.Printers.PP54
             var sb = new StringBuilder();
             foreach (var b in ww)
             {
-                sb.Append(b.ToString("X"));
+                sb.Append(b.ToString("X2"));
             }
             return sb.ToString();
         }
