@@ -272,9 +272,12 @@ public class Lorbevel : DocumentScanner<Options>
                     break;
                 case eRPRM_NotificationCodes.eInitResult:
                     _logger.Trace($"Lorbevel optical notification: code={(eRPRM_NotificationCodes)code}");
-                    // An init-result notification always puts the device into the Error state with
-                    // the DNY message. The notification's value is not looked at.
-                    SetState(DeviceState.Error, ErrorConstants.DocumentScanner.DNY.GetMessage(), null);
+                    // An init-result notification with a value other than NoError (an error code)
+                    // puts the device into the Error state with the DNY message.
+                    if (value != (int)eRPRM_ErrorCodes.RPRM_Error_NoError)
+                    {
+                        SetState(DeviceState.Error, ErrorConstants.DocumentScanner.DNY.GetMessage(), null);
+                    }
                     break;
                 case eRPRM_NotificationCodes.eProcessingFinished:
                     break;
