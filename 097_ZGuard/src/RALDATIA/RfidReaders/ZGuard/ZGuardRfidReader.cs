@@ -196,6 +196,8 @@ public class ZGuardReader : RfidReader<Options>
 
     private CancellationTokenSource _cancellationTokenSource;
 
+    private Task _readingTask;
+
     public override Task<DeviceOperationResult> Enable()
     {
         if (IsEnabled)
@@ -213,20 +215,21 @@ public class ZGuardReader : RfidReader<Options>
 
         _cancellationTokenSource = new CancellationTokenSource();
 
-        // The token only stops a task that has not started yet. Reading checks the source itself
-        // to stop.
-        Task.Factory.StartNew(Reading, _cancellationTokenSource.Token);
+        // The token stops a task that has not started yet, and Reading checks the same token to
+        // stop.
+        var token = _cancellationTokenSource.Token;
+        _readingTask = Task.Factory.StartNew(() => Reading(token), token);
 
         return base.Enable();
     }
 
     /// <summary>
-    /// Runs until Disable cancels or clears the source. It sleeps 100 ms when reading fails or
+    /// Runs until Disable cancels its token. It sleeps 100 ms when reading fails or
     /// nothing is new.
     /// </summary>
-    private void Reading()
+    private void Reading(CancellationToken token)
     {
-        while (_cancellationTokenSource != null && !_cancellationTokenSource.IsCancellationRequested)
+        while (!token.IsCancellationRequested)
         {
             var result = GetLastEventIndex(out int writeIndex);
             if (!result.IsSuccessful)
@@ -294,7 +297,7 @@ public class ZGuardReader : RfidReader<Options>
             return Task.FromResult(new DeviceOperationResult(true));
         }
 
-        // Cancelling and clearing the field both end Reading's loop condition.
+        // Cancelling ends Reading's loop condition.
         _cancellationTokenSource.Cancel();
         _cancellationTokenSource.Dispose();
         _cancellationTokenSource = null;
@@ -327,8 +330,14 @@ public class ZGuardReader : RfidReader<Options>
 
     public override async Task<DeviceOperationResult> Release()
     {
-        // The polling loop reads through _hCtr, so it is cancelled before the handles are closed.
+        // The polling loop reads through _hCtr, so it is cancelled and awaited before the handles
+        // are closed.
+        var readingTask = _readingTask;
         await Disable();
+        if (readingTask != null)
+        {
+            await Task.WhenAny(readingTask);
+        }
 
         CloseHandlers();
 
