@@ -81,9 +81,9 @@ namespace RALDATIA.Agent.Shared.Models
         public override int GetHashCode()
         {
             return Id.GetHashCode() * 397 ^ Shuffle.GetHashCode() * 397 ^ BackgroundColor.GetHashCode() * 397 ^
-                   (Items != null ? Items.GetHashCode() : 0) ^ BackgroundAudioVolume.GetHashCode() * 397 ^
+                   (Items != null ? Items.Length : 0) ^ BackgroundAudioVolume.GetHashCode() * 397 ^
                    BackgroundAudioUrl.GetHashCode() * 397 ^ BackgroundAudioType.GetHashCode() * 397 ^
-                   BackgroundAudioItems.GetHashCode() * 397 ^ BackgroundAudioFadeEffect.GetHashCode() * 397;
+                   BackgroundAudioItems.Length * 397 ^ BackgroundAudioFadeEffect.GetHashCode() * 397;
         }
 
         public int TransitionEffectDuration { get; }
