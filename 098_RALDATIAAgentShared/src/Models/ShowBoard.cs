@@ -65,14 +65,14 @@ namespace RALDATIA.Agent.Shared.Models
         }
 
         /// <summary>
-        /// BackgroundColor must be non-null here. Items contributes the hash of the array
-        /// reference, not of its contents.
+        /// BackgroundColor must be non-null here. Items contributes the hashes of its
+        /// elements, in array order.
         /// </summary>
         public override int GetHashCode()
         {
             return Id.GetHashCode() * 397 ^ BackgroundColor.GetHashCode() * 397 ^ AspectRatio.GetHashCode() * 397 ^
                    Orientation.GetHashCode() * 397 ^ FitScreen.GetHashCode() * 397 ^
-                   (Items != null ? Items.GetHashCode() : 0);
+                   (Items != null ? Items.Aggregate(0, (h, item) => h * 397 ^ (item?.GetHashCode() ?? 0)) : 0);
         }
     }
 }
