@@ -46,9 +46,8 @@ namespace RALDATIA.Phones.MicroSip
 					if (path is null)
 					{
 						_logger.Info("App path was not defined. Autodiscover failed. Make sure that the full version (not portable) of MicroSip is installed.");
-						// Cleared even on failure, so a retry never repeats discovery and falls
-						// through to base initialization with managers still null.
-						_firstInitialization = false;
+						// Kept set on failure, so a retry repeats discovery and manager setup.
+						_firstInitialization = true;
 						return new DeviceOperationResult(false);
 					}
 
@@ -81,7 +80,7 @@ namespace RALDATIA.Phones.MicroSip
 				_microsipManager = new MicroSipManager(Options.AppPath);
 				if (!_microsipManager.Initialize())
 				{
-					_firstInitialization = false;
+					_firstInitialization = true;
 					return new DeviceOperationResult(false);
 				}
 				_microsipWindowsManager = new MicroSIPWindowManager();
