@@ -27,8 +27,8 @@ public class ContactsClient : IContactsClientAgent, IContactsClient, IContactsAp
 
     public async Task<ContactDto> FindContactByExternalId(string externalId, Guid? companyId, CancellationToken cancellationToken)
     {
-        // externalId becomes part of the path exactly as passed. No encoding is done here.
-        string url = ControllerUrl + "/external-id/" + externalId;
+        // externalId is escaped so that it forms a single path segment.
+        string url = ControllerUrl + "/external-id/" + Uri.EscapeDataString(externalId ?? "");
         url = url.AddParameterIfDefined(nameof(companyId), companyId);
         
         return await _httpClient.Find<ContactDto>(url, cancellationToken);

@@ -77,4 +77,15 @@ public sealed class EventsManagementClientTests : IClassFixture<GalraNoServerFix
         var templates = provider.GetRequiredService<IEmailTemplateApiKeyClient>();
         Assert.Equal("Invitation", (await templates.GetEmailTemplateByKey("invitation", "en", ct)).Subject);
     }
+
+    [Fact]
+    public async Task FindContactByExternalId_KeepsTheWholeIdInOnePathSegment()
+    {
+        var ct = CancellationToken.None;
+        using var provider = _server.Services((s, c) => s.AddEventManagementClientsExternal(c));
+        var contacts = provider.GetRequiredService<IContactsApiKeyClient>();
+        var contactId = await contacts.CreateContact(new CreateContactDto { FirstName = "Grace", LastName = "Hopper", ExternalId = "CRM#12" }, ct);
+
+        Assert.Equal(contactId, (await contacts.FindContactByExternalId("CRM#12", null, ct))?.Id);
+    }
 }
