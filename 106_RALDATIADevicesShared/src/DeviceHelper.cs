@@ -6,6 +6,9 @@ namespace RALDATIA.Devices.Shared;
 
 public class DeviceHelper
 {
+	[DllImport("setupapi.dll", SetLastError = true)]
+	private static extern bool SetupDiDestroyDeviceInfoList(IntPtr deviceInfoSet);
+
 	/// <summary>
 	/// Walks every present device of every class and returns the most recent power state of the
 	/// first whose hardware ID contains the substring; PowerDeviceUnspecified means none matched.
@@ -49,11 +52,15 @@ public class DeviceHelper
 						PD_Size = (uint) size
 					};
 					propertyResult = SetupAPI.SetupDiGetDeviceRegistryProperty(deviceInfoSet, ref deviceInfoData, SetupAPI.RegPropertyType.SPDRP_DEVICE_POWER_DATA, ref powerDataType, ref powerData, size, ref requiredSize);
-					return powerData.PD_MostRecentPowerState;
+					SetupAPI.DEVICE_POWER_STATE powerState = powerData.PD_MostRecentPowerState;
+					SetupDiDestroyDeviceInfoList(deviceInfoSet);
+					return powerState;
 				}
 			}
 			++memberIndex;
 		}
+        if (deviceInfoSet != invalidHandleValue)
+            SetupDiDestroyDeviceInfoList(deviceInfoSet);
         return SetupAPI.DEVICE_POWER_STATE.PowerDeviceUnspecified;
 	}
 }
