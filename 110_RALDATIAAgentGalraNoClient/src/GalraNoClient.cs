@@ -20,7 +20,7 @@ namespace RALDATIA.Agent.GalraNoClient
     /// Flurl client for the platform API that adds the device access token to requests and queues
     /// failed JSON sends for a later resend.
     /// </summary>
-    public class GalraNoClient : FlurlClient
+    public class GalraNoClient : FlurlClient, IDisposable
     {
         public const string ErrorReportsController = "ErrorReports";
 
