@@ -165,4 +165,20 @@ public class CloudClientTests
         Assert.Contains((3, 3), progress);
         Directory.Delete(FilesHelper.FilesFolderPath, true);
     }
+
+    [Fact]
+    public void DownloadQueue_AFileAlreadyWaiting_StillRunsTheCallback()
+    {
+        var queue = new DownloadQueue(Fake<IDeviceInfoProvider>.Create(_ => { }), Fake<ICleanupService>.Create(_ => { }));
+        var fileId = Guid.NewGuid();
+        var downloaded = false;
+
+        queue.CheckAndAddFileToDownloadQueue(fileId);
+        queue.AddFilesToDownloadQueue([fileId], () => downloaded = true);
+        // As DownloadService works the queue: each item's callback runs once the item is downloaded.
+        while (queue.TryDequeue(out var item))
+            item.DownloadedAction?.Invoke();
+
+        Assert.True(downloaded);
+    }
 }

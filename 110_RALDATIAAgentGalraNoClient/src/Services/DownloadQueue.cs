@@ -59,8 +59,9 @@ namespace RALDATIA.Agent.GalraNoClient.Services
         private void AddContentToDownloadQueue(ContentType contentType, Guid id, Action downloadedAction = null)
         {
             // Preview ids are never queued here. Duplicates are checked only against waiting
-            // items, not the one in progress, and check-then-enqueue is not atomic.
-            if (id != Constants.PreviewContentId && _itemsToDownload.All(x => x.Type != ItemToDownload.Map(contentType) || x.Id != id))
+            // items, not the one in progress, and check-then-enqueue is not atomic. An item
+            // carrying a callback is queued even when it is already waiting.
+            if (id != Constants.PreviewContentId && (downloadedAction != null || _itemsToDownload.All(x => x.Type != ItemToDownload.Map(contentType) || x.Id != id)))
             {
                 AddItemToDownloadQueue(new ItemToDownload(contentType, id, null, downloadedAction));
             }
@@ -134,18 +135,20 @@ namespace RALDATIA.Agent.GalraNoClient.Services
             if (filesIds.Any())
             {
                 // Only the last id gets the callback. When ids repeat, the callback attaches to
-                // the first matching id that is actually queued, or is lost if that one is skipped
-                // as a duplicate.
+                // the first matching id, which is queued even if it is already waiting.
                 var last = filesIds.Last();
                 foreach (var file in filesIds)
                 {
-                    AddFileToDownloadQueue(file, file == last ? downloadedAction : null);
+                    var action = file == last ? downloadedAction : null;
+                    if (file == last) downloadedAction = null;
+                    AddFileToDownloadQueue(file, action);
                 }
             }
             else
             {
                 // An empty list means no files are needed, so the local files are cleaned instead.
                 _cleanupService.CleanFiles();
+                downloadedAction?.Invoke();
             }
         }
 
@@ -162,7 +165,9 @@ namespace RALDATIA.Agent.GalraNoClient.Services
                 var last = wayFindingsIds.Last();
                 foreach (var wayFinding in wayFindingsIds)
                 {
-                    AddWayFindingToDownloadQueue(wayFinding, wayFinding == last ? downloadedAction : null);
+                    var action = wayFinding == last ? downloadedAction : null;
+                    if (wayFinding == last) downloadedAction = null;
+                    AddWayFindingToDownloadQueue(wayFinding, action);
                 }
             }
             else
