@@ -81,6 +81,8 @@ namespace RALDATIA.Agent.GalraNoClient.Services
                     return GalraNo.Common.Domain.Enums.ContentType.Playlist;
                 case ItemType.ShowBoard:
                     return GalraNo.Common.Domain.Enums.ContentType.ShowBoard;
+                case ItemType.File:
+                    return GalraNo.Common.Domain.Enums.ContentType.File;
                 case ItemType.WayFinding:
                     return GalraNo.Common.Domain.Enums.ContentType.WayFinding;
                 default:
