@@ -127,7 +127,7 @@ public class AutomateAuthService : IAutomateAuthService
             // condition held, so there is nothing to fill and credentials are never fetched.
             if (currentStep == AutomateAuthStep.Done)
             {
-                return true;
+                return canAutomationBeEnded();
             }
 
             var authData = await _credentialsManagementClient.GetAuthData(authDto.CredentialId, cancellationToken);
