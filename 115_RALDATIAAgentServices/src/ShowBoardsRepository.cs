@@ -21,9 +21,11 @@ public partial class ShowBoardsRepository : IShowBoardsRepository, IBaseReposito
     {
         foreach (var objectId in _objectsRepository.GetObjectsIds())
         {
-            // Unlike ProjectsRepository, nothing here checks the loaded value for null before it
+            // As in ProjectsRepository, the loaded value is checked for null before it
             // is added to the list.
-            _showBoards.Add(_objectsRepository.LoadFromFile(objectId));
+            var showBoard = _objectsRepository.LoadFromFile(objectId);
+            if (showBoard != null)
+                _showBoards.Add(showBoard);
         }
     }
 

@@ -48,6 +48,20 @@ public class AgentServicesRepositoriesTests
     }
 
     [Fact]
+    public void ShowBoardsRepository_LeavesOutAShowBoardThatFailsToLoad()
+    {
+        var store = new MemoryObjects<ShowBoard>();
+        var showBoard = new ShowBoard { Id = Guid.NewGuid() };
+        store.StoreToFile(showBoard.Id, showBoard);
+        store.Files[Guid.NewGuid()] = "null";
+        var repository = new ShowBoardsRepository(store);
+
+        repository.Initialize();
+
+        Assert.Equal([showBoard.Id], repository.GetIds());
+    }
+
+    [Fact]
     public async Task HistoryService_OnlineSendsStartThenStop_OfflineSendsOneRecordAtStop()
     {
         var calls = new List<string>();
