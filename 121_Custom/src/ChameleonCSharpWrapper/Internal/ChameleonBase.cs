@@ -27,6 +27,7 @@ class ChameleonBase
         var structPtr = inputStruct.Pointer;
 
         var result = (CuResult)function(DeviceID, structPtr.DataPtr);
+        GC.KeepAlive(structPtr);
         return result;
     }
 
