@@ -10,9 +10,9 @@ static class TypeUtils
 {
 	internal static String PointerToString(nint stringPointer, UInt64 stringSize)
 	{
-		// One byte beyond stringSize is copied, so the source buffer must be at least stringSize +
-		// 1 bytes; trailing NULs are trimmed after decoding.
-		var ansiBytes = new byte[stringSize + 1];
+		// Exactly stringSize bytes are copied, so the source buffer must be at least stringSize
+		// bytes; trailing NULs are trimmed after decoding.
+		var ansiBytes = new byte[stringSize];
 
 		Marshal.Copy(stringPointer, ansiBytes, 0, ansiBytes.Length);
 
@@ -24,6 +24,7 @@ static class TypeUtils
 		var sourcePtr = new TPointer<T>(value);
 		// Copies TSize bytes through a temporary unmanaged copy, which its finalizer frees later.
 		ChameleonNative.CopyMemory(target, sourcePtr.DataPtr, (UInt32)TPointer<T>.TSize);
+		GC.KeepAlive(sourcePtr);
 	}
 
 	/// <summary>
