@@ -315,20 +315,25 @@ namespace Custom.ChameleonCSharpWrapperE
             var decodeIDPtr = new TPointer<uint>((uint)new uint());
             var ccresult = (CuResult)ChameleonNative.Decoder_GetLastDecode(DeviceID, decodeDataPtr.DataPtr, decodeIDPtr.DataPtr);
 
-            // DecodeNotFound is let through on purpose: it does not end the method, and the result
-            // is still fetched and returned, so callers get a CcgDecodeResult rather than an
-            // exception when no decode exists. Every other non-success code throws.
+            // DecodeNotFound is let through on purpose: it does not throw, and an empty result is
+            // returned, so callers get a CcgDecodeResult rather than an exception when no decode
+            // exists. Every other non-success code throws.
             if (ccresult != CuResult.Success && ccresult != CuResult.DecodeNotFound)
             {
                 Log.Write(Log.MFNAMECLASS(), Log.VERBOSITY_ERRORS, $"->result:{ccresult}");
                 Log.Write(Log.MFNAMECLASS(), Log.VERBOSITY_FUNCTIONS, "End");
                 throw new ChameleonException(ccresult);
             }
+            if (ccresult == CuResult.DecodeNotFound)
+            {
+                Log.Write(Log.MFNAMECLASS(), Log.VERBOSITY_INFO, $"->result:{ccresult}");
+                Log.Write(Log.MFNAMECLASS(), Log.VERBOSITY_FUNCTIONS, "End");
+                return new CcgDecodeResult();
+            }
 
             // The native call writes the decode id into decodeIDPtr; its value sizes or tags the
-            // result buffer built here, so this step must follow GetLastDecode. When GetLastDecode
-            // returned DecodeNotFound, the id is whatever the native side left in the buffer,
-            // which started at zero.
+            // result buffer built here, so this step must follow GetLastDecode. It is reached only
+            // when GetLastDecode returned Success.
             var decodeResultPtr = new sCcgDecodeResultPtr((int)decodeIDPtr.AsManaged());
             ccresult = (CuResult)ChameleonNative.Decoder_GetLastDecodeResult(DeviceID, decodeResultPtr.DataPtr);
 
