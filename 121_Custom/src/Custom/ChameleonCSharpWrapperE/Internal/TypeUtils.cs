@@ -30,6 +30,7 @@ namespace Custom.ChameleonCSharpWrapperE.Internal
         {
             TPointer<T> pointerT = new TPointer<T>(value);
             ChameleonNative.CopyMemory(target, pointerT.DataPtr, (uint)TPointer<T>.TSize);
+            GC.KeepAlive(pointerT);
         }
 
         internal class StringPointer
@@ -160,7 +161,7 @@ namespace Custom.ChameleonCSharpWrapperE.Internal
             public TPointer(in T value)
             {
                 DataPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(T)));
-                Marshal.StructureToPtr<T>(value, DataPtr, true);
+                Marshal.StructureToPtr<T>(value, DataPtr, false);
             }
 
             /// <summary>
