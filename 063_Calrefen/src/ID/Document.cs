@@ -219,8 +219,12 @@ namespace Calrefen.ID
             }
             remove
             {
+                NewValidationHandler before = this._NewValidationEvent;
                 this._NewValidationEvent -= value;
-                _NewValidationEventCount--;
+                if (before != this._NewValidationEvent)
+                {
+                    _NewValidationEventCount--;
+                }
                 if (_NewFieldEventCount == 0 && _NewValidationEventCount == 0)
                 {
                     _WaitForEventThread();
