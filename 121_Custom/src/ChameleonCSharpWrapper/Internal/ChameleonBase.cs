@@ -34,7 +34,9 @@ class ChameleonBase
     public CuResult NativeSetString(Func<uint, nint, uint> function, string value)
     {
         var param = new TypeUtils.StringPointer(value);
-        return (CuResult)function(DeviceID, param.DataPtr);
+        var result = (CuResult)function(DeviceID, param.DataPtr);
+        GC.KeepAlive(param);
+        return result;
     }
 
     /// <summary>

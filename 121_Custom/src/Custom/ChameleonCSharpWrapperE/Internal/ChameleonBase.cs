@@ -42,13 +42,16 @@ namespace Custom.ChameleonCSharpWrapperE.Internal
             //parameters to native
             var p_CropSize = inputStruct.Pointer;
             var ret = (CuResult)function(DeviceID, p_CropSize.DataPtr);
+            GC.KeepAlive(p_CropSize);
             return ret;
         }
 
         public CuResult NativeSetString(Func<uint, IntPtr, uint> function, string value)
         {
             var str = new TypeUtils.StringPointer(value);
-            return (CuResult)function(DeviceID, str.DataPtr);
+            var ret = (CuResult)function(DeviceID, str.DataPtr);
+            GC.KeepAlive(str);
+            return ret;
         }
 
         /// <summary>
