@@ -126,9 +126,9 @@ static class TypeUtils
 		public TPointer(in T value)
 		{
 			DataPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(T)));
-			// fDeleteOld is true on freshly allocated, uninitialized memory, so reference-type
-			// fields in T could make it free random pointers.
-			Marshal.StructureToPtr(value, DataPtr, true);
+			// fDeleteOld is false: the memory is freshly allocated and holds no old structure to
+			// free.
+			Marshal.StructureToPtr(value, DataPtr, false);
 		}
 
 		public TPointer()
