@@ -244,7 +244,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
             {
                 // The # key next to Enter. Shift on it gives a quote mark.
                 if (vk_Oem8 is null)
-                    vk_Oem8 = new KeyModelWithThreeGlyphs("VK_Oem8", "#", "‘", "", "Right Square Bracket", "Right Curly Bracket", "");
+                    vk_Oem8 = new KeyModelWithThreeGlyphs("VK_Oem8", "#", "'", "", "Right Square Bracket", "Right Curly Bracket", "");
 
                 return vk_Oem8;
             }
