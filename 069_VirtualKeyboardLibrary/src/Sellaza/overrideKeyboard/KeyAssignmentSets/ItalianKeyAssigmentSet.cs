@@ -38,7 +38,7 @@ public class ItalianKeyAssigmentSet : KeyAssignmentSet
         {
             if (vk_OemMinus == null)
             {
-                vk_OemMinus = new KeyModelWithThreeGlyphs("VK_1", "'", "?", "", "١ ONE", "Exclamation Mark");
+                vk_OemMinus = new KeyModelWithThreeGlyphs("VK_OemMinus", "'", "?", "", "Apostrophe", "Question Mark");
             }
 
             return vk_OemMinus;
@@ -210,7 +210,7 @@ public class ItalianKeyAssigmentSet : KeyAssignmentSet
             if (vk_Oem7 == null)
             {
                 // The accented vowels and "ç" are on OEM keys, not on letter keys.
-                vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem8", "à", "°", "", "Right Square Bracket", "Right Curly Bracket");
+                vk_Oem7 = new KeyModelWithThreeGlyphs("VK_Oem7", "à", "°", "", "Right Square Bracket", "Right Curly Bracket");
             }
 
             return vk_Oem7;
