@@ -70,10 +70,10 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
                     // On AZERTY this position holds ")" unshifted and "°" with Shift, and AltGr
                     // gives "]".
                     vk_OemMinus = new KeyModelWithThreeGlyphs(
-                        "VK_1",
+                        "VK_OemMinus",
                         ")", "°", "]",
-                        "١ ONE",
-                        "Exclamation Mark",
+                        "Right Parenthesis",
+                        "Degree Sign",
                         "");
                 }
                 return vk_OemMinus;
@@ -339,7 +339,7 @@ namespace Sellaza.overrideKeyboard.KeyAssignmentSets
                     // Unshifted "ù", Shift "%". The result is cached in vk_Oem7, and that field,
                     // not the identifier string, is what this property returns.
                     vk_Oem7 = new KeyModelWithThreeGlyphs(
-                        "VK_Oem8",
+                        "VK_Oem7",
                         "ù", "%", "",
                         "Right Square Bracket",
                         "Right Curly Bracket",
