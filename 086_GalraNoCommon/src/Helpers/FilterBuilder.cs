@@ -18,6 +18,7 @@ namespace GalraNo.Common.Helpers
         private readonly Dictionary<Type, Func<object, string>> _typeFormatters = new()
         {
             { typeof(bool), value => value.ToString().ToLower() },
+            { typeof(DateTime), value => FormattableString.Invariant($"{value}") },
         };
 
         /// <summary>
