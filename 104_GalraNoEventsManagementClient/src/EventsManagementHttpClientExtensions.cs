@@ -26,9 +26,9 @@ public static class EventsManagementHttpClientExtensions
     public static async Task DeleteEventByExternalId(this HttpClient client, string externalId,
         bool skipNotFoundException, CancellationToken cancellationToken = default)
     {
-        // Lowercase "events" plus the raw externalId form the path. The request is sent directly
+        // Lowercase "events" plus the escaped externalId form the path. The request is sent directly
         // so the status code can be inspected.
-        using var request = new HttpRequestMessage(HttpMethod.Delete, $"events/external-id/" + externalId);
+        using var request = new HttpRequestMessage(HttpMethod.Delete, $"events/external-id/" + Uri.EscapeDataString(externalId ?? ""));
         var response = await client.SendAsync(request, cancellationToken);
         // With skipNotFoundException a 404 counts as success. Any other failure status still
         // throws from EnsureSuccessStatusCode.
