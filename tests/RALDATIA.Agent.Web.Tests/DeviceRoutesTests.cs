@@ -25,7 +25,7 @@ public class DeviceRoutesTests(AgentHost agent)
     [InlineData("POST api/Recognition/StartRecognition {\"cameraInstanceName\":\"camera\"}|POST api/Recognition/StopRecognition", "\"isSuccess\":true")]
     [InlineData("GET api/Phones/configuration/v2?instanceName=phone", "sip:kiosk@127.0.0.1")]
     [InlineData("PUT api/Speakers/volume?value=30&instanceName=speaker|GET api/Speakers/volume?instanceName=speaker", "30")]
-    public async Task Job4_DeviceRouteGroup_ReachesItsEmulator(string calls, string expected)
+    public async Task DeviceRouteGroup_ReachesItsEmulator(string calls, string expected)
     {
         var answers = "";
         foreach (var call in calls.Split('|'))
@@ -39,7 +39,7 @@ public class DeviceRoutesTests(AgentHost agent)
     }
 
     [Fact]
-    public async Task Job4_ProximitySensors_WaitForAnObjectNearby()
+    public async Task ProximitySensors_WaitForAnObjectNearby()
     {
         var answer = agent.Http.GetStringAsync("api/ProximitySensors?instanceName=proximity&waitForPresent=true&waitSeconds=10");
         while (!answer.IsCompleted)

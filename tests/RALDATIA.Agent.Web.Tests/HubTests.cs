@@ -18,7 +18,7 @@ public class HubTests(AgentHost agent)
     }
 
     [Fact]
-    public async Task Job7_EmulatorScan_ReachesBarcodeScannersHubThroughNotificationManager()
+    public async Task EmulatorScan_ReachesBarcodeScannersHubThroughNotificationManager()
     {
         await using var connection = await Connect("BarcodeScanners");
         var scanned = new TaskCompletionSource<(string, string)>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -32,7 +32,7 @@ public class HubTests(AgentHost agent)
     }
 
     [Fact]
-    public async Task Job7_BusHub_BroadcastsToEveryClient()
+    public async Task BusHub_BroadcastsToEveryClient()
     {
         await using var sender = await Connect("Bus");
         await using var listener = await Connect("Bus");

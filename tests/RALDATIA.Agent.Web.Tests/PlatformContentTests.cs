@@ -69,7 +69,7 @@ public class PlatformContentTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue17_TheAgentsAnswerOnThePushChannel_IsKeptForTheWaitingRequest()
+    public async Task TheAgentsAnswerOnThePushChannel_IsKeptForTheWaitingRequest()
     {
         var requestId = Guid.NewGuid();
 
@@ -81,7 +81,7 @@ public class PlatformContentTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue17_FilePreview_ComesThroughTheAgentsFilesRoute()
+    public async Task FilePreview_ComesThroughTheAgentsFilesRoute()
     {
         var fileId = await StoredFile("poster.json", "{\"poster\":true}");
         var downloaded = Downloaded(ContentType.File, fileId);
@@ -92,7 +92,7 @@ public class PlatformContentTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue17_PriorityContentForTheDevice_ReachesTheAgent()
+    public async Task PriorityContentForTheDevice_ReachesTheAgent()
     {
         var contentId = Guid.NewGuid();
         await Add("schedule-management/PriorityContent", new { deviceId = agent.DeviceId, contentId, contentType = ContentType.Playlist, allowClosing = true });
@@ -104,7 +104,7 @@ public class PlatformContentTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue18_ProjectAndPlaylist_PublishedWithTheContentPublishedPush_AreDownloaded()
+    public async Task ProjectAndPlaylist_PublishedWithTheContentPublishedPush_AreDownloaded()
     {
         var projectFile = await StoredFile("data.json", "[1,2,3]");
         var playlistFile = await StoredFile("slide.json", "{\"slide\":1}");
@@ -132,7 +132,7 @@ public class PlatformContentTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue18_ProjectConfigAndWayFindingRoutes_AnswerTheDownloadedProject()
+    public async Task ProjectConfigAndWayFindingRoutes_AnswerTheDownloadedProject()
     {
         var wayFinding = new PublishedWayFindingDto
         {

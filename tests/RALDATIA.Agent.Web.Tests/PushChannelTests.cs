@@ -33,7 +33,7 @@ public class PushChannelTests(OnlineAgentHost agent) : IAsyncLifetime
         agent.Http.PostAsJsonAsync(new Uri(new Uri(agent.PlatformUrl), "device-management/test/push/" + method), args);
 
     [Fact]
-    public async Task Job8_HardwareCommand_ReachesTheDevice()
+    public async Task HardwareCommand_ReachesTheDevice()
     {
         var lockDevice = (ILock)agent.Devices.FindDevice(RALDATIA.Devices.Shared.DeviceFunctionalClass.Lock, "lock");
         await lockDevice.Lock(5);
@@ -46,7 +46,7 @@ public class PushChannelTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Job8_RestartPlaybackAndCredentialsUpdated_ArePublished()
+    public async Task RestartPlaybackAndCredentialsUpdated_ArePublished()
     {
         var restart = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         var credentials = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -61,7 +61,7 @@ public class PushChannelTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue16_VariablesUpdated_BringsInTheVariableAddedOnThePlatform()
+    public async Task VariablesUpdated_BringsInTheVariableAddedOnThePlatform()
     {
         var deviceInfo = agent.Container.Resolve<IDeviceInfoProvider>();
         await agent.Http.PostAsJsonAsync(new Uri(new Uri(agent.PlatformUrl), "device-management/deviceVariables"),
@@ -73,7 +73,7 @@ public class PushChannelTests(OnlineAgentHost agent) : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Issue16_EventSolutionFile_IsDownloadedAndKeptByTheCleanUp()
+    public async Task EventSolutionFile_IsDownloadedAndKeptByTheCleanUp()
     {
         var created = await agent.Http.PostAsJsonAsync(new Uri(new Uri(agent.PlatformUrl), "file-storage/Files/createAndUpload"),
             new { name = "event.json", contentType = "application/json", content = Convert.ToBase64String("{}"u8.ToArray()) });

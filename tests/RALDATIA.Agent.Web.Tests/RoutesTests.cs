@@ -30,7 +30,7 @@ public class RoutesTests(OnlineAgentHost agent)
     [InlineData("POST api/Application/renderer/set-alive", 200, "")]
     [InlineData("PUT api/Keyboard/theme {}", 200, "")]
     [InlineData("PUT api/EmbeddedBrowsers/00000000-0000-0000-0000-000000000001/close", 200, "")]
-    public async Task Jobs5And6_RouteGroup_Answers(string call, int status, string expected)
+    public async Task RouteGroup_Answers(string call, int status, string expected)
     {
         var (actualStatus, body) = await agent.Call(call);
 

@@ -9,7 +9,7 @@ namespace RALDATIA.Agent.Web.Tests;
 public class WebApiTests(AgentHost agent)
 {
     [Fact]
-    public async Task Job3_DiscoverHealthAndSwagger()
+    public async Task DiscoverHealthAndSwagger()
     {
         var discover = await agent.Http.GetFromJsonAsync<Dictionary<string, string>>("discover");
         Assert.Equal(agent.Url, discover!["applicationUrl"]);
@@ -28,7 +28,7 @@ public class WebApiTests(AgentHost agent)
     }
 
     [Fact]
-    public async Task Issue16_OfflineStart_AnswersThePlatformsCallLogsAsUnavailable()
+    public async Task OfflineStart_AnswersThePlatformsCallLogsAsUnavailable()
     {
         var (status, body) = await agent.Call("POST api/call-logs {\"status\":0,\"callerDisplayName\":\"Visitor\"}");
 

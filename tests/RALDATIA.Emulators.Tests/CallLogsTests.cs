@@ -16,7 +16,7 @@ namespace RALDATIA.Emulators.Tests;
 public class CallLogsTests
 {
     [Fact]
-    public async Task Job14_CallLogsManager_CallStepsReachThePlatformCallLog()
+    public async Task CallLogsManager_CallStepsReachThePlatformCallLog()
     {
         var baseUrl = GalraNoServerHost.Start(0);
         using var http = new HttpClient { BaseAddress = new Uri(baseUrl + "user-management/") };

@@ -25,7 +25,7 @@ public class EmulatorJobTests(AgentDevices devices)
     private readonly IDeviceManager _manager = devices.DeviceManager;
 
     [Fact]
-    public async Task Job03_LockEmulator_LocksUnlocksRelocksAndOpensOnDtmfPin()
+    public async Task LockEmulator_LocksUnlocksRelocksAndOpensOnDtmfPin()
     {
         var lck = _manager.GetLock("lock");
 
@@ -49,7 +49,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job04_WeighingTerminalEmulator_ReportsWeightAndStableWeight()
+    public async Task WeighingTerminalEmulator_ReportsWeightAndStableWeight()
     {
         var scale = _manager.GetWeighingTerminal("scale");
 
@@ -63,7 +63,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job05_RfidReaderEmulator_ReadsTheCodeSetForIt()
+    public async Task RfidReaderEmulator_ReadsTheCodeSetForIt()
     {
         var reader = _manager.GetRfidReader("rfid");
 
@@ -75,7 +75,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job05_RfidReaderEmulator_ACancelledReadLeavesTheReaderDisabled()
+    public async Task RfidReaderEmulator_ACancelledReadLeavesTheReaderDisabled()
     {
         var reader = _manager.GetRfidReader("rfid");
         Assert.False(reader.IsEnabled);
@@ -86,7 +86,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job06_PaymentTerminalEmulator_PaysReversesRefundsClosesDayAndAborts()
+    public async Task PaymentTerminalEmulator_PaysReversesRefundsClosesDayAndAborts()
     {
         var terminal = _manager.GetPaymentTerminal("payment");
         var none = CancellationToken.None;
@@ -109,7 +109,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job08_CardCollectorEmulator_InsertedCardIsReadAndTakenIn()
+    public async Task CardCollectorEmulator_InsertedCardIsReadAndTakenIn()
     {
         var collector = _manager.GetCardCollector("collector");
         var inserted = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -125,7 +125,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job09_PageScannerEmulator_LedEjectRetractAndScanWaitsForPaper()
+    public async Task PageScannerEmulator_LedEjectRetractAndScanWaitsForPaper()
     {
         var scanner = _manager.GetPageScanner("pages");
 
@@ -147,7 +147,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job10_LedInputOutputMonitorAndLedDisplayEmulators_SetAndGet()
+    public async Task LedInputOutputMonitorAndLedDisplayEmulators_SetAndGet()
     {
         var led = _manager.GetLed("led");
         // The agent's LedController passes a colour string, parsed by WPF's ColorConverter (not
@@ -178,7 +178,7 @@ public class EmulatorJobTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job12_PrinterCardDispenserAndDocumentScannerEmulators()
+    public async Task PrinterCardDispenserAndDocumentScannerEmulators()
     {
         var printer = _manager.GetPrinter("printer");
         Assert.Equal(PaperStatus.Normal, await printer.GetPaperStatus());

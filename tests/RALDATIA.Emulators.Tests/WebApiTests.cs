@@ -20,7 +20,7 @@ public class WebApiTests(AgentDevices devices)
     private readonly IDeviceManager _manager = devices.DeviceManager;
 
     [Fact]
-    public async Task Job07_BarcodeScannerEmulation_CodeReachesScanComplete()
+    public async Task BarcodeScannerEmulation_CodeReachesScanComplete()
     {
         var controller = new BarcodeScannersController(_manager);
         var scanner = _manager.GetBarcodeScanner("scanner");
@@ -37,7 +37,7 @@ public class WebApiTests(AgentDevices devices)
     }
 
     [Fact]
-    public async Task Job11_LicensePlateRecognitionEmulator_PlateReachesItsEventAndTheRoute()
+    public async Task LicensePlateRecognitionEmulator_PlateReachesItsEventAndTheRoute()
     {
         var emulator = (LicensePlateRecognitionEmulator)_manager.GetLicensePlateRecognition("plates");
         var published = Published<LicensePlateRecognizedMessage>();
@@ -51,7 +51,7 @@ public class WebApiTests(AgentDevices devices)
     }
 
     [Fact]
-    public void Job13_Devices_ListsEveryConfiguredDeviceWithItsState()
+    public void Devices_ListsEveryConfiguredDeviceWithItsState()
     {
         var list = new DevicesController(_manager).Get()!;
 

@@ -45,7 +45,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job1_Parking_GrantedPlateOpensTheBarrierAndTheLastPlateIsReplayed()
+    public async Task Parking_GrantedPlateOpensTheBarrierAndTheLastPlateIsReplayed()
     {
         await agent.Post("parking-management/licensePlates", new { licensePlate = "B-AB 123" });
         var controller = agent.Container.Resolve<ParkingController>();
@@ -73,7 +73,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job2_RoomBooking_FutureMeetingsOfTheConfiguredRoom()
+    public async Task RoomBooking_FutureMeetingsOfTheConfiguredRoom()
     {
         var room = new { id = Agent.RoomId };
         var other = new { id = Guid.NewGuid() };
@@ -87,7 +87,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job3_OrderStation_StorageUnlocksWithGreenLedAndLocksAgain()
+    public async Task OrderStation_StorageUnlocksWithGreenLedAndLocksAgain()
     {
         var storageId = Guid.NewGuid();
         var lck = agent.Devices.GetLock("lock");
@@ -110,7 +110,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job3_OrderStation_AFailedFirstConfigurationLoadIsRetried()
+    public async Task OrderStation_AFailedFirstConfigurationLoadIsRetried()
     {
         var calls = 0;
         var platform = Fake<IGalraNoOrderStationClient>.Create(v => v["GetTerminalState"] = (Func<CancellationToken, Task<StationHardware>>)(_ =>
@@ -122,7 +122,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job4_OrderStation_PayKeepsTheReceiptNumberAndTheEndOfDayJobReportsToThePlatform()
+    public async Task OrderStation_PayKeepsTheReceiptNumberAndTheEndOfDayJobReportsToThePlatform()
     {
         var controller = agent.Container.Resolve<StationController>();
 
@@ -143,7 +143,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job4_OrderStation_ARefusedCommandLeavesTheRunningPaymentItsSlot()
+    public async Task OrderStation_ARefusedCommandLeavesTheRunningPaymentItsSlot()
     {
         var controller = agent.Container.Resolve<StationController>();
         // The emulator waits on an amount of 3 until the payment is aborted.
@@ -156,7 +156,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job5_OrderStation_SessionForwardsBarcodesAndBotCommandsReplyInTheChannel()
+    public async Task OrderStation_SessionForwardsBarcodesAndBotCommandsReplyInTheChannel()
     {
         // 122 TeamsClient always calls graph.microsoft.com (no base-URL setting): the channel is recorded at ITeamsClient.
         var channel = new TeamsChannel();
@@ -211,7 +211,7 @@ public class PluginJobTests(Agent agent)
     }
 
     [Fact]
-    public async Task Job6_CheckIn_ReadsTheCardAndAppendsTheRowToTheCsvFile()
+    public async Task CheckIn_ReadsTheCardAndAppendsTheRowToTheCsvFile()
     {
         ((IRfidReaderEmulator)agent.Devices.GetRfidReader("rfid")).SetCode("04A1B2C3");
 
