@@ -9,7 +9,7 @@ using Xunit;
 
 namespace GalraNo.Clients.Tests;
 
-/// <summary>Issue 2 job 2: 082 device management clients against the device-management area of GalraNoServer.</summary>
+/// <summary>082 device management clients against the device-management area of GalraNoServer.</summary>
 public sealed class DeviceManagementClientTests : IClassFixture<GalraNoServerFixture>
 {
     private readonly GalraNoServerFixture _server;

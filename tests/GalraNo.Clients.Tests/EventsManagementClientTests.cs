@@ -9,7 +9,7 @@ using Xunit;
 
 namespace GalraNo.Clients.Tests;
 
-/// <summary>Issue 2 job 4: 104 events management clients against the ereceptionist area of GalraNoServer.</summary>
+/// <summary>104 events management clients against the ereceptionist area of GalraNoServer.</summary>
 public sealed class EventsManagementClientTests : IClassFixture<GalraNoServerFixture>
 {
     private readonly GalraNoServerFixture _server;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GalraNo.Clients.Tests;
 
-/// <summary>Issue 2 job 1: 035 FilesClient against the file-storage area of GalraNoServer.</summary>
+/// <summary>035 FilesClient against the file-storage area of GalraNoServer.</summary>
 public sealed class FileStorageClientTests : IClassFixture<GalraNoServerFixture>
 {
     private readonly GalraNoServerFixture _server;

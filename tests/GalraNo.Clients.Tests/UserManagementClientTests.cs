@@ -12,7 +12,7 @@ using Xunit;
 
 namespace GalraNo.Clients.Tests;
 
-/// <summary>Issue 2 job 3: 023 user management clients against the user-management area of GalraNoServer.</summary>
+/// <summary>023 user management clients against the user-management area of GalraNoServer.</summary>
 public sealed class UserManagementClientTests : IClassFixture<GalraNoServerFixture>
 {
     private readonly GalraNoServerFixture _server;

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace GalraNo.Common.Tests;
 
-/// <summary>Issue 2 job 6: 086 filter building and converters, 058 paging, parts and caching.</summary>
+/// <summary>086 filter building and converters, 058 paging, parts and caching.</summary>
 public class CommonLibraryTests
 {
     private enum Kind { Small, Large }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GalraNo.Common.Tests;
 
-/// <summary>Issue 2 job 6: 005 show board slicing, dynamic playlist order, rect/colour/aspect maths.</summary>
+/// <summary>005 show board slicing, dynamic playlist order, rect/colour/aspect maths.</summary>
 public class ProjectLogicTests
 {
     private sealed record Board(AspectRatio AspectRatio, Orientation Orientation, bool FitScreen, params IShowBoardItem[] Items) : IShowBoard

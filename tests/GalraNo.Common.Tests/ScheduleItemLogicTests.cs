@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GalraNo.Common.Tests;
 
-/// <summary>Issue 2 job 5: 021 ScheduleItemLogic over an iCal recurrence (Ical.Net 5).</summary>
+/// <summary>021 ScheduleItemLogic over an iCal recurrence (Ical.Net 5).</summary>
 public class ScheduleItemLogicTests
 {
     private sealed class Item : IScheduleItem

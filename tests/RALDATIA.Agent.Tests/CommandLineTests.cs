@@ -13,7 +13,7 @@ using Xunit;
 namespace RALDATIA.Agent.Tests;
 
 /// <summary>
-/// Job 2: a second start of the agent with "ProcessInDevice ..." hands the command to the running
+/// A second start of the agent with "ProcessInDevice ..." hands the command to the running
 /// agent over its named pipe; the running agent's CommandsProcessor passes it to the device.
 /// </summary>
 public class CommandLineTests

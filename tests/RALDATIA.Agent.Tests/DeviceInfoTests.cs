@@ -16,7 +16,7 @@ using Xunit;
 namespace RALDATIA.Agent.Tests;
 
 /// <summary>
-/// Job 9: the device's configuration from the platform (stand-in) reaches DeviceInfoProvider as the
+/// The device's configuration from the platform (stand-in) reaches DeviceInfoProvider as the
 /// agent joins them (CommunicationDataManager, GalraNoDeviceManagementClient, HealthService), and the
 /// licence state is worked out from it. Without the vendor's Key.xml no signature verifies.
 /// </summary>

@@ -3,7 +3,7 @@ using Xunit;
 namespace RALDATIA.Agent.Web.Tests;
 
 /// <summary>
-/// Issue 6 job 4: each device route group through the agent's controller and IDeviceManager to the emulator
+/// Each device route group through the agent's controller and IDeviceManager to the emulator
 /// devices.xml names. A case is a chain of "METHOD route [body]" calls whose answers hold the expected text.
 /// </summary>
 [Collection(nameof(AgentHost))]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace RALDATIA.Agent.Web.Tests;
 
-/// <summary>Issue 6 job 7: the agent's SignalR hubs as Startup maps them.</summary>
+/// <summary>The agent's SignalR hubs as Startup maps them.</summary>
 [Collection(nameof(AgentHost))]
 public class HubTests(AgentHost agent)
 {

@@ -18,7 +18,7 @@ using Xunit;
 namespace RALDATIA.Agent.Web.Tests;
 
 /// <summary>
-/// Issues 17 and 18: the online agent and the platform stand-in's content areas (file-storage, schedule-management,
+/// The online agent and the platform stand-in's content areas (file-storage, schedule-management,
 /// project-management, way-finding) and push channel, as the agent's own start joins them.
 /// </summary>
 [Collection(nameof(OnlineAgentHost))]

@@ -15,7 +15,7 @@ using Xunit;
 namespace RALDATIA.Agent.Web.Tests;
 
 /// <summary>
-/// Issue 6 job 8: the platform's push channel ({DeviceManagementUrl}/devicemanagement-hub of the stand-in) reaches
+/// The platform's push channel ({DeviceManagementUrl}/devicemanagement-hub of the stand-in) reaches
 /// the handlers of the agent's DeviceManagementClientSignalRHostedService, the hosted service the online app started.
 /// </summary>
 [Collection(nameof(OnlineAgentHost))]

@@ -5,7 +5,7 @@ using Xunit;
 namespace RALDATIA.Agent.Web.Tests;
 
 /// <summary>
-/// Issue 6 jobs 5 and 6: the agent's platform, content, integration and application routes, one case per group,
+/// The agent's platform, content, integration and application routes, one case per group,
 /// "METHOD route [body]" answered with the status and text expected ({token}: the device's access token) by the
 /// online agent. Not here: api/If6040 (needs the platform's device variables and credentials) and
 /// api/ExternalApplications (its manager goes straight to WPF).

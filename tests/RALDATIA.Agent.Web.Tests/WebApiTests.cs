@@ -4,7 +4,7 @@ using Xunit;
 
 namespace RALDATIA.Agent.Web.Tests;
 
-/// <summary>Issue 6 jobs 3-6: the agent's routes as its Startup serves them.</summary>
+/// <summary>The agent's routes as its Startup serves them.</summary>
 [Collection(nameof(AgentHost))]
 public class WebApiTests(AgentHost agent)
 {

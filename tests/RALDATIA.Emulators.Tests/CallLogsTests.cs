@@ -10,7 +10,7 @@ using Xunit;
 namespace RALDATIA.Emulators.Tests;
 
 /// <summary>
-/// Issue 3 job 14: 100's CallLogsManager sends each step of a call to the platform's call-log
+/// 100's CallLogsManager sends each step of a call to the platform's call-log
 /// routes (stubs/GalraNoServer in-process on 127.0.0.1, port 0).
 /// </summary>
 public class CallLogsTests

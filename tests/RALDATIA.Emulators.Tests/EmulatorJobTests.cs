@@ -15,7 +15,7 @@ using Xunit;
 namespace RALDATIA.Emulators.Tests;
 
 /// <summary>
-/// Issue 3 jobs 3-6, 8-10 and 12: each emulator from devices.xml, called through the device
+/// Each emulator from devices.xml, called through the device
 /// interface the agent's controllers use.
 /// </summary>
 [Collection(nameof(AgentDevices))]

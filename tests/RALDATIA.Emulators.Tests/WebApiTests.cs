@@ -11,7 +11,7 @@ using Xunit;
 namespace RALDATIA.Emulators.Tests;
 
 /// <summary>
-/// Issue 3 jobs 7, 11 and 13: 100's controllers over the emulators loaded from devices.xml.
+/// 100's controllers over the emulators loaded from devices.xml.
 /// </summary>
 [Collection(nameof(AgentDevices))]
 public class WebApiTests(AgentDevices devices)

@@ -7,7 +7,7 @@ using Xunit;
 namespace RALDATIA.Player.Tests;
 
 /// <summary>
-/// Job 13: playlist playback order of a Dynamic playlist (DynamicPlayService with DynamicPlayCalculator).
+/// Playlist playback order of a Dynamic playlist (DynamicPlayService with DynamicPlayCalculator).
 /// Normal (in order) and Shuffle (at random) are picked inside PlaylistTypePlayer, whose WPF fields
 /// (PresentationCore) do not load here.
 /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RALDATIA.Player.Tests;
 
-/// <summary>Job 15: web policy of the embedded browsers.</summary>
+/// <summary>Web policy of the embedded browsers.</summary>
 public class WebPolicyTests : IDisposable
 {
     private readonly string _cookies = Path.Combine(Path.GetTempPath(), "player-cookies-" + Guid.NewGuid().ToString("N"));

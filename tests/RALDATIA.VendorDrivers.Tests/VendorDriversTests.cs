@@ -10,7 +10,7 @@ using Xunit;
 namespace RALDATIA.VendorDrivers.Tests;
 
 /// <summary>
-/// Each driver of issue 8 as the agent runs it: devices.xml beside the program, DeviceManager loads
+/// Each driver on a vendor SDK as the agent runs it: devices.xml beside the program, DeviceManager loads
 /// it, DeviceFactory finds the driver by MEF in RALDATIA*.dll of the output folder, and the test
 /// calls the device through the interface the agent's controllers call. The vendor SDKs are the
 /// stand-ins in stubs/. One class, so the tests never share devices.xml at once.
