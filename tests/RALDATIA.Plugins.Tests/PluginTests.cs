@@ -29,7 +29,7 @@ using Xunit;
 namespace RALDATIA.Plugins.Tests;
 
 [Collection(nameof(Agent))]
-public class PluginJobTests(Agent agent)
+public class PluginTests(Agent agent)
 {
     [Fact]
     public void PluginsRunner_LoadsTheFourPluginsFromThePluginsFolder()

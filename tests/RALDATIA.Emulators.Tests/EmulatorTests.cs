@@ -19,7 +19,7 @@ namespace RALDATIA.Emulators.Tests;
 /// interface the agent's controllers use.
 /// </summary>
 [Collection(nameof(AgentDevices))]
-public class EmulatorJobTests(AgentDevices devices)
+public class EmulatorTests(AgentDevices devices)
 {
     private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
     private readonly IDeviceManager _manager = devices.DeviceManager;
