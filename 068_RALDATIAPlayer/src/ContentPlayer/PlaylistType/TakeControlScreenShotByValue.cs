@@ -237,10 +237,10 @@ namespace RALDATIA.Player.ContentPlayer.PlaylistType
                 return null;
             }
 
-            const int DefaultWidth = 96;
-            const int DefaultHeight = 96;
-            RenderTargetBitmap rtb = new RenderTargetBitmap((int)(bounds.Width * DefaultWidth / 96),
-                                                            (int)(bounds.Height * DefaultHeight / 96), DefaultWidth, DefaultHeight, PixelFormats.Pbgra32);
+            const int DpiX = 96;
+            const int DpiY = 96;
+            RenderTargetBitmap rtb = new RenderTargetBitmap((int)(bounds.Width * DpiX / 96),
+                                                            (int)(bounds.Height * DpiY / 96), DpiX, DpiY, PixelFormats.Pbgra32);
 
             DrawingVisual drawingVisual = new DrawingVisual();
             using (DrawingContext dc = drawingVisual.RenderOpen())
