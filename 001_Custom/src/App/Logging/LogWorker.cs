@@ -314,7 +314,7 @@ namespace App.Logging
 
             LabelText entry = new LabelText();
             entry.Priority = level;
-            ((ConfigBase)entry).Label = s2;
+            entry.Label = s2;
             entry.Text = header;
             SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
             queue.Add(entry);
@@ -339,7 +339,7 @@ namespace App.Logging
                 {
                     entry = new LabelText();
                     entry.Priority = level;
-                    ((ConfigBase)entry).Label = s2;
+                    entry.Label = s2;
                     entry.Text = string.Concat(lx, gap, ly);
                     SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
                     queue.Add(entry);
@@ -358,7 +358,7 @@ namespace App.Logging
                 }
                 entry = new LabelText();
                 entry.Priority = level;
-                ((ConfigBase)entry).Label = s2;
+                entry.Label = s2;
                 entry.Text = lx + gap + ly;
                 SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
                 queue.Add(entry);
