@@ -234,26 +234,26 @@ namespace App.Logging
             if (!initialized)
                 Initialize();
             DateTime now = DateTime.Now;
-            string s2 = string.Format(Custom.PP54SM.Communication.CommPortSettings.ResolveStringEntry(0, 291402932, '$', '%'), now);
+            string label = string.Format(Custom.PP54SM.Communication.CommPortSettings.ResolveStringEntry(0, 291402932, '$', '%'), now);
 
             string[] args = new string[6];
             args[0] = RootPath;
             args[1] = Custom.PP54SM.GalriToStatus.LookupCachedString('\u00EB', typeof(Timeouts), 2, 2074027370);
-            args[2] = s2;
+            args[2] = label;
             args[3] = Custom.PP54SM.GalriToStatus.LookupCachedString('\u00FB', typeof(Custom.PP54SM.CybeNix.EjectionChannel), 6, 2074027150);
             args[4] = name;
             args[5] = Custom.PP54SM.CommunicationPorts.ComPortUsb.Create(800650651, null, 6);
-            string sNew = string.Concat(args);
+            string filePath = string.Concat(args);
             PageImage data = new PageImage();
             data.Priority = level;
-            ((ConfigBase)data).Label = s2;
+            ((ConfigBase)data).Label = label;
             data.Label = new Bitmap(image);
-            data.Title = sNew;
+            data.Title = filePath;
             data.Format = ImageFormat.Jpeg;
             SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
             queue.Add(data);
             Interlocked.Exchange(ref queueLock, LockFree);
-            return sNew;
+            return filePath;
         }
 
         public static string QueueBinary(byte level, byte[] payload, string name)
@@ -262,30 +262,30 @@ namespace App.Logging
             if (level > maxLevel) return Custom.PP54SM.GalriToIOStatus.DecodeString(1334952507, '\u00EC', 3);
             if (!initialized) Initialize();
             DateTime now = DateTime.Now;
-            string s2 = string.Format(Custom.PP54SM.Communication.CommPortSettings.ResolveStringEntry(8, 291402940, '\u00A5', '\u00F7'), now);
+            string label = string.Format(Custom.PP54SM.Communication.CommPortSettings.ResolveStringEntry(8, 291402940, '\u00A5', '\u00F7'), now);
 
             string[] args = new string[5];
             args[0] = RootPath;
             args[1] = Custom.PP54SM.GalriToStatus.LookupCachedString('\u00BB', typeof(Response), 0, 2074027368);
-            args[2] = s2;
+            args[2] = label;
             args[3] = Custom.PP54SM.GalriToStatus.LookupCachedString('\u00C5', typeof(Custom.PP54SM.CybeNix.SearchArea), 8, 2074027136);
             args[4] = name;
-            string sNew = string.Concat(args);
+            string filePath = string.Concat(args);
             BinaryPayload data = new BinaryPayload();
             data.Priority = level;
-            ((ConfigBase)data).Label = s2;
+            ((ConfigBase)data).Label = label;
             data.Payload = payload;
-            data.Label = sNew;
+            data.Label = filePath;
             SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
             queue.Add(data);
             Interlocked.Exchange(ref queueLock, LockFree);
-            return sNew;
+            return filePath;
         }
         
         public static void QueueFormattedEntry(string source, byte level, string message, byte[] data, int offset, int length)
         {
             string indent = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952508, '\u00BF', 4);
-            int lt = 16;
+            int bytesPerLine = 16;
             if (currentState == 0) return;
             if (data == null) return;
             if (level > maxLevel) return;
@@ -302,10 +302,10 @@ namespace App.Logging
             }
 
             DateTime now = DateTime.Now;
-            string s2 = string.Format(Custom.PP54SM.GalriToStatus.LookupCachedLabel(1664753681, 4, 8L), now);
+            string label = string.Format(Custom.PP54SM.GalriToStatus.LookupCachedLabel(1664753681, 4, 8L), now);
 
-            string lx = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952506, '\u00E5', 2);
-            string ly = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952496, '\u00C1', 8);
+            string hexPart = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952506, '\u00E5', 2);
+            string textPart = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952496, '\u00C1', 8);
 
             UTF8Encoding encoding = new UTF8Encoding();
 
@@ -314,7 +314,7 @@ namespace App.Logging
 
             LabelText entry = new LabelText();
             entry.Priority = level;
-            entry.Label = s2;
+            entry.Label = label;
             entry.Text = header;
             SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
             queue.Add(entry);
@@ -333,33 +333,33 @@ namespace App.Logging
                 {
                     text = string.Format(Custom.PP54SM.CommunicationPorts.ComPortUsb.Create(800650220, null, 2), encoding.GetString(data, i + offset, 1));
                 }
-                lx = string.Concat(lx, hex, Custom.PP54SM.GalriToIOStatus.DecodeString(1334953610, 'Z', 0));
-                ly = ly + text;
-                if (ly.Length == lt)
+                hexPart = string.Concat(hexPart, hex, Custom.PP54SM.GalriToIOStatus.DecodeString(1334953610, 'Z', 0));
+                textPart = textPart + text;
+                if (textPart.Length == bytesPerLine)
                 {
                     entry = new LabelText();
                     entry.Priority = level;
-                    entry.Label = s2;
-                    entry.Text = string.Concat(lx, gap, ly);
+                    entry.Label = label;
+                    entry.Text = string.Concat(hexPart, gap, textPart);
                     SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
                     queue.Add(entry);
                     Interlocked.Exchange(ref queueLock, LockFree);
 
-                    lx = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952508, '(', 4);
-                    ly = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952510, '\u00DB', 6);
+                    hexPart = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952508, '(', 4);
+                    textPart = Custom.PP54SM.GalriToIOStatus.DecodeString(1334952510, '\u00DB', 6);
                 }
             }
 
-            if (lx.Length > 0)
+            if (hexPart.Length > 0)
             {
-                for (int i = ly.Length; i < lt; i++)
+                for (int i = textPart.Length; i < bytesPerLine; i++)
                 {
                     gap += Custom.PP54SM.CommunicationPorts.ComPortUsb.Create(800650684, null, 0);
                 }
                 entry = new LabelText();
                 entry.Priority = level;
-                entry.Label = s2;
-                entry.Text = lx + gap + ly;
+                entry.Label = label;
+                entry.Text = hexPart + gap + textPart;
                 SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref queueLock, LockTaken, LockFree) == LockFree);
                 queue.Add(entry);
                 Interlocked.Exchange(ref queueLock, LockFree);
