@@ -52,72 +52,72 @@ namespace App.Logging
         /// Builds the entry table from all printer error codes and their descriptions,
         /// then replaces or adds the given entries by their code.
         /// </summary>
-        public static void MergeEntries(StatusEntry[] s)
+        public static void MergeEntries(StatusEntry[] overrides)
         {
-            List<StatusEntry> @as = new List<StatusEntry>();
-            foreach (GalriToErrorException.ReturnPrinterError by in Enum.GetValues(typeof(GalriToErrorException.ReturnPrinterError)))
+            List<StatusEntry> table = new List<StatusEntry>();
+            foreach (GalriToErrorException.ReturnPrinterError error in Enum.GetValues(typeof(GalriToErrorException.ReturnPrinterError)))
             {
-                StatusEntry @do = new StatusEntry((int)by, EnumDescriptions.GetDescription(by));
-                @as.Add(@do);
+                StatusEntry entry = new StatusEntry((int)error, EnumDescriptions.GetDescription(error));
+                table.Add(entry);
             }
             // A null array leaves only the built-in error codes; an empty array gives the same
             // result.
-            if (s != null)
+            if (overrides != null)
             {
-                for (int @if = 0; @if < s.Length; @if++)
+                for (int i = 0; i < overrides.Length; i++)
                 {
                     // Only the first match is replaced; a code repeated in the input replaces its
                     // own earlier override, so the last occurrence wins.
-                    int @in = -1;
-                    for (int @is = 0; @is < @as.Count; @is++)
+                    int index = -1;
+                    for (int j = 0; j < table.Count; j++)
                     {
-                        if (@as[@is].Code == s[@if].Code)
+                        if (table[j].Code == overrides[i].Code)
                         {
-                            @in = @is;
+                            index = j;
                             break;
                         }
                     }
-                    if (@in == -1)
+                    if (index == -1)
                     {
                         // A fresh copy is stored so later changes to the caller's entries don't
                         // alter the table.
-                        StatusEntry ls = new StatusEntry(s[@if].Code, s[@if].Description);
-                        @as.Add(ls);
+                        StatusEntry entry = new StatusEntry(overrides[i].Code, overrides[i].Description);
+                        table.Add(entry);
                     }
                     else
                     {
                         // Remove-then-append means a replaced code moves to the end of the table
                         // instead of keeping its position, so table order is built-in codes first,
                         // then overrides and new codes in input order.
-                        @as.RemoveAt(@in);
-                        StatusEntry lt = new StatusEntry(s[@if].Code, s[@if].Description);
-                        @as.Add(lt);
+                        table.RemoveAt(index);
+                        StatusEntry entry = new StatusEntry(overrides[i].Code, overrides[i].Description);
+                        table.Add(entry);
                     }
                 }
             }
             // Entries stays null until this runs, and FindName reads it without a null check, so
             // this must be called before any lookup.
-            Entries = @as.ToArray();
+            Entries = table.ToArray();
         }
 
         /// <summary>
         /// Get the status message for the current status code
         /// </summary>
         /// <returns>Return the description stored for the status code</returns>
-        public static string FindName(int s)
+        public static string FindName(int code)
         {
             // Linear scan returns the first entry with the code; MergeEntries keeps codes unique,
             // so that is the only one.
-            for (int @as = 0; @as < Entries.Length; @as++)
+            for (int i = 0; i < Entries.Length; i++)
             {
-                if (Entries[@as].Code == s)
+                if (Entries[i].Code == code)
                 {
-                    return Entries[@as].Description;
+                    return Entries[i].Description;
                 }
             }
             // Unknown codes still give a usable string, e.g. code 42 gives "err_42", so callers
             // never get null here.
-            return ("err_" + s.ToString());
+            return ("err_" + code.ToString());
         }
     }
 
@@ -165,10 +165,10 @@ namespace App.Logging
         /// <summary>
         /// Class constructor to set the status code and its status message 
         /// </summary>
-        public StatusEntry(int s, string @as)
+        public StatusEntry(int code, string description)
         {
-            Code = s;
-            Description = @as;
+            Code = code;
+            Description = description;
         }
     }
 
