@@ -179,8 +179,7 @@ namespace Custom.PP54SM
         {
             // Flags are ORed into the mask, so adding the same type twice has no effect and no
             // type can be removed once added.
-            uint @as = (uint)barcodeType;
-            BarcodeTypeFlags |= @as;
+            BarcodeTypeFlags |= (uint)barcodeType;
         }
 
         public Int32 SearchTimeout
