@@ -330,12 +330,12 @@ namespace App.Logging
             for (int i = 0; i < files.Length; i++)
             {
                 FileInfo file = files[i];
-                DateTime fileTime = ComPortUsb.ႤႳ<FileSystemInfo>(file, 78, 104);
+                DateTime fileTime = ComPortUsb.GetLastWriteTime<FileSystemInfo>(file, 78, 104);
                 DateTime now = SerialDevice.GetCurrentTime(967, 981);
 
                 // Files whose time is earlier than the current time shifted by 2 units are
                 // deleted; files matching the pattern but newer are kept.
-                if (PP54DualFeeder.IsEarlierThan(fileTime, ComPortUsb.ႤႨ(ref now, 2d, 483, 'ǚ'), '1', '\u000E'))
+                if (PP54DualFeeder.IsEarlierThan(fileTime, ComPortUsb.AddDays(ref now, 2d, 483, 'ǚ'), '1', '\u000E'))
                 {
                     file.Delete();
                 }

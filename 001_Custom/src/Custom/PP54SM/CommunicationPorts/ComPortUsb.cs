@@ -37,13 +37,13 @@ namespace Custom.PP54SM.CommunicationPorts
         }
 
         [SecuritySafeCritical]
-        internal static DateTime ႤႳ<T0>(T0 s, int @as, int by) where T0 : FileSystemInfo
+        internal static DateTime GetLastWriteTime<T0>(T0 s, int @as, int by) where T0 : FileSystemInfo
         {
             return s.LastWriteTime;
         }
 
         [SecuritySafeCritical]
-        internal static DateTime ႤႨ(ref DateTime s, double @as, int by, char @do)
+        internal static DateTime AddDays(ref DateTime s, double @as, int by, char @do)
         {
             return s.AddDays(@as);
         }
