@@ -170,7 +170,7 @@ namespace Custom.PP54SM
             }
 
             // Marks the communication resource as free again once the port is open.
-            Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+            Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
             LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.Category, CommPortSettings.ResolveStringEntry(3, 291403741, 'Ç', '\u008A'));
 
             // On success this returns the result of model detection.

@@ -298,9 +298,9 @@ namespace Custom.PP54SM
                     if (printerIsOnline == true)
                     {
                         // Close and open communication port
-                        SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, 1, 0) == 0);
+                        SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK);
                         bool portOpennend = landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort);
-                        Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+                        Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
                         // If opennend
                         if (portOpennend == true)
                             continue;
@@ -337,11 +337,11 @@ namespace Custom.PP54SM
 
                     // The ping shares the port with other callers, so it runs inside the same 0 to
                     // 1 flag guard as the reopen.
-                    SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, 1, 0) == 0);
+                    SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK);
                     // The ping waits at most 5000 ms. A delay of 1000 ms therefore gives up to
                     // about 6 s between the start of one check and the next.
                     ret = landaBex.PrnCom_PingDevice(commLayer, ref printerData, ref commPortSettings, 5000);
-                    Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+                    Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
                     // If printer answered, continue
                     if (ret.isOK == true)
                         continue;
@@ -353,9 +353,9 @@ namespace Custom.PP54SM
                     if (printerIsOnline == true)
                     {
                         // Close and open communication port
-                        SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, 1, 0) == 0);
+                        SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK);
                         bool portOpennend = landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort);
-                        Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+                        Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
                         // If opennend
                         if (portOpennend == true)
                             continue;

@@ -23,7 +23,7 @@ namespace Custom.PP54SM
             StopSearchingEventsThread();
             // Release the comm resource flag that the wait above acquired; left at nonzero, every
             // later wait on the flag would spin forever.
-            Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+            Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
 
             // The reset drops the device's connection, so the current port is not reused after
             // this call; a fresh connection is made further down.
@@ -82,7 +82,7 @@ namespace Custom.PP54SM
             openDevice = landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort);
             // Released whether or not the open succeeded, so the flag is never left held when
             // ERR_PRNNOTFOUND is thrown below.
-            Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+            Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
 
             if (!openDevice)
             {
@@ -101,7 +101,7 @@ namespace Custom.PP54SM
             // The event thread is restarted only on full success; if the reset or reconnect fails
             // it stays stopped until something else restarts it.
             StartSearchingEventsThread(commLayer, printerData, comunicationPort);
-            Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+            Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
 
             LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.Category, "Leaving ResetDevice method");
         }

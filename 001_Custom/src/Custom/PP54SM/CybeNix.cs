@@ -312,13 +312,13 @@ namespace Custom.PP54SM
             landaBex = null;
 
             // wait until thread printing gets canceled and after that close comm port
-            SpinWait.SpinUntil(() => (Printer.LandaBex.usingResourceComm == 0));
+            SpinWait.SpinUntil(() => (Printer.LandaBex.usingResourceComm == Printer.LandaBex.UNLOCK));
 
             // close comm port
             commLayer.Close();
 
             // release comm resource
-            Interlocked.Exchange(ref Printer.LandaBex.usingResourceComm, 0);
+            Interlocked.Exchange(ref Printer.LandaBex.usingResourceComm, Printer.LandaBex.UNLOCK);
 
             // LOG
             LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, "Device disconnected");

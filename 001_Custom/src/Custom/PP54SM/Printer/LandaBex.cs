@@ -24,7 +24,7 @@ namespace Custom.PP54SM.Printer
         /// Shared across all instances and changed only through Interlocked in PrnCom_Init. The
         /// Open, init, ping and features methods throw if it is 0.
         /// </summary>
-        public static int usingResourceComm = 0;
+        public static int usingResourceComm = UNLOCK;
         public SupportedModels SelectedModel;
 
         #endregion
@@ -371,7 +371,7 @@ namespace Custom.PP54SM.Printer
 
             // The caller must already hold usingResourceComm. If it is 0, this throws a plain
             // Exception instead of returning false.
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), logLevel, GalriToStatus.LookupCachedString('7', typeof(PrinterCommands), 1, 2074027203));
                 throw new Exception();
@@ -540,7 +540,7 @@ namespace Custom.PP54SM.Printer
            
             UInt32 BaudToTest;
 
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('\u000E', typeof(CybeNix.EjectionChannel), 4, 2074027206));
                 throw new Exception();
@@ -718,7 +718,7 @@ namespace Custom.PP54SM.Printer
             StatusFlags FeaturesData;
             Encoding encoding= new System.Text.UTF8Encoding();
 
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('À', typeof(SharedHelpers.HelperData), 5, 2074027207));
                 throw new Exception();
@@ -852,7 +852,7 @@ namespace Custom.PP54SM.Printer
             String IPAddressAndPort;
             Encoding encoding= new System.Text.UTF8Encoding();
 
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('Ì', typeof(ComPortUsb.OVERLAPPED), 6, 2074027204));
                 throw new Exception();
@@ -982,7 +982,7 @@ namespace Custom.PP54SM.Printer
 
             Byte[] data;
 
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('\u0091', typeof(SharedHelpers.HelperEntry), 6, 2074027204));
                 throw new Exception();
@@ -1020,7 +1020,7 @@ namespace Custom.PP54SM.Printer
             Byte[] data;
             StatusFlags Features = null;
 
-            if (usingResourceComm == 0)
+            if (usingResourceComm == UNLOCK)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.LevelInfo, GalriToStatus.LookupCachedString('\u0094', typeof(LogEntry), 5, 2074027207));
                 // Unlike the other lock checks, this one closes the layer before throwing.
