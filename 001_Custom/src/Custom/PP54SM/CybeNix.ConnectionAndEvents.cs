@@ -160,7 +160,7 @@ namespace Custom.PP54SM
 
             // Waits until the communication resource is free before reopening the port for the
             // detected model.
-            System.Threading.SpinWait.SpinUntil(IsCommFreeFive);
+            System.Threading.SpinWait.SpinUntil(TryTakeComm);
 
             if (landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort) == false)
             {

@@ -19,7 +19,7 @@ namespace Custom.PP54SM
 
             // Wait until the shared comm resource is free before stopping the event thread, so no
             // event poll is mid-exchange with the printer when the reset command goes out.
-            SpinWait.SpinUntil(() => IsCommFreeTwo());
+            SpinWait.SpinUntil(() => TryTakeComm());
             StopSearchingEventsThread();
             // Release the comm resource flag that the wait above acquired; left at nonzero, every
             // later wait on the flag would spin forever.
@@ -76,7 +76,7 @@ namespace Custom.PP54SM
 
             // Wait for the comm resource again, because the port is reopened while the event
             // thread is still stopped.
-            SpinWait.SpinUntil(() => IsCommFreeThree());
+            SpinWait.SpinUntil(() => TryTakeComm());
             // commLayer and comunicationPort are passed by ref, so a successful open replaces the
             // instance fields that every later command uses.
             openDevice = landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort);
@@ -97,7 +97,7 @@ namespace Custom.PP54SM
             // it.
             Thread.Sleep(2000);
 
-            SpinWait.SpinUntil(() => IsCommFreeFour());
+            SpinWait.SpinUntil(() => TryTakeComm());
             // The event thread is restarted only on full success; if the reset or reconnect fails
             // it stays stopped until something else restarts it.
             StartSearchingEventsThread(commLayer, printerData, comunicationPort);

@@ -49,24 +49,9 @@ namespace Custom.PP54SM
             StopTryingToReconnect = false;
         }
 
-        // Each of these takes the communication resource when it is free (as LandaBex.PrnCom_Init
-        // does), so SpinWait.SpinUntil on it waits for the resource and then holds it.
-        internal bool IsCommFreeTwo()
-        {
-            return Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK;
-        }
-
-        internal bool IsCommFreeThree()
-        {
-            return Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK;
-        }
-
-        internal bool IsCommFreeFour()
-        {
-            return Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK;
-        }
-
-        internal bool IsCommFreeFive()
+        // Takes the communication resource when it is free (as LandaBex.PrnCom_Init does), so
+        // SpinWait.SpinUntil on it waits for the resource and then holds it.
+        internal bool TryTakeComm()
         {
             return Interlocked.CompareExchange(ref LandaBex.usingResourceComm, LandaBex.LOCK, LandaBex.UNLOCK) == LandaBex.UNLOCK;
         }
