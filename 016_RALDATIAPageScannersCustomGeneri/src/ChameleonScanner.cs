@@ -99,7 +99,7 @@ internal sealed class ChameleonScanner : IDisposable
             _options.CropDeskew,
             _options.HardwareDeskew && _capabilities.HardwareDeskewingSupported,
             ToFormStanding(settings.AfterScan),
-            _capabilities.DoubleSheetSensor ? (DoubleSheetDetectOpt)_options.DoubleSheetDetection : DoubleSheetDetectOpt.EDoubleSheetDetectOpt_None,
+            _capabilities.DoubleSheetSensor ? _options.DoubleSheetDetection : DoubleSheetDetectOpt.EDoubleSheetDetectOpt_None,
             _capabilities.PaperHeldBackCap ? PaperHeldBackDetectionOpt.EPaperHeldBackDetectionOpt_Ult2 : PaperHeldBackDetectionOpt.EPaperHeldBackDetectionOpt_None,
             DocumentTrailingEdgeDetectOpt: 0,
             JpegLongQuality: true,
