@@ -20,7 +20,7 @@ namespace RALDATIA.Agent.Controllers
             var result = monitor.GetBrightness();
             DeviceOperationException.ThrowIfNotSuccessful(result);
 
-            return (int)result.Data;
+            return result.Data;
         }
 
         [HttpPut("brightness")]

@@ -623,7 +623,7 @@ public partial class DeviceInfoProvider : ObservableObject, IDeviceInfoProvider
         }
 
         var content = await _healthService.CallPlatformApi(() => _scheduleManagementClient.Value.GetPriorityContent(), 
-            "Get priority content", (PriorityContentForDeviceDto[]?)null);
+            "Get priority content", null);
 
         // A failed call yields null, so the stored priority content becomes null. This replaces
         // the last known list instead of keeping it.

@@ -368,7 +368,7 @@ namespace RALDATIA.Agent.ViewModels
                 return;
             }
 
-            ((Flurl.Http.FlurlClient)client.GalraNoClient).BaseUrl = Flurl.Url.Combine(
+            client.GalraNoClient.BaseUrl = Flurl.Url.Combine(
                 PlatformBaseUrl,
                 _appSettingsProvider.GetValue<string>("GalraNoClient.DeviceManagementUrl"));
             try
