@@ -46,7 +46,7 @@ namespace RALDATIA.Player.ExternalApplicationsTaskBar
             if (e.NewItems != null)
             {
                 foreach (object item in e.NewItems)
-                    ((ObservableObject)(ExternalApplication)item).PropertyChanged += OnExternalApplicationPropertyChanged;
+                    ((ExternalApplication)item).PropertyChanged += OnExternalApplicationPropertyChanged;
             }
 
             ExternalApplications.Refresh();

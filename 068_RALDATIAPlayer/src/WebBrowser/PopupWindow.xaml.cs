@@ -16,7 +16,7 @@ namespace RALDATIA.Player.WebBrowser
                 const int GWL_EXSTYLE = -0x10;
                 const int WS_EX_STATICEDGE = 0x00020000;
                 int tempValue = User32.GetWindowLong(helper.Handle, (WindowLong)GWL_EXSTYLE);
-                User32.SetWindowLong(helper.Handle, (WindowLong)GWL_EXSTYLE, (int)tempValue & ~WS_EX_STATICEDGE);
+                User32.SetWindowLong(helper.Handle, (WindowLong)GWL_EXSTYLE, tempValue & ~WS_EX_STATICEDGE);
             };
         }
 
