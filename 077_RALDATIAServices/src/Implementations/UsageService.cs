@@ -63,7 +63,7 @@ namespace RALDATIA.Services.Implementations
 			// safe for concurrent use.
 			using (_sync.EnterScope())
 				return (byte?) _cpuPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (float?) x.Average(i => i.Item2));
+					.AggregateIfNotEmpty(x => x.Average(i => i.Item2));
 		}
 
 		public byte? GetCpuPeak()
@@ -72,7 +72,7 @@ namespace RALDATIA.Services.Implementations
 			// by the byte cast, so 42.9 becomes 42.
 			using (_sync.EnterScope())
 				return (byte?) _cpuPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (float?) x.Max(i => i.Item2));
+					.AggregateIfNotEmpty(x => x.Max(i => i.Item2));
 		}
 
 		public long? GetPlayerMemoryUsage()
@@ -81,28 +81,28 @@ namespace RALDATIA.Services.Implementations
 			// 100.
 			using (_sync.EnterScope())
 				return _playerMemPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (long?) (long) x.Average(i => i.Item2));
+					.AggregateIfNotEmpty(x => (long) x.Average(i => i.Item2));
 		}
 
 		public long? GetPlayerMemoryPeak()
 		{
 			using (_sync.EnterScope())
 				return _playerMemPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (long?) x.Max(i => i.Item2));
+					.AggregateIfNotEmpty(x => x.Max(i => i.Item2));
 		}
 
 		public long? GetPhysicalMemoryUsage()
 		{
 			using (_sync.EnterScope())
 				return _physicalMemPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (long?) (long) x.Average(i => i.Item2));
+					.AggregateIfNotEmpty(x => (long) x.Average(i => i.Item2));
 		}
 
 		public long? GetPhysicalMemoryPeak()
 		{
 			using (_sync.EnterScope())
 				return _physicalMemPeekUsage.Where(i => DateTime.UtcNow - i.Item1 < _metricInterval)
-					.AggregateIfNotEmpty(x => (long?) x.Max(i => i.Item2));
+					.AggregateIfNotEmpty(x => x.Max(i => i.Item2));
 		}
 
 		public long GetPhysicalMemorySize()
