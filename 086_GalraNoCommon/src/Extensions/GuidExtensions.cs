@@ -14,7 +14,7 @@ namespace GalraNo.Common.Extensions
 
         public static Guid? NullIfEmpty(this Guid guid)
         {
-            return guid == Guid.Empty ? (Guid?)null : guid;
+            return guid == Guid.Empty ? null : guid;
         }
     }
 }
