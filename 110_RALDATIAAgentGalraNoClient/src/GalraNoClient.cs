@@ -149,7 +149,7 @@ namespace RALDATIA.Agent.GalraNoClient
         public static bool ShouldRequeue(FlurlHttpException ex, bool repeatOnBadRequest)
         {
             // A null exception also counts as no response and gives true.
-            var statusCode = (int?)ex?.StatusCode;
+            var statusCode = ex?.StatusCode;
             // No response arrived at all: the data may never have reached the platform, so always requeue.
             if (statusCode == null)
             {

@@ -467,7 +467,7 @@ public class DownloadService : IDownloadService, IDisposable
                                                                 i.DisplayType,
                                                                 i.UseBorder,
                                                                 i.BorderSize,
-                                                                (Dictionary<string, object>)i.ContentProperties,
+                                                                i.ContentProperties,
                                                                 i.Volume))
                                  .ToArray(),
         };
