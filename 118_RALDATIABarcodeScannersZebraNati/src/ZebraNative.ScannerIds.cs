@@ -11,7 +11,7 @@ public partial class ZebraNative
 	private string GetDevices ()
 	{
 		var arrids = new int[MAX_NUM_DEVICES];
-		_coreScanner.GetScanners (out short numberOfScanners, (Array)arrids, out _, out _);
+		_coreScanner.GetScanners (out short numberOfScanners, arrids, out _, out _);
 
 		return string.Join (",", arrids.Take (Math.Max ((int)numberOfScanners, 0)));
 	}

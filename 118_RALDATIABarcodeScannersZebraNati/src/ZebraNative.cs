@@ -321,7 +321,7 @@ public partial class ZebraNative (
 	{
 		// The buffer holds up to 255 scanner IDs; only the count is kept.
 		var arrids = new int[MAX_NUM_DEVICES];
-		_coreScanner.GetScanners (out short numberOfScanners, (Array)arrids, out _, out int status);
+		_coreScanner.GetScanners (out short numberOfScanners, arrids, out _, out int status);
 		// The count is set from this call before the status is checked, so it is updated even when
 		// the call fails.
 		_numberOfScannersAttached = numberOfScanners;
