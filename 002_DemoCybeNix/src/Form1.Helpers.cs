@@ -7,14 +7,6 @@ namespace DemoCybeNix
     public partial class Form1 : Form
     {
         /// <summary>
-        /// The wait form the later handlers show; the same one the constructor creates.
-        /// </summary>
-        private WaitForm waitW
-        {
-            get { return ww; }
-        }
-
-        /// <summary>
         /// Shows the demo name with the library version in the title bar.
         /// </summary>
         private void RefreshWindowTitle()

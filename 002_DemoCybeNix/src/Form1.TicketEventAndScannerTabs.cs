@@ -13,7 +13,7 @@ namespace DemoCybeNix
         private void buttonSetIoStatus_Click(object sender, EventArgs e)
         {
             // Every device command in this form follows the same pattern. The call runs in DoWork
-            // on a pool thread, and RunWorkerAsync is started before the modal waitW.ShowDialog,
+            // on a pool thread, and RunWorkerAsync is started before the modal ww.ShowDialog,
             // which blocks input until RunWorkerCompleted closes it on the UI thread. Exceptions
             // are caught inside DoWork, so the completed handler always runs and the wait window
             // always closes.
@@ -54,7 +54,7 @@ namespace DemoCybeNix
                     byte[] stateOfInOut = (byte[])args.Result;
                     FillIOStatusCheck(stateOfInOut);
                 }
-                waitW.Close();
+                ww.Close();
             });
             // Combo values are read here on the UI thread and handed to the worker as the
             // argument. DoWork then does not touch controls from the pool thread.
@@ -66,7 +66,7 @@ namespace DemoCybeNix
 
             // ShowDialog must come after RunWorkerAsync. It does not return until the worker's
             // completed handler closes the window.
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         #region Ticket management tab events
@@ -115,14 +115,14 @@ namespace DemoCybeNix
                 });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             // The selected enum value is boxed as the worker argument. A null selection would make
             // the unboxing cast in DoWork throw, and that exception is then shown through
             // ShowException.
             bw.RunWorkerAsync(comboBoxDualFeederLoadSelection.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonEject_Click(object sender, EventArgs e)
@@ -150,11 +150,11 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             bw.RunWorkerAsync(comboBoxEjectionChannel.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonFeed_Click(object sender, EventArgs e)
@@ -181,12 +181,12 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             // FeedTicket takes no parameters, so the worker is started without an argument.
             bw.RunWorkerAsync();
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonReset_Click(object sender, EventArgs e)
@@ -219,14 +219,14 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             List<Object> arguments = new List<Object>();
             arguments.Add(comboBoxEjectDirectionAfterReset.SelectedItem);
             arguments.Add(nTimeout);
             bw.RunWorkerAsync(arguments);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonUnload_Click(object sender, EventArgs e)
@@ -255,11 +255,11 @@ namespace DemoCybeNix
                 });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             bw.RunWorkerAsync(comboBoxFeederSelectionAferUnload.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonPark_Click(object sender, EventArgs e)
@@ -286,11 +286,11 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             bw.RunWorkerAsync(comboBoxParkChannel.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonResume_Click(object sender, EventArgs e)
@@ -319,11 +319,11 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             bw.RunWorkerAsync(comboBoxResumeParkChannel.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonLoad_Click(object sender, EventArgs e)
@@ -350,11 +350,11 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             bw.RunWorkerAsync(comboBoxFrontalLoadMode.SelectedItem);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonPrint_Click(object sender, EventArgs e)
@@ -386,14 +386,14 @@ namespace DemoCybeNix
                 });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             List<Object> arguments = new List<Object>();
             arguments.Add(comboBoxPrintFeed.SelectedItem);
             arguments.Add(comboBoxPrintLayoutOrientation.SelectedItem);
             bw.RunWorkerAsync(arguments);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonVerify_Click(object sender, EventArgs e)
@@ -427,7 +427,7 @@ namespace DemoCybeNix
                 });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
                 {
-                    waitW.Close();
+                    ww.Close();
                 });
 
             List<Object> arguments = new List<Object>();
@@ -435,7 +435,7 @@ namespace DemoCybeNix
             arguments.Add(comboBoxVerifyLayoutOrientation.SelectedItem);
             arguments.Add(nOffset);
             bw.RunWorkerAsync(arguments);            
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
         #endregion Ticket management tab events
 
@@ -526,7 +526,7 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             // int.TryParse sets the out value to 0 on failure, so an empty or non-numeric box
@@ -569,7 +569,7 @@ namespace DemoCybeNix
             }
 
             bw.RunWorkerAsync(settings);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonReadNumberOfBarcodeFound_Click(object sender, EventArgs e)
@@ -623,14 +623,14 @@ namespace DemoCybeNix
                     textBoxGetNumberBarcodeFoundroi5.Text = BarcodeFound[4].ToString();
                 }
 
-                waitW.Close();
+                ww.Close();
             });
 
             List<Object> arguments = new List<object>();
             arguments.Add(comboBoxGetNumberBarcodeFoundncis.SelectedItem);
             
             bw.RunWorkerAsync(arguments);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonGetBarcodeInfo_Click(object sender, EventArgs e)
@@ -673,7 +673,7 @@ namespace DemoCybeNix
                     textBoxGetBarcodeInfo.Text = SetInfoBarcodes(BarcodeInfo.ToArray());
                 }
 
-                waitW.Close();
+                ww.Close();
             });
 
             List<Object> arguments = new List<object>();
@@ -681,7 +681,7 @@ namespace DemoCybeNix
             arguments.Add(comboBoxGetBarcodeInfoRoiNum.SelectedItem);
             arguments.Add(comboBoxGetBarcodeInfoNBarcode.SelectedItem);
             bw.RunWorkerAsync(arguments);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         private void buttonSetDebugFeatures_Click(object sender, EventArgs e)
@@ -708,7 +708,7 @@ namespace DemoCybeNix
             });
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, args) =>
             {
-                waitW.Close();
+                ww.Close();
             });
 
             // Builds the debug option bitmask. Bit 0 is barcode creation log, bit 1 is image
@@ -725,7 +725,7 @@ namespace DemoCybeNix
             // The byte is boxed here and unboxed with (byte) in DoWork. Passing an int instead
             // would make that cast throw InvalidCastException.
             bw.RunWorkerAsync(configMask);
-            waitW.ShowDialog();
+            ww.ShowDialog();
         }
 
         /// <summary>
