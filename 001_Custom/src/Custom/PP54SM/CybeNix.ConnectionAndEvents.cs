@@ -165,7 +165,7 @@ namespace Custom.PP54SM
             if (landaBex.OpenCommunicationPort(ref commLayer, ref comunicationPort) == false)
             {
                 LogWorker.Write(LogWorker.GetCallerMethodName(), LogWorker.ErrorCategory, GalriToStatus.LookupCachedString('í', typeof(ComPortUsb.OVERLAPPED), 3, 2074026384) + CybeNixException.CybeNixError.ERR_PRNNOTFOUND);
-                Interlocked.Exchange(ref LandaBex.usingResourceComm, 0);
+                Interlocked.Exchange(ref LandaBex.usingResourceComm, LandaBex.UNLOCK);
                 return new CommResult(false, new CybeNixException(CybeNixException.CybeNixError.ERR_PRNNOTFOUND));
             }
 
