@@ -37,8 +37,8 @@ public class PP54Tests : IAsyncLifetime
         _listener.Stop();
     }
 
-    [Fact]
-    public async Task StartUp_ReachesThePrinterAt127001_AndReportsTheSdkAnswer()
+    /// <summary>devices.xml with the PP54 at the listener's port, and the agent's device manager.</summary>
+    private void CreateManager()
     {
         var port = ((IPEndPoint)_listener.LocalEndpoint).Port;
         File.WriteAllText(DeviceManager.GetDevicesFilePath(), $"""
@@ -56,6 +56,12 @@ public class PP54Tests : IAsyncLifetime
         var settingsFile = Path.Combine(Path.GetTempPath(), $"pp54-tests-{Guid.NewGuid()}.json");
         File.WriteAllText(settingsFile, "{}");
         _manager = new DeviceManager(_factory, new AppSettingsProvider(settingsFile), new Publisher(_hub));
+    }
+
+    [Fact]
+    public async Task StartUp_ReachesThePrinterAt127001_AndReportsTheSdkAnswer()
+    {
+        CreateManager();
         var connected = _listener.AcceptTcpClientAsync();
 
         await _manager.LoadDevices();
@@ -78,22 +84,7 @@ public class PP54Tests : IAsyncLifetime
     [Fact]
     public async Task StartUp_WithAOneByteStatusReply_ReportsPrinterNotFound()
     {
-        var port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-        File.WriteAllText(DeviceManager.GetDevicesFilePath(), $"""
-            <Configuration>
-              <Device Id="{Guid.NewGuid()}" InstanceName="ticket" Type="RALDATIA.Printers.PP54.PP54">
-                <Options IpAddress="127.0.0.1" IpPort="{port}" />
-              </Device>
-            </Configuration>
-            """);
-        var services = new ServiceCollection()
-            .AddSingleton<ISubscriber>(new Subscriber(_hub))
-            .AddSingleton<IPublisher>(new Publisher(_hub))
-            .BuildServiceProvider();
-        _factory = new DeviceFactory(new NetCoreClassFactory(services));
-        var settingsFile = Path.Combine(Path.GetTempPath(), $"pp54-tests-{Guid.NewGuid()}.json");
-        File.WriteAllText(settingsFile, "{}");
-        _manager = new DeviceManager(_factory, new AppSettingsProvider(settingsFile), new Publisher(_hub));
+        CreateManager();
         var printer = Task.Run(async () =>
         {
             var client = await _listener.AcceptTcpClientAsync();
