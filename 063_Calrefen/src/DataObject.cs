@@ -206,7 +206,6 @@ namespace Calrefen {
             if (_checkTypeAndSetDefault(DataObjectType.Array))
             {
                 // Duplicates are not possible here because _Index only grows.
-                if (_Map.Count < _Index - 10000) _Map = _Map.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
                 _Map.Add(_Index.ToString(), jval);
                 _Index++;
             }
@@ -260,6 +259,15 @@ namespace Calrefen {
         {
             DeleteProperty(new JSONKey(key));
         }
+        /// <summary>
+        /// An array's map is rebuilt after a removal, so a later Add lands at the end instead of
+        /// in the freed slot.
+        /// </summary>
+        private void _RemoveEntry(string index)
+        {
+            _Map.Remove(index);
+            if (Type == DataObjectType.Array) _Map = _Map.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
+        }
         public void DeleteProperty(params string[] keys)
         {
             DeleteProperty(new JSONKey(keys));
@@ -280,12 +288,12 @@ namespace Calrefen {
                     // so an empty path is not left behind.
                     if (_Map[index]._IsEmpty())
                     {
-                        _Map.Remove(index);
+                        _RemoveEntry(index);
                     }
                 }
                 else
                 {
-                    _Map.Remove(index);
+                    _RemoveEntry(index);
                 }
             }
         }
@@ -464,7 +472,7 @@ namespace Calrefen {
                 {
                     if (val == null)
                     {
-                        _Map.Remove(index);
+                        _RemoveEntry(index);
                     }
                     else
                     {
