@@ -6,9 +6,6 @@ namespace RALDATIA.Devices.Shared;
 
 public class DeviceHelper
 {
-	[DllImport("setupapi.dll", SetLastError = true)]
-	private static extern bool SetupDiDestroyDeviceInfoList(IntPtr deviceInfoSet);
-
 	/// <summary>
 	/// Walks every present device of every class and returns the most recent power state of the
 	/// first whose hardware ID contains the substring; PowerDeviceUnspecified means none matched.
@@ -53,14 +50,14 @@ public class DeviceHelper
 					};
 					propertyResult = SetupAPI.SetupDiGetDeviceRegistryProperty(deviceInfoSet, ref deviceInfoData, SetupAPI.RegPropertyType.SPDRP_DEVICE_POWER_DATA, ref powerDataType, ref powerData, size, ref requiredSize);
 					SetupAPI.DEVICE_POWER_STATE powerState = powerData.PD_MostRecentPowerState;
-					SetupDiDestroyDeviceInfoList(deviceInfoSet);
+					SetupAPI.SetupDiDestroyDeviceInfoList(deviceInfoSet);
 					return powerState;
 				}
 			}
 			++memberIndex;
 		}
         if (deviceInfoSet != invalidHandleValue)
-            SetupDiDestroyDeviceInfoList(deviceInfoSet);
+            SetupAPI.SetupDiDestroyDeviceInfoList(deviceInfoSet);
         return SetupAPI.DEVICE_POWER_STATE.PowerDeviceUnspecified;
 	}
 }

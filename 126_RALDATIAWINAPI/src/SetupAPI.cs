@@ -96,4 +96,7 @@ public static class SetupAPI
 	[DllImport("setupapi.dll", CharSet = CharSet.Auto, SetLastError = true)]
 	public static extern int SetupDiGetDeviceRegistryProperty(IntPtr deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, RegPropertyType property,
 		ref int propertyRegDataType, ref CM_POWER_DATA propertyBuffer, int propertyBufferSize, ref int requiredSize);
+
+	[DllImport("setupapi.dll", SetLastError = true)]
+	public static extern bool SetupDiDestroyDeviceInfoList(IntPtr deviceInfoSet);
 }
