@@ -62,8 +62,9 @@ public sealed class EventsManagementClientTests : IClassFixture<GalraNoServerFix
         Assert.Equal(eventIds.Order(), all.Items.Select(e => e.Id).Order());
 
         var contacts = provider.GetRequiredService<IContactsApiKeyClient>();
-        var contactId = await contacts.CreateContact(new CreateContactDto { FirstName = "Ada", LastName = "Lovelace", Email = "ada@example.org", ExternalId = "HR-7" }, ct);
-        Assert.Equal(contactId, (await contacts.FindContactByExternalId("HR-7", null, ct)).Id);
+        var contactId = await contacts.CreateContact(new CreateContactDto { FirstName = "Ada", LastName = "Lovelace", Email = "ada@example.org", ExternalId = "HR#7" }, ct);
+        // The whole external id is one path segment, "#" included.
+        Assert.Equal(contactId, (await contacts.FindContactByExternalId("HR#7", null, ct))?.Id);
         Assert.Null(await contacts.FindContactByExternalId("HR-8", null, ct));
         var name = Assert.Single(await contacts.GetNames([contactId], ct));
         Assert.Equal(("Ada Lovelace", "ada@example.org"), (name.FullName, name.Email));
@@ -76,16 +77,5 @@ public sealed class EventsManagementClientTests : IClassFixture<GalraNoServerFix
 
         var templates = provider.GetRequiredService<IEmailTemplateApiKeyClient>();
         Assert.Equal("Invitation", (await templates.GetEmailTemplateByKey("invitation", "en", ct)).Subject);
-    }
-
-    [Fact]
-    public async Task FindContactByExternalId_KeepsTheWholeIdInOnePathSegment()
-    {
-        var ct = CancellationToken.None;
-        using var provider = _server.Services((s, c) => s.AddEventManagementClientsExternal(c));
-        var contacts = provider.GetRequiredService<IContactsApiKeyClient>();
-        var contactId = await contacts.CreateContact(new CreateContactDto { FirstName = "Grace", LastName = "Hopper", ExternalId = "CRM#12" }, ct);
-
-        Assert.Equal(contactId, (await contacts.FindContactByExternalId("CRM#12", null, ct))?.Id);
     }
 }
