@@ -29,13 +29,13 @@ namespace RALDATIA.Agent.Behaviours
                     null,
                     OnHoldItemChanged));
 
-        public static void SetHoldItem(DependencyObject element, Boolean value)
+        public static void SetHoldItem(DependencyObject element, PlannedScheduleItem value)
         {
             element.SetValue(HoldItemProperty, value);
         }
-        public static Boolean GetHoldItem(DependencyObject element)
+        public static PlannedScheduleItem GetHoldItem(DependencyObject element)
         {
-            return (Boolean)element.GetValue(HoldItemProperty);
+            return (PlannedScheduleItem)element.GetValue(HoldItemProperty);
         }
         private static void OnHoldItemChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
