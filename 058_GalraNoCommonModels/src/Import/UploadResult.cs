@@ -16,7 +16,8 @@ namespace GalraNo.Common.Models.Import
         public UploadResult(Guid fileId, ImportResult importResult)
             : base(importResult.Added, importResult.Updated, importResult.Deleted, importResult.Skipped, importResult.NotUniqueInputItems, importResult.Message)
         {
-            // Copied apart because the base constructor does not take it.
+            // Copied apart because the base constructor does not take them.
+            IncomeTotal = importResult.IncomeTotal;
             CreateOrUpdateResults = importResult.CreateOrUpdateResults;
             FileId = fileId;
         }
