@@ -154,13 +154,13 @@ namespace Calrefen {
         }
 
         /// <summary>
-        /// At least one element is always read, so "[]" reaches _ParseValue, which returns an
-        /// Unknown node for the empty word, and that node is added as a single element.
+        /// "[]" gives an Array with no elements.
         /// </summary>
         private static DataObject _ParseArray()
         {
             if (_NextSymbol() == '[') Pos++;
-            DataObject jval = new DataObject();
+            DataObject jval = new DataObject(DataObjectType.Array);
+            if (_NextSymbol() == ']') { Pos++; return jval; }
 
             do
             {
@@ -172,13 +172,13 @@ namespace Calrefen {
         }
 
         /// <summary>
-        /// Same do-while shape as arrays, so "{}" is parsed as a property named "}" and then fails
-        /// at the missing ':'.
+        /// Same shape as arrays: "{}" gives an Object with no properties.
         /// </summary>
         private static DataObject _ParseObject()
         {
             if (_NextSymbol() == '{') Pos++;
-            DataObject jval = new DataObject();
+            DataObject jval = new DataObject(DataObjectType.Object);
+            if (_NextSymbol() == '}') { Pos++; return jval; }
 
             do
             {

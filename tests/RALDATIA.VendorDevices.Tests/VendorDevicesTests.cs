@@ -99,6 +99,16 @@ public class VendorDevicesTests : IAsyncLifetime
     }
 
     [Fact]
+    public void Calrefen_DataObjects_FromEmptyJsonAndFromAList()
+    {
+        var parsed = Calrefen.JSON.Parse("{ \"a\": [], \"b\": {} }");
+
+        Assert.Equal(0, parsed["a"].Size);
+        Assert.Equal(0, parsed["b"].Size);
+        Assert.Equal(2, new Calrefen.DataObject(new List<object> { 1, "x" }).Size);
+    }
+
+    [Fact]
     public async Task Custom_ScansTheSheet_ThenLedEjectAndRetract()
     {
         var scanner = await LoadDevice<IPageScanner>("RALDATIA.PageScanners.Custom.Generic.CustomPageScanner,RALDATIA.PageScanners.Custom.Generic",
