@@ -189,10 +189,10 @@ namespace Calrefen {
                 Value = val.ToString();
             }
         }
-        public DataObject(List<Type> list)
+        public DataObject(List<object> list)
         {
             Type = DataObjectType.Array;
-            foreach (Type val in list)
+            foreach (object val in list)
             {
                 DataObject jval = new DataObject(val);
                 Add(jval);
