@@ -41,11 +41,12 @@ namespace Calrefen.ID.CustomInterface
         }
 
         /// <summary>
-        /// Same replace rules as above, for a proxy that is already built and already registered.
+        /// For a proxy that is already built and already registered. Its registration has replaced
+        /// the old native callback, so the old proxy is disposed only when the entry is unset.
         /// </summary>
         public void SetFunction(CustomInterfaceType type, ProxyItemBase function)
         {
-            if (this.ContainsKey(type))
+            if (function == null && this.ContainsKey(type))
             {
                 this[type].Dispose();
             }
