@@ -153,12 +153,12 @@ namespace Custom.ChameleonCSharpWrapperE.Internal.Log
             LogFilePath = LogFolder + @"\" + FILENAME;
             #endregion
             #region Fill the scheduler and presentation
-            if (LstLogObjectSchedule == null)
+            if (threadManageScheduler == null)
             {
                 // The queue is created and the thread started while the spin flag is held, so that
-                // no writer adds to a null list.
+                // no writer adds to a null list. After Close, the items still queued are kept.
                 SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref usingResourceSchedule, LOCK, UNLOCK) == UNLOCK);
-                LstLogObjectSchedule = new List<LogItem>();
+                LstLogObjectSchedule ??= new List<LogItem>();
                 waitHandleThreadManageSchedulerExit.Reset();
                 waitHandleThreadManageSchedulerStopped.Reset();
                 threadManageScheduler = new Thread(ThreadManageScheduler);
@@ -212,6 +212,7 @@ namespace Custom.ChameleonCSharpWrapperE.Internal.Log
                 try
                 {
                     threadManageScheduler = null; //Ensure everything is stopped
+                    bLogInit = false; // the next write starts the thread again
                 }
                 catch (Exception)
                 { }
@@ -260,7 +261,10 @@ namespace Custom.ChameleonCSharpWrapperE.Internal.Log
 
                     if (lstLocalLogItemsCCLogText.Count > 0)
                     {
-                        WriteToLogText(lstLocalLogItemsCCLogText.ToArray());
+                        // A log that cannot be rotated or created is skipped like a failed write, so
+                        // the thread lives on.
+                        try { WriteToLogText(lstLocalLogItemsCCLogText.ToArray()); }
+                        catch (Exception) { }
                         lstLocalLogItemsCCLogText = new List<LogItemText>();
                     }
                     if (lstLocalLogItemsCCLogBinary.Count > 0)
@@ -376,7 +380,7 @@ namespace Custom.ChameleonCSharpWrapperE.Internal.Log
         /// </summary>
         public static void WriteBufferFromPtr(string strMainClassName, byte bVerbosity, string strTitle, IntPtr myPointer, int iOffset, int ibBufferSize)
         {
-            byte[] bData = new byte[ibBufferSize];
+            byte[] bData = new byte[iOffset + ibBufferSize];
             Marshal.Copy(myPointer, bData, iOffset, ibBufferSize);
             WriteBuffer(strMainClassName, bVerbosity, strTitle, bData, iOffset, ibBufferSize);
         }
