@@ -271,7 +271,8 @@ namespace ChameleonCSharpWrapper
         CU_LOG_FUNCTION = 5,
         CU_LOG_DEBUG = 6,
         CU_LOG_DEEP_DEBUG = 7,
-        CU_LOG_MAXIMUM = 7
+        CU_LOG_MAXIMUM = 7,
+        Nothing = CU_LOG_DISABLED
     };
 
     /// <summary>
