@@ -197,7 +197,7 @@ public class VKP80III : Devices.Common.Devices.Printer<Options>
 
     private PaperStatus ParsePaperStatus(uint status)
     {   
-        // Bits 16 to 23 of the status word; bit 0x40 of this byte is cover open.
+        // Bits 16 to 23 of the status word; bit 0x40 of this byte is paper jam.
         var stat = (byte) ((status >> 16) & 0b1101011);
         // Low byte: 0x1 is paper out, 0x4 and 0x40 are near end, as in the Stat values.
         var paper = (byte) (status & 0b11000101);
@@ -214,10 +214,16 @@ public class VKP80III : Devices.Common.Devices.Printer<Options>
         
         PaperStatus RetrieveOriginalStatus()
         {
-            // Cover open takes precedence over paper out, and paper out over near end.
-            if ((stat & 0x40) > 0)
+            // Cover open takes precedence over a jam, a jam over paper out, and paper out over
+            // near end.
+            if ((status & (uint)(Stat.COVER_OPEN1 | Stat.COVER_OPEN2)) > 0)
             {
                 return PaperStatus.CoverOpen;
+            }
+
+            if ((stat & 0x40) > 0)
+            {
+                return PaperStatus.PaperJam;
             }
 
             if (paper.AreBitsSet(0x1))
@@ -236,7 +242,6 @@ public class VKP80III : Devices.Common.Devices.Printer<Options>
         return LastPaperStatus;
     }
     
-    // ReSharper disable once UnusedType.Local
     private enum Stat : uint
     {
         UNRECOVERABLE_ERROR = 0xFF000000,

@@ -230,6 +230,8 @@ public class VendorDriversTests : IAsyncLifetime
         CeSMLm_StandIn_SetStatus(0x04);
         Assert.Equal(PaperStatus.NearEnd, await printer.GetPaperStatus());
         CeSMLm_StandIn_SetStatus(0x400001);
+        Assert.Equal(PaperStatus.Jammed, await printer.GetPaperStatus());
+        CeSMLm_StandIn_SetStatus(0x201);
         Assert.Equal(PaperStatus.CoverOpen, await printer.GetPaperStatus());
         CeSMLm_StandIn_SetStatus(0);
     }
