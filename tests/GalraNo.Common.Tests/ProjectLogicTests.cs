@@ -59,10 +59,10 @@ public class ProjectLogicTests
     public void DynamicPlayCalculator_RepeatingItemsFirstThenOrderWrapping()
     {
         var a = new Item("A", 1, 0, 10000);
-        var b = new Item("B", 2, 0, 10000);
+        var b = new Item("B", 2, 0, null); // the playlist's display time
         var c = new Item("C", 0, 5, 5000); // once per 5 minutes
         var calculator = new DynamicPlayCalculator();
-        calculator.Init(new Playlist(0, 0), new IPlaylistItem[] { a, b, c });
+        calculator.Init(new Playlist(0, 10000), new IPlaylistItem[] { a, b, c });
 
         var start = new DateTime(2024, 1, 1, 12, 0, 0);
         var played = new List<IPlaylistItemPlayed>();

@@ -68,7 +68,7 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Logic
                     playlistItemPlayed.ContentId = item.ContentId;
                     playlistItemPlayed.Start = start;
                     playlistItemPlayed.Finish = GetFinishTime(_playlist, item, start);
-                    playlistItemPlayed.Duration = item.DisplayTime ?? 0;
+                    playlistItemPlayed.Duration = item.DisplayTime ?? _playlist.DisplayTime;
                     playlistItemPlayed.TransitionEffectDuration = item.TransitionEffectDuration ?? _playlist.TransitionEffectDuration;
                     playlistItemPlayed.Order = item.Order;
                     playlistItemPlayed.ContentType = item.ContentType;
@@ -137,13 +137,13 @@ namespace GalraNo.ProjectManagement.Domain.Shared.Logic
         }
 
         /// <summary>
-        /// DisplayTime and the transition are in milliseconds, and a missing item transition falls
-        /// back to the playlist's.
+        /// DisplayTime and the transition are in milliseconds, and a missing item display time or
+        /// transition falls back to the playlist's.
         /// </summary>
         private DateTime GetFinishTime(IPlaylist playlist, IPlaylistItem playlistItem, DateTime startTime)
         {
             return startTime
-                .AddMilliseconds(playlistItem.DisplayTime ?? 0)
+                .AddMilliseconds(playlistItem.DisplayTime ?? playlist.DisplayTime)
                 .AddMilliseconds(playlistItem.TransitionEffectDuration ?? playlist.TransitionEffectDuration);
         }
     }
