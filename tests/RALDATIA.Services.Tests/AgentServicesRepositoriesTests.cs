@@ -59,6 +59,8 @@ public class AgentServicesRepositoriesTests
         repository.Initialize();
 
         Assert.Equal([showBoard.Id], repository.GetIds());
+        // A board without a background colour hashes as it compares.
+        Assert.Equal(showBoard.GetHashCode(), repository.Get(showBoard.Id).GetHashCode());
     }
 
     [Fact]

@@ -65,12 +65,11 @@ namespace RALDATIA.Agent.Shared.Models
         }
 
         /// <summary>
-        /// BackgroundColor must be non-null here. Items contributes the hashes of its
-        /// elements, in array order.
+        /// Items contributes the hashes of its elements, in array order.
         /// </summary>
         public override int GetHashCode()
         {
-            return Id.GetHashCode() * 397 ^ BackgroundColor.GetHashCode() * 397 ^ AspectRatio.GetHashCode() * 397 ^
+            return Id.GetHashCode() * 397 ^ (BackgroundColor?.GetHashCode() ?? 0) * 397 ^ AspectRatio.GetHashCode() * 397 ^
                    Orientation.GetHashCode() * 397 ^ FitScreen.GetHashCode() * 397 ^
                    (Items != null ? Items.Aggregate(0, (h, item) => h * 397 ^ (item?.GetHashCode() ?? 0)) : 0);
         }
