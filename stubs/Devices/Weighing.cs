@@ -1,5 +1,6 @@
 // Stand-in for the 081 Bilanciai DD1010 weighing terminal: ASCII commands over TCP, each ended by CR.
 // XZ (status) answers six characters, XB the current weight, MP "OK" and then the registered (stable, alibi) weight.
+// As a terminal behind a network converter may, it splits the XB reply over two segments and sends MP's two lines in one.
 using System.Net.Sockets;
 
 namespace Devices.Stubs;
@@ -22,14 +23,13 @@ public sealed class Dd1010Terminal : TcpStandIn
                     await Send(stream, "0000\r\n");
                     break;
                 case "XB":
-                    await Send(stream, $"{Weight,8}kg G\r\n");
+                    await Send(stream, $"{Weight,8}");
+                    await Task.Delay(50);
+                    await Send(stream, "kg G\r\n");
                     break;
                 case "MP":
-                    await Send(stream, "OK\r\n");
-                    // The record follows once the weight is registered.
-                    await Task.Delay(100);
                     var record = $"$MP{AlibiNumber}{Weight,8}kg";
-                    await Send(stream, record + record.Aggregate(0, (x, c) => x ^ c).ToString("X2") + "\r\n");
+                    await Send(stream, "OK\r\n" + record + record.Aggregate(0, (x, c) => x ^ c).ToString("X2") + "\r\n");
                     break;
             }
         }

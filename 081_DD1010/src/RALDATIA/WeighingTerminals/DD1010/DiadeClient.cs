@@ -46,9 +46,14 @@ namespace RALDATIA.WeighingTerminals.DD1010
         {
             using var readCts = new CancellationTokenSource(_timeout);
             var buffer = new byte[512];
-            // A single read is taken as the whole reply; a reply split across TCP segments arrives
-            // truncated and fails parsing.
-            var n = await _stream.ReadAsync(buffer, 0, buffer.Length, readCts.Token);
+            // Every reply ends with CRLF. Reading a byte at a time up to the LF joins a reply split
+            // across TCP segments and leaves a reply that follows it in the same segment unread.
+            int n = 0, read;
+            do
+            {
+                read = await _stream.ReadAsync(buffer, n, 1, readCts.Token);
+                n += read;
+            } while (read > 0 && buffer[n - 1] != '\n' && n < buffer.Length);
             var res = Encoding.ASCII.GetString(buffer, 0, n);
             _logger.Trace($"Receive {res.Length}: " + res);
             return res;
