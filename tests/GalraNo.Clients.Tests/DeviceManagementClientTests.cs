@@ -34,6 +34,9 @@ public sealed class DeviceManagementClientTests : IClassFixture<GalraNoServerFix
         Assert.Equal("Paper out", document.GetProperty("description").GetString());
 
         using var provider = _server.Services((s, c) => s.AddDeviceManagementClients(c));
+        await provider.GetRequiredService<IPrintDocumentsClient>().UpdatePrintDocumentStatus(documentId, PrintDocumentStatus.Printed, null, ct);
+        document = await http.GetFromJsonAsync<JsonElement>($"{_server.BaseUrl}device-management/PrintDocuments/{documentId}", ct);
+        Assert.Equal((int)PrintDocumentStatus.Printed, document.GetProperty("status").GetInt32());
         var groups = provider.GetRequiredService<IGroupClient>();
         var companyId = Guid.NewGuid();
         var groupId = await groups.CreateGroupAsync(new GroupModel { CompanyId = companyId, Name = "Lobby kiosks" }, ct);

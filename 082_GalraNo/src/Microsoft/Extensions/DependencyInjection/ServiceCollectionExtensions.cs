@@ -52,6 +52,9 @@ namespace Microsoft.Extensions.DependencyInjection
             services
                 .AddHttpClient<IReleasePackageClient, ReleasePackageClient>((client) => ConfigClient(client, configuration))
                 .AddHttpMessageHandler<AgentAuthorizationHeaderHandler>();
+            services
+                .AddHttpClient<IPrintDocumentsClient, PrintDocumentsClient>((client) => ConfigClient(client, configuration))
+                .AddHttpMessageHandler<AgentAuthorizationHeaderHandler>();
             services.AddScoped<CachedCall<IDeviceClient>>();
             return services;
         }
