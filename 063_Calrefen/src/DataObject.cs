@@ -64,8 +64,9 @@ namespace Calrefen {
 
         private string _GetIndexKey(int index)
         {
-            // Position lookup relies on the dictionary keeping insertion order, which holds only
-            // while no entry has been removed; after removals new keys can fill earlier slots.
+            // Position lookup relies on the dictionary keeping insertion order. An array's map is
+            // rebuilt where an entry is removed, so its order holds; in an object, new keys can
+            // fill the slots of removed ones.
             if (index < _Map.Count) return _Map.Keys.ToList()[index];
             return null;
         }
