@@ -46,17 +46,9 @@ namespace Calrefen.ID.CustomInterface
         /// </summary>
         public void SetFunction(CustomInterfaceType type, ProxyItemBase function)
         {
-            if (function == null && this.ContainsKey(type))
-            {
-                this[type].Dispose();
-            }
-
             if (function == null)
             {
-                if (this.ContainsKey(type))
-                {
-                    this.Remove(type);
-                }
+                UnsetFunction(type);
             }
             else
             {
